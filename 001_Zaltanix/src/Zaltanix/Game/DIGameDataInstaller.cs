@@ -1,0 +1,51 @@
+using zaltanix.buildings;
+using zaltanix.core.model.character;
+using zaltanix.corebase;
+using Zaltanix.Core.Game.Arenas;
+using Zaltanix.Core.Game.Base.Model.IncrementalSales;
+using Zaltanix.Core.Game.Base.Model.Inbox;
+using Zaltanix.Core.Game.Base.Model.Progress;
+using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Core.Game.Base.Model.Sales;
+using Zaltanix.Core.Game.Base.Model.Statistics;
+using zaltanix.game;
+using zaltanix.resources;
+using zaltanix.server.model;
+using zaltanix.coreserver.friends;
+using Zenject;
+
+namespace Zaltanix.Game
+{
+	public class DIGameDataInstaller : MonoInstaller
+	{
+		public override void InstallBindings ()
+		{
+			// FromResolve points the interface at the single GameStaticModel below, so both types
+			// give the same instance.
+			Container.Bind<IGameStaticModel> ().To<GameStaticModel> ().FromResolve ();
+			Container.Bind<GameStaticModel> ().AsSingle ().NonLazy ();
+
+			// The "localplayer" id keeps the local player's model apart from the unnamed binding,
+			// which makes a new model on every resolve.
+			Container.Bind<GameDynamicModel> ().WithId ("localplayer").AsSingle ().NonLazy ();
+			Container.Bind<GameDynamicModel> ();
+			// The id-tagged interface binding shares its single instance with the id-tagged
+			// concrete binding above.
+			Container.Bind<IGameDynamicModel> ().WithId ("localplayer").To<GameDynamicModel> ().AsSingle ().NonLazy ();
+			// Unnamed interface requests resolve the unnamed concrete binding, so each one gets a
+			// fresh model too.
+			Container.Bind<IGameDynamicModel> ().To<GameDynamicModel> ().FromResolve ();
+		}
+	}
+}
+
+namespace Zaltanix.Game
+{
+	/// <summary>
+	/// Closes the generic dynamic model over this game's model types so the container can bind one
+	/// concrete type.
+	/// </summary>
+	public class GameDynamicModel : GameDynamicModel<PlayerDynamicModel, CharacterDynamicModel, ItemDynamicModel, BuildingDynamicModel, InventoryDynamicModel, ProgressDynamicModel, QuestDynamicModel, QuestGroupDynamicModel, StatisticsDynamicModel, InBoxModel, SaleDynamicModel, IncrementalSaleDynamicModel, FriendModel, SuggestedFriendsModel>
+	{
+	}
+}

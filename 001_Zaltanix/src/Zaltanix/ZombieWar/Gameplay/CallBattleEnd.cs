@@ -1,0 +1,72 @@
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.gachas;
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using zaltanix.corebase.time;
+using System;
+using Zaltanix.ZombieWar.Utils;
+using Zaltanix.Quest;
+using Zaltanix.ZombiesWar.User;
+using Zenject;
+
+namespace Zaltanix.ZombieWar.Gameplay
+{
+    /// <summary>
+    /// Ranked battle end request; results come back in eloDelta and battleEndGacha.
+    /// </summary>
+    public class CallBattleEnd : CallBase
+    {
+        #region Parameters In
+        #endregion
+
+        #region Parameters Out
+        #endregion
+        
+        #region Constructor
+        
+        [Inject(Id = "localplayer")]
+        public IGameDynamicModel dynamicData;
+
+        [Inject(Id = "localplayer")]
+        public UserModel player;
+        
+        [Inject]
+        public CallBattleEnd(CoreServerSettings settings) : base()
+        {
+            command = "/Battle/End";
+            
+            AddParameter("session", settings.session);
+        }
+        
+        #endregion
+        
+        /// <summary>
+        /// Setters only; each assignment adds the request parameter at once.
+        /// </summary>
+        public string enemyId     { set { AddParameter("enemyId", value); } }
+        public string victory     { set { AddParameter("victory", value); } }
+        
+        #region coreserver methods
+        
+        public int eloDelta;
+        
+        public GachaPrizesModel[] battleEndGacha;
+        
+        public override void Call(Action<CallBase> actionOnOk = null, Action<CallBase> actionOnFail = null)
+        {
+            // Token and time are added at send time, not in the constructor, so the latest battle
+            // token and the current server time go out. Requires player to be a
+            // ZombiesWarUserModel.
+            AddParameter("battleToken", ((ZombiesWarUserModel)player).lastBattleToken);
+            AddParameter<int>("time", _serverTimeController.GetServerTimestamp());
+
+            base.Call(actionOnOk, actionOnFail);
+        }
+        public class Factory : CallCreator<CallBattleEnd>
+        {
+        }
+        
+        #endregion
+    }
+}

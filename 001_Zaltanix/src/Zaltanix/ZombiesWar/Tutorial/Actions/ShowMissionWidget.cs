@@ -1,0 +1,24 @@
+using ZaltanixAddons;
+using UnityEngine;
+using HutongGames.PlayMaker;
+using Zaltanix.ZombiesWar.Ui;
+using Zaltanix.ZombiesWar.Ui.Menus;
+
+namespace Zaltanix.ZombiesWar.Tutorial.Actions
+{
+    [ActionCategory("Zaltanix/Tutorial")]
+    [Tooltip("Wait for tutorial event")]
+    public class ShowMissionWidget : FsmStateAction
+    {
+
+        /// <summary>
+        /// Assumes the main menu is loaded; GetMenuNow is called without a null check.
+        /// </summary>
+        public override void OnEnter()
+        {
+            MainMenu menu = ZombiesWarMenuProvider.Instance.GetMenuNow<MainMenu>("MainMenu");
+            menu.ShowMissionWidget();
+            Finish();
+        }
+    }
+}
