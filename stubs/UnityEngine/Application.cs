@@ -1,0 +1,34 @@
+// Stands in for UnityEngine.Application: the running player's settings and paths (a standalone player on this machine).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
+
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static bool isMobilePlatform => false;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool runInBackground { get; set; }
+        public static int targetFrameRate { get; set; } = -1;
+        public static string version { get; set; } = "1.0";
+        public static string productName { get; set; } = "Zaltanix";
+        public static string identifier { get; set; } = "com.zaltanix.zombieswar";
+        public static string systemLanguage => "English";
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static string dataPath => AppContext.BaseDirectory;
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "Zaltanix", "persistent");
+        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "Zaltanix", "cache");
+        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
+        public static void Quit() => Debug.Log("Application.Quit");
+    }
+}
