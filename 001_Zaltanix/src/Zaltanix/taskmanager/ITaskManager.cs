@@ -1,0 +1,9 @@
+namespace zaltanix.taskmanager
+{
+  public interface ITaskManager
+  {
+      bool bootCompleted { get; }
+
+      void StartTasks();
+  }
+}
