@@ -2,7 +2,7 @@ using Zenject;
 
 namespace Zaltanix.Assets.Tests.Analytics
 {
-	using Zaltanix.Core.Analytics;
+	using global::Zaltanix.Core.Analytics;
 	using UnityEngine;
 
 	/// <summary>

@@ -3,7 +3,7 @@ using Zaltanix.Core.Game.Audio;
 using UnityEngine;
 using UnityEngine.Audio;
 
-namespace Zaltanix.Zaltanix.ZombiesWar.Audio
+namespace Zaltanix.ZombiesWar.Audio
 {
     public class ZombiesWarAudioSystem : AudioSystem
     {

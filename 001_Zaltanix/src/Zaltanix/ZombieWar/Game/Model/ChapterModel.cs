@@ -1,4 +1,4 @@
-using Zaltanix.ZombiesWar.Systems.GameModeGenerator;
+using static Zaltanix.ZombiesWar.Systems.GameModeGenerator;
 using Zaltanix.Frameworks.MVC;
 using UnityEngine;
 using Zaltanix.ZombiesWar.Gameplay;

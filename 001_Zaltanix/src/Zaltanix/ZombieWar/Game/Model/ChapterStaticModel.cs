@@ -2,7 +2,7 @@ using System;
 using Zaltanix.ZombiesWar.Gameplay;
 using UnityEngine;
 using Zaltanix.Frameworks.MVC;
-using Zaltanix.ZombiesWar.Systems.GameModeGenerator;
+using static Zaltanix.ZombiesWar.Systems.GameModeGenerator;
 using Newtonsoft.Json;
 
 namespace Zaltanix.ZombieWar.Game.Model

@@ -9,6 +9,7 @@ using UniRx;
 
 namespace Zaltanix.ZombiesWar.Gameplay.Health
 {
+#if false // IHealth is built from IHealth.cs, its fuller declaration
     public interface IHealth
     {
         bool IsAlive { get; }
@@ -20,6 +21,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Health
 
         void Kill(IEntity killedBy);
     }
+#endif
 
     /// <summary>
     /// Health starts at 1/1 until configured. Every member depends on Initialize having created the

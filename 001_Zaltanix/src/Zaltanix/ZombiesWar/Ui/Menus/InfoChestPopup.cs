@@ -28,7 +28,7 @@ using UnityEngine.UI;
 using Zenject;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using TMPro;
-using Zaltanix.ZombiesWar.Systems.GameModeGenerator;
+using static Zaltanix.ZombiesWar.Systems.GameModeGenerator;
 using Zaltanix.ZombiesWar.Systems.Gacha;
 using BattleSystem = global::ZombiesWar.Systems.BattleSystem;
 
