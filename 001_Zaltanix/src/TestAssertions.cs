@@ -1,7 +1,6 @@
 using Zenject;
 
 using Zaltanix.Frameworks.Assertion.Systems;
-using Zaltanix.Frameworks.Analytics.Systems;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using zaltanix.taskmanager;
 
 /// <summary>
 /// Runs the task graph once and passes only if every slot is set and no task ran before its

@@ -1,9 +1,6 @@
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Messaging;
-using zaltanix.server;
-using zaltanix.server.model;
 using zaltanix.taskmanager;
-using zaltanix.userhandleallow;
 using Zenject;
 
 namespace zaltanix.game

@@ -1,0 +1,7 @@
+namespace Zaltanix.Frameworks.MVC
+{
+    public interface IUpdatableView<T>
+    {
+        void UpdateView(T model);
+    }
+}
