@@ -77,6 +77,49 @@ namespace UnityEngine
 
         private static MonoBehaviour[] Live() => Behaviours.Where(b => b._live && !b._destroyed).ToArray();
 
+        #region Assets
+
+        private static string _resourcesRoot, _playerPrefsPath;
+
+        /// <summary>The folder Resources.Load reads: 001_Zaltanix/Resources, found walking up from the running assembly.</summary>
+        public static string ResourcesRoot
+        {
+            get
+            {
+                if (_resourcesRoot != null) return _resourcesRoot;
+                for (var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+                    if (System.IO.Directory.Exists(System.IO.Path.Combine(dir.FullName, "001_Zaltanix")))
+                        return _resourcesRoot = System.IO.Path.Combine(dir.FullName, "001_Zaltanix", "Resources");
+                return _resourcesRoot = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+            }
+            set { _resourcesRoot = value; }
+        }
+
+        /// <summary>The file PlayerPrefs are kept in.</summary>
+        public static string PlayerPrefsPath
+        {
+            get { return _playerPrefsPath ?? (_playerPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Zaltanix", "playerprefs.json")); }
+            set { _playerPrefsPath = value; PlayerPrefs.Reload(); }
+        }
+
+        private static bool _buildingAsset;
+
+        /// <summary>A prefab asset: a GameObject outside the scene (no lifecycle, not found by Find), its fields filled, to Instantiate.</summary>
+        internal static GameObject Prefab(string name, Type type)
+        {
+            _buildingAsset = true;
+            try
+            {
+                var go = new GameObject(name);
+                if (type != typeof(Object) && type != typeof(GameObject)) go.AddComponent(type);
+                Fill(go, 1);
+                return go;
+            }
+            finally { _buildingAsset = false; }
+        }
+
+        #endregion
+
         #region Input
 
         public static void SetMousePosition(Vector3 position) => Input._mousePosition = position;
@@ -117,7 +160,7 @@ namespace UnityEngine
 
         #region Lifecycle
 
-        internal static void Register(GameObject go) => Objects.Add(go);
+        internal static void Register(GameObject go) { if (_buildingAsset) go._isAsset = true; else Objects.Add(go); }
 
         /// <summary>Runs build with Awake/OnEnable of the objects it creates held back until it returns, then run in creation order.</summary>
         internal static void Defer(Action build)
@@ -138,7 +181,7 @@ namespace UnityEngine
         /// <summary>Brings the behaviours of go and its children in line with their active/enabled state: Awake, OnEnable, OnDisable.</summary>
         internal static void Wake(GameObject go)
         {
-            if (go == null) return;
+            if (go == null || go._isAsset) return;
             if (_deferDepth > 0) { if (!_pendingWake.Contains(go)) _pendingWake.Add(go); return; }
             foreach (var c in go._components.ToArray())
             {

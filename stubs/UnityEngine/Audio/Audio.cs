@@ -1,0 +1,75 @@
+// Stands in for Unity's audio: AudioClip, AudioSource (plays silently, as long as its clip lasts), AudioListener, and the
+// UnityEngine.Audio mixer (exposed parameters and named groups).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Audio;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; set; }
+        public int samples { get; set; }
+        public int channels { get; set; } = 2;
+        public int frequency { get; set; } = 44100;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        private double _startedAt = double.NaN;
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float volume { get; set; } = 1;
+        public float pitch { get; set; } = 1;
+        public float spatialBlend { get; set; }
+        public AudioMixerGroup outputAudioMixerGroup { get; set; }
+        public float time => isPlaying ? (float)(Time._time - _startedAt) : 0;
+        public bool isPlaying => !double.IsNaN(_startedAt) && clip != null && (loop || Time._time - _startedAt < clip.length);
+        public void Play() => _startedAt = Time._time;
+        public void Play(ulong delay) => Play();
+        public void PlayDelayed(float delay) => _startedAt = Time._time + delay;
+        public void Stop() => _startedAt = double.NaN;
+        public void Pause() => Stop();
+        public void UnPause() { }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1) { }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1;
+        public static bool pause { get; set; }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object
+    {
+        public AudioMixer audioMixer { get; internal set; }
+    }
+
+    public class AudioMixer : Object
+    {
+        private readonly Dictionary<string, float> _parameters = new Dictionary<string, float>();
+        private readonly List<AudioMixerGroup> _groups = new List<AudioMixerGroup>();
+        public AudioMixerGroup outputAudioMixerGroup { get; set; }
+        public bool SetFloat(string name, float value) { _parameters[name] = value; return true; }
+        public bool GetFloat(string name, out float value) => _parameters.TryGetValue(name, out value);
+        public bool ClearFloat(string name) => _parameters.Remove(name);
+
+        // A mixer holds a Master group; other groups the code asks for by path are made on first request.
+        public AudioMixerGroup[] FindMatchingGroups(string subPath)
+        {
+            var name = string.IsNullOrEmpty(subPath) ? "Master" : subPath.Split('/').Last();
+            var found = _groups.Where(g => g.name == name).ToArray();
+            if (found.Length > 0) return found;
+            var group = new AudioMixerGroup { name = name, audioMixer = this };
+            _groups.Add(group);
+            return new[] { group };
+        }
+    }
+}

@@ -1,0 +1,203 @@
+// Stands in for UnityEngine.UI: graphics (Image, Text), selectables (Button, Toggle, Slider), ScrollRect, CanvasScaler,
+// ToggleGroup and LayoutRebuilder. Nothing is drawn: they hold what the code sets, and raise their events.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public virtual Material material { get; set; }
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => (RectTransform)transform;
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public void SetAllDirty() { }
+        public void SetVerticesDirty() { }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
+        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) => color = useAlpha ? target : new Color(target.r, target.g, target.b, color.a);
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        private float _fillAmount = 1;
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
+        public bool preserveAspect { get; set; }
+        public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public virtual string text { get; set; } = "";
+        public int fontSize { get; set; } = 14;
+        public TextAnchor alignment { get; set; }
+        public bool supportRichText { get; set; } = true;
+    }
+
+    public class Mask : UIBehaviour
+    {
+        public bool showMaskGraphic { get; set; } = true;
+    }
+
+    public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color selectedColor { get; set; }
+        public Color disabledColor { get; set; }
+        public float colorMultiplier { get; set; }
+        public float fadeDuration { get; set; }
+        public static ColorBlock defaultColorBlock => new ColorBlock
+        {
+            normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f),
+            selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f
+        };
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        private bool _interactable = true;
+        private ColorBlock _colors = ColorBlock.defaultColorBlock;
+        public Graphic targetGraphic { get; set; }
+        public Transition transition { get; set; } = Transition.ColorTint;
+        public bool interactable { get { return _interactable; } set { _interactable = value; Tint(); } }
+        public ColorBlock colors { get { return _colors; } set { _colors = value; Tint(); } }
+        public bool IsInteractable() => _interactable && GetComponentsInParent<CanvasGroup>().All(g => g.interactable);
+
+        private void Tint()
+        {
+            if (targetGraphic != null && transition == Transition.ColorTint)
+                targetGraphic.color = (_interactable ? _colors.normalColor : _colors.disabledColor) * _colors.colorMultiplier;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        private bool _isOn;
+        private ToggleGroup _group;
+        public Graphic graphic { get; set; }
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get { return _group; }
+            set { _group?._toggles.Remove(this); _group = value; if (value != null) { value._toggles.Add(this); if (_isOn) value.NotifyToggleOn(this); } }
+        }
+
+        public bool isOn { get { return _isOn; } set { Set(value, true); } }
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+        private void Set(bool value, bool notify)
+        {
+            if (_isOn == value) return;
+            if (!value && _group != null && !_group.allowSwitchOff && !_group._toggles.Any(t => t != this && t._isOn)) return;
+            _isOn = value;
+            if (graphic != null) graphic.enabled = value;
+            if (value) _group?.NotifyToggleOn(this);
+            if (notify) onValueChanged.Invoke(value);
+        }
+
+        public void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> _toggles = new List<Toggle>();
+        public bool allowSwitchOff { get; set; }
+        public void NotifyToggleOn(Toggle toggle) { foreach (var t in _toggles.ToArray()) if (t != toggle && t.isOn) { var a = allowSwitchOff; allowSwitchOff = true; t.isOn = false; allowSwitchOff = a; } }
+        public bool AnyTogglesOn() => _toggles.Any(t => t.isOn);
+        public IEnumerable<Toggle> ActiveToggles() => _toggles.Where(t => t.isOn);
+        public void SetAllTogglesOff(bool sendCallback = true) { var a = allowSwitchOff; allowSwitchOff = true; foreach (var t in _toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); allowSwitchOff = a; }
+        public void RegisterToggle(Toggle toggle) { if (!_toggles.Contains(toggle)) _toggles.Add(toggle); }
+        public void UnregisterToggle(Toggle toggle) => _toggles.Remove(toggle);
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        private float _value, _min, _max = 1;
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public bool wholeNumbers { get; set; }
+        public float minValue { get { return _min; } set { _min = value; Set(_value, true); } }
+        public float maxValue { get { return _max; } set { _max = value; Set(_value, true); } }
+        public float value { get { return _value; } set { Set(value, true); } }
+        public float normalizedValue { get { return Mathf.Approximately(_min, _max) ? 0 : Mathf.InverseLerp(_min, _max, _value); } set { value = Mathf.Lerp(_min, _max, value); } }
+        public void SetValueWithoutNotify(float v) => Set(v, false);
+
+        private void Set(float v, bool notify)
+        {
+            v = Mathf.Clamp(v, _min, _max);
+            if (wholeNumbers) v = Mathf.Round(v);
+            if (_value == v) return;
+            _value = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public bool inertia { get; set; } = true;
+        public Vector2 velocity { get; set; }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        private Vector2 _position = new Vector2(0, 1);
+        public Vector2 normalizedPosition { get { return _position; } set { _position = value; onValueChanged.Invoke(value); } }
+        public float horizontalNormalizedPosition { get { return _position.x; } set { normalizedPosition = new Vector2(value, _position.y); } }
+        public float verticalNormalizedPosition { get { return _position.y; } set { normalizedPosition = new Vector2(_position.x, value); } }
+        public void StopMovement() => velocity = Vector2.zero;
+    }
+
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public ScaleMode uiScaleMode { get; set; }
+        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
+        public float matchWidthOrHeight { get; set; }
+    }
+
+    public static class LayoutRebuilder
+    {
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+    }
+}
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}
