@@ -1,7 +1,7 @@
 using System;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.Core.Game.Audio;
-using Zaltanix.ExtensionMethods;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;

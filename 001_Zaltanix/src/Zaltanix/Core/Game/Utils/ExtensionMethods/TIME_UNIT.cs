@@ -1,0 +1,10 @@
+namespace Zaltanix.Core.Game.Utils.ExtensionMethods
+{
+    public enum TIME_UNIT
+    {
+        SECOND,
+        M,
+        H,
+        DAY
+    }
+}
