@@ -14,7 +14,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Spawn
     /// Spawns waves of one character type at random points around itself. The behaviour tree
     /// decides when, and it is ticked manually through Tick.
     /// </summary>
-    [RequireComponent(typeof(BehaviorManager.BehaviorTree))]
+    [RequireComponent(typeof(BehaviorTree))]
     public class SpawnArea : MonoBehaviour, Utils.Behaviours.ITickable
     {
         public string CharacterType;

@@ -3,6 +3,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using UnityEngine.UI;
 using ZombiesWar.Systems.Tutorial;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace Zaltanix.ZombiesWar.Tutorial.Actions
 {

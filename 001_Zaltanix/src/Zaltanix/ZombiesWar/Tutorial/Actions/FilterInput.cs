@@ -4,6 +4,7 @@ using HutongGames.PlayMaker;
 using zaltanix.tutorial;
 using zaltanix.input;
 using UnityEngine.UI;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace Zaltanix.ZombiesWar.Tutorial.Actions
 {

@@ -4,6 +4,7 @@ using HutongGames.PlayMaker;
 using zaltanix.input.actions.touch;
 using Zaltanix.ZombiesWar.Ui.Menus;
 using Zaltanix.ZombiesWar.Utils.Localization;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace Zaltanix.ZombiesWar.Tutorial.Actions
 {

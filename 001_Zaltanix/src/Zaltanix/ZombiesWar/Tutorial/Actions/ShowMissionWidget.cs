@@ -3,6 +3,7 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using Zaltanix.ZombiesWar.Ui;
 using Zaltanix.ZombiesWar.Ui.Menus;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace Zaltanix.ZombiesWar.Tutorial.Actions
 {

@@ -3,6 +3,7 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using zaltanix.tutorial;
 using zaltanix.input;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace Zaltanix.ZombiesWar.Tutorial.Actions
 {

@@ -4,6 +4,7 @@ using Zaltanix.Messaging;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using UnityEngine.UI;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace Zaltanix.ZombiesWar.Tutorial.Actions
 {

@@ -1,0 +1,70 @@
+// Stands in for Behavior Designer's BehaviorTree component and BehaviorManager (BehaviorDesigner.Runtime). A tree is
+// a root task list that Tick runs in order as a sequence does: a task that answers Running is resumed at the next
+// Tick, a failure ends the pass, and a finished pass starts over at the next Tick. The project ticks its trees
+// itself through BehaviorManager.instance.Tick; a disabled tree does not run.
+using System.Collections.Generic;
+using BehaviorDesigner.Runtime.Tasks;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime
+{
+    public class BehaviorTree : MonoBehaviour
+    {
+        public List<Task> RootTasks = new List<Task>();
+
+        private bool _awake;
+        private int _current;
+        private bool _started;
+
+        public TaskStatus Tick()
+        {
+            if (!_awake)
+            {
+                _awake = true;
+                foreach (var task in RootTasks)
+                {
+                    task.Owner = this;
+                    task.OnAwake();
+                }
+            }
+
+            while (_current < RootTasks.Count)
+            {
+                var task = RootTasks[_current];
+                if (!_started)
+                {
+                    _started = true;
+                    task.OnStart();
+                }
+                var status = task.OnUpdate();
+                if (status == TaskStatus.Running)
+                {
+                    return status;
+                }
+                task.OnEnd();
+                _started = false;
+                _current++;
+                if (status == TaskStatus.Failure)
+                {
+                    _current = 0;
+                    return status;
+                }
+            }
+            _current = 0;
+            return TaskStatus.Success;
+        }
+    }
+
+    public class BehaviorManager
+    {
+        public static BehaviorManager instance = new BehaviorManager();
+
+        public void Tick(BehaviorTree tree)
+        {
+            if (tree.enabled)
+            {
+                tree.Tick();
+            }
+        }
+    }
+}
