@@ -16,7 +16,7 @@ namespace BehaviorDesigner.Runtime
         private int _current;
         private bool _started;
 
-        public TaskStatus Tick()
+        internal void Tick()
         {
             if (!_awake)
             {
@@ -39,19 +39,17 @@ namespace BehaviorDesigner.Runtime
                 var status = task.OnUpdate();
                 if (status == TaskStatus.Running)
                 {
-                    return status;
+                    return;
                 }
-                task.OnEnd();
                 _started = false;
                 _current++;
                 if (status == TaskStatus.Failure)
                 {
                     _current = 0;
-                    return status;
+                    return;
                 }
             }
             _current = 0;
-            return TaskStatus.Success;
         }
     }
 

@@ -1,13 +1,11 @@
 // Stands in for Behavior Designer's tasks (BehaviorDesigner.Runtime.Tasks): the base of the actions and conditionals
 // a behaviour tree runs, and the status they answer with.
 using BehaviorDesigner.Runtime;
-using UnityEngine;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus
     {
-        Inactive,
         Failure,
         Success,
         Running
@@ -17,10 +15,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public BehaviorTree Owner { get; set; }
 
-        public GameObject gameObject => Owner.gameObject;
-
-        public Transform transform => Owner.transform;
-
         public virtual void OnAwake() { }
 
         public virtual void OnStart() { }
@@ -29,8 +23,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             return TaskStatus.Success;
         }
-
-        public virtual void OnEnd() { }
     }
 
     public abstract class Action : Task { }
