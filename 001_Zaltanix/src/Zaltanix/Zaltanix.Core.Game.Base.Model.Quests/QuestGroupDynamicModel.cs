@@ -1,0 +1,13 @@
+namespace Zaltanix.Core.Game.Base.Model.Quests
+{
+    /// <summary>
+    /// A quest group the player has; quests holds the ids of its quests.
+    /// </summary>
+    public class QuestGroupDynamicModel
+    {
+        public string id;
+        public string template_id;
+        public int start_date;
+        public string[] quests = new string[0];
+    }
+}

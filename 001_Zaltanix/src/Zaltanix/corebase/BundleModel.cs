@@ -1,0 +1,10 @@
+namespace zaltanix.corebase
+{
+    /// <summary>
+    /// A bundle of the static data.
+    /// </summary>
+    public class BundleModel
+    {
+        public string id;
+    }
+}

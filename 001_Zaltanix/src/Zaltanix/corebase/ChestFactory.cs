@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace zaltanix.corebase
+{
+    public class ChestFactory : Factory<ChestModel>
+    {
+    }
+}

@@ -1,0 +1,22 @@
+namespace zaltanix.corebase
+{
+    /// <summary>
+    /// An item the player holds, joining its template with its saved stack.
+    /// </summary>
+    public class Item
+    {
+        public ItemStaticModel Template { get; private set; }
+        public ItemDynamicModel Data { get; private set; }
+
+        public void Init(ItemStaticModel template, ItemDynamicModel data)
+        {
+            Template = template;
+            Data = data;
+        }
+
+        public string Id
+        {
+            get { return Data.id; }
+        }
+    }
+}
