@@ -12,6 +12,11 @@ using zaltanix.game;
 using zaltanix.resources;
 using zaltanix.server.model;
 using zaltanix.coreserver.friends;
+using Zaltanix.ZombiesWar.Base;
+using Zaltanix.ZombiesWar.Characters;
+using Zaltanix.ZombieWar.Game.Model;
+using Newtonsoft.Json;
+using UnityEngine;
 using Zenject;
 
 namespace Zaltanix.Game
@@ -20,21 +25,25 @@ namespace Zaltanix.Game
 	{
 		public override void InstallBindings ()
 		{
-			// FromResolve points the interface at the single GameStaticModel below, so both types
-			// give the same instance.
-			Container.Bind<IGameStaticModel> ().To<GameStaticModel> ().FromResolve ();
-			Container.Bind<GameStaticModel> ().AsSingle ().NonLazy ();
+			// FromResolve points the interface at the single static model below, so both types
+			// give the same instance. The static data ships in Resources/GameStaticModel.json.
+			Container.Bind<IGameStaticModel> ().To<ZombieWarGameStaticModel> ().FromResolve ();
+			Container.Bind<ZombieWarGameStaticModel> ().FromInstance (JsonConvert.DeserializeObject<ZombieWarGameStaticModel> (Resources.Load<TextAsset> ("GameStaticModel").text)).AsSingle ().NonLazy ();
 
 			// The "localplayer" id keeps the local player's model apart from the unnamed binding,
 			// which makes a new model on every resolve.
-			Container.Bind<GameDynamicModel> ().WithId ("localplayer").AsSingle ().NonLazy ();
-			Container.Bind<GameDynamicModel> ();
+			Container.Bind<ZombiesWarGameDynamicModel> ().WithId ("localplayer").AsSingle ().NonLazy ();
+			Container.Bind<ZombiesWarGameDynamicModel> ();
 			// The id-tagged interface binding shares its single instance with the id-tagged
 			// concrete binding above.
-			Container.Bind<IGameDynamicModel> ().WithId ("localplayer").To<GameDynamicModel> ().AsSingle ().NonLazy ();
+			Container.Bind<IGameDynamicModel> ().WithId ("localplayer").To<ZombiesWarGameDynamicModel> ().AsSingle ().NonLazy ();
 			// Unnamed interface requests resolve the unnamed concrete binding, so each one gets a
 			// fresh model too.
-			Container.Bind<IGameDynamicModel> ().To<GameDynamicModel> ().FromResolve ();
+			Container.Bind<IGameDynamicModel> ().To<ZombiesWarGameDynamicModel> ().FromResolve ();
+
+			// What the dynamic model builds its characters and chests with.
+			Container.Bind<ZombiesWarCharacterFactory> ().AsSingle ();
+			Container.BindFactory<ChestModel, ChestFactory> ();
 		}
 	}
 }

@@ -46,18 +46,18 @@ namespace Zaltanix.ZombiesWar.Base
         {
         }
 
-        private BuildingWarehouse _buildingWarehouse = new BuildingWarehouse();
-        private CharacterWarehouse _characterWarehouse = new CharacterWarehouse();
-        private InventoryWarehouse _inventoryWarehouse = new InventoryWarehouse();
-        private ItemWarehouse _itemWarehouse = new ItemWarehouse();
-        private PlayerWarehouse _playerWarehouse = new PlayerWarehouse();
-        private ArenasWarehouse _arenasWarehouse = new ArenasWarehouse();
-        private IncrementalSalesWarehouse _incrementalSalesWarehouse = new IncrementalSalesWarehouse();
-        private ChestWarehouse _chestWarehouse = new ChestWarehouse();
-        private QuestsGroupsWarehouse _questGroupWarehouse = new QuestsGroupsWarehouse();
-        private QuestsWarehouse _questsWarehouse = new QuestsWarehouse();
-        public readonly ProgressWarehouse ProgressWarehouse = new ProgressWarehouse();
-        public readonly StatisticsWarehouse StatisticsWarehouse = new StatisticsWarehouse();
+        [Inject] private BuildingWarehouse _buildingWarehouse;
+        [Inject] private CharacterWarehouse _characterWarehouse;
+        [Inject] private InventoryWarehouse _inventoryWarehouse;
+        [Inject] private ItemWarehouse _itemWarehouse;
+        [Inject] private PlayerWarehouse _playerWarehouse;
+        [Inject] private ArenasWarehouse _arenasWarehouse;
+        [Inject] private IncrementalSalesWarehouse _incrementalSalesWarehouse;
+        [Inject] private ChestWarehouse _chestWarehouse;
+        [Inject] private QuestsGroupsWarehouse _questGroupWarehouse;
+        [Inject] private QuestsWarehouse _questsWarehouse;
+        [Inject] public readonly ProgressWarehouse ProgressWarehouse;
+        [Inject] public readonly StatisticsWarehouse StatisticsWarehouse;
 
         public BuildingWarehouse BuildingWarehouse => _buildingWarehouse;
         public CharacterWarehouse CharacterWarehouse => _characterWarehouse;
@@ -133,6 +133,7 @@ namespace Zaltanix.ZombiesWar.Base
             RefreshItems();
             RefreshInventories();
             RefreshCharacters();
+            RefreshPlayers();
             RefreshQuestGroups();
             RefreshQuests();
             RefreshChests();
@@ -233,6 +234,23 @@ namespace Zaltanix.ZombiesWar.Base
                 }
             }
             _characterWarehouse.ResolvePending();
+        }
+
+        /// <summary>
+        /// Players link the characters they own, so characters refresh first.
+        /// </summary>
+        protected void RefreshPlayers()
+        {
+            foreach (var modelId in Players)
+            {
+                if (_playerWarehouse.Find(modelId) == null)
+                {
+                    Player model = _zenject.Resolve<Player>();
+                    model.Init(GetPlayer(modelId));
+                    _playerWarehouse.Register(modelId, model);
+                }
+            }
+            _playerWarehouse.ResolvePending();
         }
 
         /// <summary>
