@@ -51,25 +51,14 @@ namespace zaltanix.corebase
         public IEnumerable<string> Quests { get { return _quests.Keys; } }
         public IEnumerable<string> QuestsGroups { get { return _questGroups.Keys; } }
 
-        private static T Get<T>(Dictionary<string, T> table, string id)
-        {
-            T value;
-            if (id != null && table.TryGetValue(id, out value))
-            {
-                return value;
-            }
-
-            return default(T);
-        }
-
-        public TPlayer GetPlayer(string id) { return Get(players, id); }
-        public TCharacter GetCharacter(string id) { return Get(characters, id); }
-        public TItem GetItem(string id) { return Get(items, id); }
-        public TBuilding GetBuilding(string id) { return Get(buildings, id); }
-        public TInventory GetInventory(string id) { return Get(inventories, id); }
-        public TSale GetSale(string id) { return Get(sales, id); }
-        public TQuest GetQuest(string id) { return Get(_quests, id); }
-        public TQuestGroup GetQuestGroup(string id) { return Get(_questGroups, id); }
+        public TPlayer GetPlayer(string id) { return players.GetValueOrDefault(id); }
+        public TCharacter GetCharacter(string id) { return characters.GetValueOrDefault(id); }
+        public TItem GetItem(string id) { return items.GetValueOrDefault(id); }
+        public TBuilding GetBuilding(string id) { return buildings.GetValueOrDefault(id); }
+        public TInventory GetInventory(string id) { return inventories.GetValueOrDefault(id); }
+        public TSale GetSale(string id) { return sales.GetValueOrDefault(id); }
+        public TQuest GetQuest(string id) { return _quests.GetValueOrDefault(id); }
+        public TQuestGroup GetQuestGroup(string id) { return _questGroups.GetValueOrDefault(id); }
 
         public TCharacter GetMainCharacter()
         {

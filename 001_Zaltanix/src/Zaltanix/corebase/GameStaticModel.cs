@@ -49,29 +49,18 @@ namespace zaltanix.corebase
         public IEnumerable<string> Characters { get { return characters.Keys; } }
         public IEnumerable<string> Arenas { get { return arenas.Keys; } }
 
-        private static T Get<T>(Dictionary<string, T> table, string id)
-        {
-            T value;
-            if (id != null && table.TryGetValue(id, out value))
-            {
-                return value;
-            }
-
-            return default(T);
-        }
-
-        public TInApp GetInApp(string id) { return Get(inapps, id); }
-        public TInGame GetInGame(string id) { return Get(ingames, id); }
-        public TResource GetResource(string id) { return Get(resources, id); }
-        public TCharacter GetCharacter(string id) { return Get(characters, id); }
-        public TItem GetItem(string id) { return Get(items, id); }
-        public TBuilding GetBuilding(string id) { return Get(buildings, id); }
-        public TInventory GetInventory(string id) { return Get(inventories, id); }
-        public TArena GetArena(string id) { return Get(arenas, id); }
-        public TQuest GetQuest(string id) { return Get(quests, id); }
-        public TQuestGroup GetQuestGroup(string id) { return Get(questGroups, id); }
-        public ChestStaticModel GetChest(string id) { return Get(chests, id); }
-        public TConfig GetConfiguration() { return Get(config, "config"); }
+        public TInApp GetInApp(string id) { return inapps.GetValueOrDefault(id); }
+        public TInGame GetInGame(string id) { return ingames.GetValueOrDefault(id); }
+        public TResource GetResource(string id) { return resources.GetValueOrDefault(id); }
+        public TCharacter GetCharacter(string id) { return characters.GetValueOrDefault(id); }
+        public TItem GetItem(string id) { return items.GetValueOrDefault(id); }
+        public TBuilding GetBuilding(string id) { return buildings.GetValueOrDefault(id); }
+        public TInventory GetInventory(string id) { return inventories.GetValueOrDefault(id); }
+        public TArena GetArena(string id) { return arenas.GetValueOrDefault(id); }
+        public TQuest GetQuest(string id) { return quests.GetValueOrDefault(id); }
+        public TQuestGroup GetQuestGroup(string id) { return questGroups.GetValueOrDefault(id); }
+        public ChestStaticModel GetChest(string id) { return chests.GetValueOrDefault(id); }
+        public TConfig GetConfiguration() { return config.GetValueOrDefault("config"); }
 
         public Dictionary<string, LevelingStaticModel> GetLeveling()
         {

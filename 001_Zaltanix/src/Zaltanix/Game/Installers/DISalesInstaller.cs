@@ -14,7 +14,7 @@ namespace Zaltanix.Game.Installers
 			// Registers the class under every interface it implements as well as itself, all
 			// backed by one instance.
 			Container.BindAllInterfacesAndSelf<SalesSystem>().To<SalesSystem>().AsSingle();
-			Container.BindAllInterfacesAndSelf<ZombieWarSalesWarehouse>().To<ZombieWarSalesWarehouse>().AsSingle();
+			Container.BindAllInterfacesAndSelf<SalesWarehouse>().To<SalesWarehouse>().AsSingle();
 			// Every Create call on SaleFactory returns a new Sale, exposed as ISale.
 			Container.BindFactory<ISale, SaleFactory>().To<Sale>();
 			Container.BindAllInterfacesAndSelf<IncrementalSalesWarehouse>().To<IncrementalSalesWarehouse>().AsSingle();
