@@ -1,0 +1,247 @@
+// Stand-in for the game's own server: the users it keeps in memory and the work each call asks.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using zaltanix.coreserver.calls;
+
+namespace GameServer
+{
+    public class GameState
+    {
+        private readonly Settings _settings;
+        private readonly Dictionary<string, User> _usersById = new Dictionary<string, User>();
+        private readonly Dictionary<string, User> _usersByDevice = new Dictionary<string, User>();
+        private readonly Dictionary<string, User> _usersBySession = new Dictionary<string, User>();
+        private readonly Dictionary<string, string> _links = new Dictionary<string, string>();
+        private readonly Dictionary<string, Func<User, JObject, JObject, int>> _commands;
+
+        public GameState(Settings settings)
+        {
+            _settings = settings;
+            _commands = new Dictionary<string, Func<User, JObject, JObject, int>>
+            {
+                { "/Battle/Start", (u, p, d) => StartBattle(u, p, d, "ranked") },
+                { "/Battle/StartSolo", (u, p, d) => StartBattle(u, p, d, "solo") },
+                { "/Battle/StartCampaign", (u, p, d) => StartBattle(u, p, d, "campaign") },
+                { "/Battle/End", (u, p, d) => EndBattle(u, p, d, "ranked") },
+                { "/Battle/EndSolo", (u, p, d) => EndBattle(u, p, d, "solo") },
+                { "/Battle/EndCampaign", (u, p, d) => EndBattle(u, p, d, "campaign") },
+                { "/Battle/Cancel", CancelBattle },
+                { "/User/CheckLink", CheckLink },
+                { "/User/UpdateLink", UpdateLink },
+                { "/User/UpdateSquads", UpdateSquads },
+                { "/User/ConvertResourceWithoutLimit", ConvertResource },
+                { "/Progress/Set", SetProgress },
+                { "/Character/LevelUp", LevelUpCharacter },
+                { "/InApp/Purchase", (u, p, d) => ErrorCodes.PurchaseNotPaid },
+                { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
+            };
+        }
+
+        /// <summary>Answers one call: {errorCode, time, data, user}.</summary>
+        public JObject Handle(string command, JObject parameters)
+        {
+            var data = new JObject();
+            User user = null;
+            int error;
+            if (command == "/User/Register")
+            {
+                error = Register(parameters, data, out user);
+            }
+            else if (!_commands.ContainsKey(command))
+            {
+                error = ErrorCodes.UnknownCommand;
+            }
+            else if (!_usersBySession.TryGetValue((string)parameters["session"] ?? "", out user))
+            {
+                error = ErrorCodes.UserDoesNotExist;
+            }
+            else
+            {
+                error = _commands[command](user, parameters, data);
+            }
+
+            var reply = new JObject
+            {
+                ["errorCode"] = error,
+                ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                ["data"] = data
+            };
+            if (error == ErrorCodes.None && user != null)
+            {
+                reply["user"] = JObject.FromObject(user);
+            }
+            return reply;
+        }
+
+        private int Register(JObject p, JObject data, out User user)
+        {
+            var device = (string)p["device"] ?? Guid.NewGuid().ToString();
+            if (!_usersByDevice.TryGetValue(device, out user))
+            {
+                user = new User
+                {
+                    id_user = Guid.NewGuid().ToString("N"),
+                    device = device,
+                    elo = _settings.startingElo,
+                    resources = new Dictionary<string, int>(_settings.startingResources),
+                    characters = new Dictionary<string, int>(_settings.startingCharacters)
+                };
+                user.nick = "Player" + user.id_user.Substring(0, 6);
+                _usersById[user.id_user] = user;
+                _usersByDevice[device] = user;
+            }
+            var session = Guid.NewGuid().ToString("N");
+            _usersBySession[session] = user;
+            data["session"] = session;
+            data["id_user"] = user.id_user;
+            return ErrorCodes.None;
+        }
+
+        private int StartBattle(User user, JObject p, JObject data, string kind)
+        {
+            var battle = new Battle { token = Guid.NewGuid().ToString("N"), kind = kind, enemyElo = _settings.startingElo };
+            if (kind == "ranked")
+            {
+                User enemy;
+                battle.enemyId = (string)p["enemyId"];
+                if (battle.enemyId == null || !_usersById.TryGetValue(battle.enemyId, out enemy))
+                    return ErrorCodes.UserDoesNotExist;
+                battle.enemyElo = enemy.elo;
+            }
+            else if (kind == "solo")
+            {
+                battle.enemyElo = (int?)p["elo"] ?? _settings.startingElo;
+            }
+            else
+            {
+                battle.chapter = (string)p["chapter"];
+                battle.level = (int?)p["level"] ?? 0;
+            }
+            user.battle = battle;
+            data["lastBattleToken"] = battle.token;
+            return ErrorCodes.None;
+        }
+
+        private int EndBattle(User user, JObject p, JObject data, string kind)
+        {
+            var battle = user.battle;
+            if (battle == null || battle.kind != kind || battle.token != (string)p["battleToken"])
+                return ErrorCodes.BattleTokenInvalid;
+            if (kind == "ranked" && (string)p["enemyId"] != battle.enemyId)
+                return ErrorCodes.BattleTokenInvalid;
+            user.battle = null;
+
+            var victory = (string)p["victory"];
+            double score = victory == "true" ? 1 : victory == "draw" ? 0.5 : 0;
+            int gold = victory == "true" ? _settings.winGold : victory == "draw" ? _settings.drawGold : 0;
+            int eloDelta = 0;
+            if (kind == "campaign")
+            {
+                int reached;
+                if (score == 1 && (!user.progress.TryGetValue(battle.chapter ?? "", out reached) || reached < battle.level + 1))
+                    user.progress[battle.chapter ?? ""] = battle.level + 1;
+            }
+            else
+            {
+                double expected = 1 / (1 + Math.Pow(10, (battle.enemyElo - user.elo) / 400.0));
+                eloDelta = (int)Math.Round(_settings.eloK * (score - expected));
+                user.elo += eloDelta;
+            }
+
+            var prizes = new JArray();
+            if (gold > 0)
+            {
+                Grant(user, "gold", gold);
+                prizes.Add(new JObject { ["Type"] = "resource", ["json"] = "gold", ["value"] = gold, ["is_new"] = false });
+            }
+            data["eloDelta"] = eloDelta;
+            data["battleEndGacha"] = prizes;
+            return ErrorCodes.None;
+        }
+
+        private int CancelBattle(User user, JObject p, JObject data)
+        {
+            user.battle = null;
+            return ErrorCodes.None;
+        }
+
+        private int CheckLink(User user, JObject p, JObject data)
+        {
+            string idUser;
+            if (!_links.TryGetValue((string)p["id"] ?? "", out idUser))
+                return ErrorCodes.SocialNetworkLinkDoesNotExist;
+            data["id_user"] = idUser;
+            return ErrorCodes.None;
+        }
+
+        private int UpdateLink(User user, JObject p, JObject data)
+        {
+            if ((string)p["idUser"] != user.id_user || p["id"] == null)
+                return ErrorCodes.BadParameters;
+            _links[(string)p["id"]] = user.id_user;
+            return ErrorCodes.None;
+        }
+
+        private int UpdateSquads(User user, JObject p, JObject data)
+        {
+            var squads = p["squads"] as JArray;
+            if (squads == null)
+                return ErrorCodes.BadParameters;
+            user.squads = squads.ToObject<string[][]>();
+            return ErrorCodes.None;
+        }
+
+        private int ConvertResource(User user, JObject p, JObject data)
+        {
+            var resource = (string)p["resource"];
+            int amount = (int?)p["amount"] ?? 0;
+            double rate;
+            if (resource == null || amount <= 0 || !_settings.premiumPerUnit.TryGetValue(resource, out rate))
+                return ErrorCodes.BadParameters;
+            int cost = (int)Math.Ceiling(amount * rate);
+            if (!Spend(user, _settings.premiumResource, cost))
+                return ErrorCodes.NotEnoughResources;
+            Grant(user, resource, amount);
+            return ErrorCodes.None;
+        }
+
+        private int SetProgress(User user, JObject p, JObject data)
+        {
+            var chapter = (string)p["chapter"];
+            if (chapter == null || p["currentLevel"] == null)
+                return ErrorCodes.BadParameters;
+            user.progress[chapter] = (int)p["currentLevel"];
+            return ErrorCodes.None;
+        }
+
+        private int LevelUpCharacter(User user, JObject p, JObject data)
+        {
+            var id = (string)p["character_id"] ?? "";
+            int level;
+            if (!user.characters.TryGetValue(id, out level))
+                return ErrorCodes.CharacterDoesNotExist;
+            if (!Spend(user, "gold", _settings.levelUpGold * level))
+                return ErrorCodes.NotEnoughResources;
+            user.characters[id] = level + 1;
+            return ErrorCodes.None;
+        }
+
+        private static void Grant(User user, string resource, int amount)
+        {
+            int have;
+            user.resources.TryGetValue(resource, out have);
+            user.resources[resource] = have + amount;
+        }
+
+        private static bool Spend(User user, string resource, int amount)
+        {
+            int have;
+            user.resources.TryGetValue(resource, out have);
+            if (have < amount)
+                return false;
+            user.resources[resource] = have - amount;
+            return true;
+        }
+    }
+}

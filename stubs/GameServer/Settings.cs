@@ -1,0 +1,19 @@
+// Stand-in for the game's own server: the starting data and rules it plays by (settings.json).
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class Settings
+    {
+        public int port = 8080;
+        public int startingElo = 1200;
+        public Dictionary<string, int> startingResources = new Dictionary<string, int>();
+        public Dictionary<string, int> startingCharacters = new Dictionary<string, int>();
+        public string premiumResource = "gems";
+        public Dictionary<string, double> premiumPerUnit = new Dictionary<string, double>();
+        public int eloK = 32;
+        public int winGold;
+        public int drawGold;
+        public int levelUpGold;
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the game's own server: one player's state as the server keeps it.
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace GameServer
+{
+    public class User
+    {
+        public string id_user;
+        public string nick;
+        public int elo;
+        public Dictionary<string, int> resources = new Dictionary<string, int>();
+        public string[][] squads = new string[3][];
+        public Dictionary<string, int> characters = new Dictionary<string, int>();
+        public Dictionary<string, int> progress = new Dictionary<string, int>();
+
+        [JsonIgnore] public string device;
+        [JsonIgnore] public Battle battle;
+    }
+
+    public class Battle
+    {
+        public string token;
+        public string kind;
+        public string enemyId;
+        public int enemyElo;
+        public string chapter;
+        public int level;
+    }
+}
