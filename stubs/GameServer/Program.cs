@@ -1,5 +1,5 @@
 // Stand-in for the game's own server: entry point. Listens on 127.0.0.1 at the port given by
-// "--port N" or settings.json and answers the game's server calls from the state GameState keeps.
+// "--port N" or GameServer.settings.json and answers the game's server calls from the state GameState keeps.
 using System;
 using System.IO;
 using System.Net;
@@ -13,7 +13,7 @@ namespace GameServer
     {
         public static void Main(string[] args)
         {
-            var settingsPath = Path.Combine(AppContext.BaseDirectory, "settings.json");
+            var settingsPath = Path.Combine(AppContext.BaseDirectory, "GameServer.settings.json");
             var settings = JsonConvert.DeserializeObject<Settings>(File.ReadAllText(settingsPath));
             for (int i = 0; i + 1 < args.Length; i++)
             {

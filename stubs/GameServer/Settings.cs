@@ -1,4 +1,4 @@
-// Stand-in for the game's own server: the starting data and rules it plays by (settings.json).
+// Stand-in for the game's own server: the starting data and rules it plays by (GameServer.settings.json).
 using System.Collections.Generic;
 
 namespace GameServer

@@ -8,6 +8,7 @@ using System;
 using Zaltanix.ZombieWar.Utils;
 using Zaltanix.Quest;
 using Zaltanix.ZombiesWar.User;
+using Zaltanix.ZombiesWar.Gameplay;
 using Zenject;
 
 namespace Zaltanix.ZombieWar.Gameplay
@@ -30,6 +31,9 @@ namespace Zaltanix.ZombieWar.Gameplay
 
         [Inject(Id = "localplayer")]
         public UserModel player;
+        
+        [Inject]
+        public BattleData battleData;
         
         [Inject]
         public CallBattleEnd(CoreServerSettings settings) : base()
@@ -56,9 +60,9 @@ namespace Zaltanix.ZombieWar.Gameplay
         public override void Call(Action<CallBase> actionOnOk = null, Action<CallBase> actionOnFail = null)
         {
             // Token and time are added at send time, not in the constructor, so the latest battle
-            // token and the current server time go out. Requires player to be a
-            // ZombiesWarUserModel.
-            AddParameter("battleToken", ((ZombiesWarUserModel)player).lastBattleToken);
+            // token and the current server time go out. The token is the one the start call
+            // stored in BattleData.
+            AddParameter("battleToken", battleData.LastBattleToken);
             AddParameter<int>("time", _serverTimeController.GetServerTimestamp());
 
             base.Call(actionOnOk, actionOnFail);

@@ -1,0 +1,39 @@
+using Newtonsoft.Json.Linq;
+using zaltanix.coreserver.calls;
+using Zenject;
+
+namespace zaltanix.coreserver.calls.user
+{
+    /// <summary>
+    /// Registers the device with the server, or logs it in when already known; the session in
+    /// the reply is kept in CoreServerSettings for the calls that follow.
+    /// </summary>
+    public class CallUserRegister : CallBase
+    {
+        #region Parameters Out
+        public string session;
+        #endregion
+
+        #region Constructor
+        [Inject]
+        public CallUserRegister() : base()
+        {
+            command = "/User/Register";
+        }
+        #endregion
+
+        public string device { set { AddParameter("device", value); } }
+
+        #region ServerCall Methods
+        protected override void OnReply(JObject reply)
+        {
+            base.OnReply(reply);
+            _coreServerSettings.session = session;
+        }
+        #endregion
+
+        public class Factory : CallCreator<CallUserRegister>
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace zaltanix.coreserver.gachas
+{
+    public enum GachaType
+    {
+        empty,
+        item,
+        resource,
+        character
+    }
+}
