@@ -70,6 +70,11 @@ namespace GameServer
             if (error == ErrorCodes.None && user != null)
             {
                 reply["user"] = JObject.FromObject(user);
+                reply["dynamic"] = new JObject
+                {
+                    ["characters"] = JObject.FromObject(user.characters),
+                    ["progress"] = JObject.FromObject(user.progress)
+                };
             }
             return reply;
         }
@@ -85,9 +90,13 @@ namespace GameServer
                     device = device,
                     elo = _settings.startingElo,
                     resources = new Dictionary<string, int>(_settings.startingResources),
-                    characters = new Dictionary<string, int>(_settings.startingCharacters)
                 };
                 user.nick = "Player" + user.id_user.Substring(0, 6);
+                foreach (var template in _settings.startingCharacters)
+                {
+                    var character = new Character { id = Guid.NewGuid().ToString("N"), templateId = template, level = 1 };
+                    user.characters[character.id] = character;
+                }
                 _usersById[user.id_user] = user;
                 _usersByDevice[device] = user;
             }
@@ -138,9 +147,8 @@ namespace GameServer
             int eloDelta = 0;
             if (kind == "campaign")
             {
-                int reached;
-                if (score == 1 && (!user.progress.TryGetValue(battle.chapter ?? "", out reached) || reached < battle.level + 1))
-                    user.progress[battle.chapter ?? ""] = battle.level + 1;
+                if (score == 1 && ProgressOf(user, battle.chapter).currentLevel < battle.level + 1)
+                    ProgressOf(user, battle.chapter).currentLevel = battle.level + 1;
             }
             else
             {
@@ -211,20 +219,30 @@ namespace GameServer
             var chapter = (string)p["chapter"];
             if (chapter == null || p["currentLevel"] == null)
                 return ErrorCodes.BadParameters;
-            user.progress[chapter] = (int)p["currentLevel"];
+            ProgressOf(user, chapter).currentLevel = (int)p["currentLevel"];
             return ErrorCodes.None;
         }
 
         private int LevelUpCharacter(User user, JObject p, JObject data)
         {
-            var id = (string)p["character_id"] ?? "";
-            int level;
-            if (!user.characters.TryGetValue(id, out level))
+            Character character;
+            if (!user.characters.TryGetValue((string)p["character_id"] ?? "", out character))
                 return ErrorCodes.CharacterDoesNotExist;
-            if (!Spend(user, "gold", _settings.levelUpGold * level))
+            if (!Spend(user, "gold", _settings.levelUpGold * character.level))
                 return ErrorCodes.NotEnoughResources;
-            user.characters[id] = level + 1;
+            character.level++;
             return ErrorCodes.None;
+        }
+
+        private static Progress ProgressOf(User user, string templateId)
+        {
+            Progress progress;
+            if (!user.progress.TryGetValue(templateId ?? "", out progress))
+            {
+                progress = new Progress { templateId = templateId ?? "" };
+                user.progress[progress.templateId] = progress;
+            }
+            return progress;
         }
 
         private static void Grant(User user, string resource, int amount)

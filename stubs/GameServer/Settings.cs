@@ -8,7 +8,7 @@ namespace GameServer
         public int port = 8080;
         public int startingElo = 1200;
         public Dictionary<string, int> startingResources = new Dictionary<string, int>();
-        public Dictionary<string, int> startingCharacters = new Dictionary<string, int>();
+        public List<string> startingCharacters = new List<string>();
         public string premiumResource = "gems";
         public Dictionary<string, double> premiumPerUnit = new Dictionary<string, double>();
         public int eloK = 32;

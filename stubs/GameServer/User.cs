@@ -11,11 +11,24 @@ namespace GameServer
         public int elo;
         public Dictionary<string, int> resources = new Dictionary<string, int>();
         public string[][] squads = new string[3][];
-        public Dictionary<string, int> characters = new Dictionary<string, int>();
-        public Dictionary<string, int> progress = new Dictionary<string, int>();
 
+        [JsonIgnore] public Dictionary<string, Character> characters = new Dictionary<string, Character>();
+        [JsonIgnore] public Dictionary<string, Progress> progress = new Dictionary<string, Progress>();
         [JsonIgnore] public string device;
         [JsonIgnore] public Battle battle;
+    }
+
+    public class Character
+    {
+        public string id;
+        public string templateId;
+        public int level;
+    }
+
+    public class Progress
+    {
+        public string templateId;
+        public int currentLevel;
     }
 
     public class Battle

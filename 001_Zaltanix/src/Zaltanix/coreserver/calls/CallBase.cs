@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -107,18 +108,71 @@ namespace zaltanix.coreserver.calls
         /// </summary>
         protected virtual void OnReply(JObject reply)
         {
-            if (reply["data"] is JObject data)
+            Sync(this, reply["data"] as JObject);
+            Sync(_localUserModel, reply["user"] as JObject);
+            Sync(_localDynamicModel, reply["dynamic"] as JObject);
+        }
+
+        /// <summary>
+        /// Writes the server's values into a model in place, by field or property name (or its
+        /// JsonProperty name). A reactive value (one with a settable Value) keeps its instance, so
+        /// its subscribers see the change; dictionaries are merged by key.
+        /// </summary>
+        private static void Sync(object model, JObject values)
+        {
+            if (model == null || values == null)
             {
-                JsonConvert.PopulateObject(data.ToString(), this);
+                return;
             }
-            if (_localUserModel != null && reply["user"] is JObject user)
+
+            foreach (var value in values.Properties())
             {
-                JsonConvert.PopulateObject(user.ToString(), _localUserModel);
+                for (var type = model.GetType(); type != null; type = type.BaseType)
+                {
+                    var member = Array.Find(type.GetMembers(MemberBindings), m => MemberName(m) == value.Name);
+                    if (member is FieldInfo field)
+                    {
+                        field.SetValue(model, SyncValue(field.GetValue(model), field.FieldType, value.Value));
+                        break;
+                    }
+                    if (member is PropertyInfo property && property.CanWrite && property.GetIndexParameters().Length == 0)
+                    {
+                        var current = property.CanRead ? property.GetValue(model) : null;
+                        property.SetValue(model, SyncValue(current, property.PropertyType, value.Value));
+                        break;
+                    }
+                }
             }
-            if (_localDynamicModel != null && reply["dynamic"] is JObject dynamic)
+        }
+
+        private const BindingFlags MemberBindings = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        private static string MemberName(MemberInfo member)
+        {
+            var jsonProperty = member.GetCustomAttribute<JsonPropertyAttribute>();
+            return jsonProperty != null && jsonProperty.PropertyName != null ? jsonProperty.PropertyName : member.Name;
+        }
+
+        private static object SyncValue(object current, Type type, JToken token)
+        {
+            var reactiveValue = type.GetProperty("Value");
+            if (token is JValue && reactiveValue != null && reactiveValue.CanWrite)
             {
-                JsonConvert.PopulateObject(dynamic.ToString(), _localDynamicModel);
+                current = current ?? Activator.CreateInstance(type);
+                reactiveValue.SetValue(current, token.ToObject(reactiveValue.PropertyType));
+                return current;
             }
+            if (current is IDictionary dictionary && token is JObject entries && type.IsGenericType)
+            {
+                var entryType = type.GetGenericArguments()[1];
+                foreach (var entry in entries.Properties())
+                {
+                    var existing = dictionary.Contains(entry.Name) ? dictionary[entry.Name] : null;
+                    dictionary[entry.Name] = SyncValue(existing, entryType, entry.Value);
+                }
+                return current;
+            }
+            return token.ToObject(type);
         }
     }
 }
