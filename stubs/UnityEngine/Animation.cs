@@ -80,6 +80,7 @@ namespace UnityEngine
     public class AnimationCurve
     {
         private List<Keyframe> _keys;
+        public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { _keys = keys.OrderBy(k => k.time).ToList(); }
         public Keyframe[] keys { get { return _keys.ToArray(); } set { _keys = value.OrderBy(k => k.time).ToList(); } }
         public int length => _keys.Count;

@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> Invokes = new List<Invocation>();
         private static readonly List<(Object obj, double at)> _destroys = new List<(Object, double)>();
-        private static readonly List<GameObject> _pendingWake = new List<GameObject>();
+        private static readonly List<GameObject> _pendingWake = new List<GameObject>(), _pendingFill = new List<GameObject>();
         private static readonly List<(string name, Action build)> _scenes = new List<(string, Action)>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static int _deferDepth;
@@ -31,7 +31,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in Objects.Where(g => g._transform._parent == null).ToArray()) DestroyNow(go);
-            Objects.Clear(); Behaviours.Clear(); Coroutines.Clear(); Invokes.Clear(); _destroys.Clear(); _pendingWake.Clear();
+            Objects.Clear(); Behaviours.Clear(); Coroutines.Clear(); Invokes.Clear(); _destroys.Clear(); _pendingWake.Clear(); _pendingFill.Clear();
             _deferDepth = 0; _activeScene = -1; _sceneToLoad = null;
             Time._time = Time._unscaledTime = Time._realtime = Time._fixedTime = _levelLoadTime = 0;
             Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
@@ -166,9 +166,15 @@ namespace UnityEngine
         internal static void Defer(Action build)
         {
             _deferDepth++;
-            try { build(); }
+            try
+            {
+                build();
+                if (_deferDepth == 1)
+                    for (int i = 0; i < _pendingFill.Count; i++) Fill(_pendingFill[i], 2);
+            }
             finally
             {
+                if (_deferDepth == 1) _pendingFill.Clear();
                 if (--_deferDepth == 0)
                 {
                     var pending = _pendingWake.ToArray();
@@ -368,7 +374,7 @@ namespace UnityEngine
                 result._name = src._name + "(Clone)";
                 foreach (var pair in map.ToArray()) if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
                 if (parent != null) result._transform.SetParent(parent, worldPositionStays);
-                Fill(result, 2);
+                _pendingFill.Add(result);
             });
             return result;
         }
@@ -446,7 +452,7 @@ namespace UnityEngine
             {
                 var go = new GameObject(name ?? type.Name);
                 c = go.AddComponent(type);
-                Fill(go, 2);
+                _pendingFill.Add(go);
             });
             return c;
         }
@@ -459,24 +465,35 @@ namespace UnityEngine
             {
                 if (c.GetType().Assembly == typeof(Object).Assembly) continue;
                 foreach (var f in AllFields(c.GetType()).Where(IsSerialized))
-                {
-                    if (f.GetValue(c) != null) continue;
-                    var ft = f.FieldType;
-                    if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
-                    else if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, Placeholder(ft, f.Name, go, depth));
-                }
+                    if (f.GetValue(c) == null)
+                        f.SetValue(c, typeof(Object).IsAssignableFrom(f.FieldType) ? Placeholder(f.FieldType, f.Name, c, depth) : Blank(f.FieldType, 0));
             }
             foreach (Transform child in go._transform) Fill(child.gameObject, depth);
         }
 
-        private static Object Placeholder(Type type, string name, GameObject holder, int depth)
+        /// <summary>What Unity's serializer gives a field it holds no value for: "", an empty array or list, a new serializable object.</summary>
+        private static object Blank(Type type, int depth)
         {
+            if (type == typeof(string)) return "";
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (depth > 7 || !type.IsClass || type.IsAbstract || !type.IsSerializable || typeof(Delegate).IsAssignableFrom(type) || type.Assembly == typeof(object).Assembly) return null;
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            var o = Activator.CreateInstance(type, true);
+            foreach (var f in AllFields(type).Where(IsSerialized))
+                if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, Blank(f.FieldType, depth + 1));
+            return o;
+        }
+
+        private static Object Placeholder(Type type, string name, Component owner, int depth)
+        {
+            var holder = owner.gameObject;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 if (type != typeof(GameObject) && type != typeof(Transform) && type != typeof(RectTransform))
                 {
-                    var own = FindObjects(type, false).FirstOrDefault(o => !((Component)o).gameObject._placeholder);
+                    var own = InChildren(holder, type, true).FirstOrDefault(o => o != owner)
+                        ?? FindObjects(type, false).FirstOrDefault(o => o != owner && !((Component)o).gameObject._placeholder);
                     if (own != null) return own;
                 }
                 if (type.IsAbstract || type.IsInterface) return null;

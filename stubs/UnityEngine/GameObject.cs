@@ -58,7 +58,7 @@ namespace UnityEngine
                 foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             if (type == typeof(Transform)) return _transform;
-            if ((type == typeof(RectTransform) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(type)) && !(_transform is RectTransform))
+            if ((type == typeof(RectTransform) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(Canvas)) && !(_transform is RectTransform))
             {
                 var rt = new RectTransform();
                 rt.TakeOver(_transform);

@@ -15,15 +15,99 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
+    /// <summary>The current EventSystem; each frame it sends the host's pointer (Input's mouse, button 0) to the topmost UI graphic under it.</summary>
     public class EventSystem : UIBehaviour
     {
         private static EventSystem _current;
+        private PointerEventData _pointer;
         public static EventSystem current { get { return _current != null ? _current : (_current = FindObjectOfType<EventSystem>()); } set { _current = value; } }
         public GameObject currentSelectedGameObject { get; private set; }
         public bool sendNavigationEvents { get; set; } = true;
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => false;
+        public bool IsPointerOverGameObject() => Raycast(Input.mousePosition) != null;
         private void OnEnable() { if (_current == null) _current = this; }
+
+        private void Update()
+        {
+            if (current != this) return;
+            Vector2 position = Input.mousePosition;
+            if (Input.GetMouseButtonDown(0))
+            {
+                var hit = Raycast(position);
+                _pointer = new PointerEventData(this) { position = position, pressPosition = position, pointerId = -1, clickCount = 1 };
+                _pointer.pointerPress = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(_pointer)) ?? Handler<IPointerClickHandler>(hit);
+                _pointer.pointerDrag = Handler<IDragHandler>(hit);
+                SetSelectedGameObject(_pointer.pointerPress);
+            }
+            else if (_pointer != null && Input.GetMouseButton(0) && position != _pointer.position)
+            {
+                _pointer.delta = position - _pointer.position;
+                _pointer.position = position;
+                if (_pointer.pointerDrag != null && !_pointer.dragging) { _pointer.dragging = true; Execute<IBeginDragHandler>(_pointer.pointerDrag, h => h.OnBeginDrag(_pointer)); }
+                if (_pointer.dragging) Execute<IDragHandler>(_pointer.pointerDrag, h => h.OnDrag(_pointer));
+            }
+            if (_pointer != null && Input.GetMouseButtonUp(0))
+            {
+                _pointer.position = position;
+                Execute<IPointerUpHandler>(_pointer.pointerPress, h => h.OnPointerUp(_pointer));
+                if (!_pointer.dragging && Handler<IPointerClickHandler>(Raycast(position)) == _pointer.pointerPress)
+                    Execute<IPointerClickHandler>(_pointer.pointerPress, h => h.OnPointerClick(_pointer));
+                if (_pointer.dragging) Execute<IEndDragHandler>(_pointer.pointerDrag, h => h.OnEndDrag(_pointer));
+                _pointer = null;
+            }
+        }
+
+        private static GameObject Handler<T>(GameObject go)
+        {
+            for (var t = go?.transform; t != null; t = t.parent)
+                if (t.GetComponent<T>() != null) return t.gameObject;
+            return null;
+        }
+
+        private static GameObject Execute<T>(GameObject go, Action<T> call) where T : class
+        {
+            var target = Handler<T>(go);
+            if (target == null) return null;
+            foreach (var h in target.GetComponents<T>()) if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h);
+            return target;
+        }
+
+        /// <summary>The topmost active raycast-target graphic whose rectangle holds the screen point (later in the hierarchy is on top).</summary>
+        private static GameObject Raycast(Vector2 screen)
+        {
+            UI.Graphic best = null;
+            List<int> bestOrder = null;
+            foreach (var g in FindObjectsOfType<UI.Graphic>())
+            {
+                var canvas = g.canvas;
+                if (!g.raycastTarget || !g.isActiveAndEnabled || canvas == null || !Contains(g, canvas, screen)) continue;
+                if (Array.Exists(g.GetComponentsInParent<CanvasGroup>(), cg => !cg.blocksRaycasts)) continue;
+                var order = new List<int> { canvas.sortingOrder };
+                var path = new List<int>();
+                for (var t = g.transform; t != null; t = t.parent) path.Insert(0, t.GetSiblingIndex());
+                order.AddRange(path);
+                if (bestOrder == null || Compare(order, bestOrder) > 0) { best = g; bestOrder = order; }
+            }
+            return best?.gameObject;
+        }
+
+        private static int Compare(List<int> a, List<int> b)
+        {
+            for (int i = 0; i < Math.Min(a.Count, b.Count); i++) if (a[i] != b[i]) return a[i].CompareTo(b[i]);
+            return a.Count.CompareTo(b.Count);
+        }
+
+        private static bool Contains(UI.Graphic g, Canvas canvas, Vector2 screen)
+        {
+            var corners = new Vector3[4];
+            g.rectTransform.GetWorldCorners(corners);
+            var root = canvas.rootCanvas;
+            var camera = root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera;
+            Vector2 Screen(Vector3 p) => camera != null ? (Vector2)camera.WorldToScreenPoint(p)
+                : (Vector2)root.transform.InverseTransformPoint(p) + new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height) * 0.5f;
+            var a = Screen(corners[0]); var b = Screen(corners[2]);
+            return screen.x >= Math.Min(a.x, b.x) && screen.x <= Math.Max(a.x, b.x) && screen.y >= Math.Min(a.y, b.y) && screen.y <= Math.Max(a.y, b.y);
+        }
     }
 
     public class BaseEventData
