@@ -57,7 +57,7 @@ public class TestGameAnalytics : MonoBehaviour
 
 			// Resource
 			IntegrationTest.Assert( 
-				_analyticsProvider.SendEvent( new ResourceEvent( ResourceEvent.EType.SOURCE, "pack", "gems_pack_01", 10, "gems" ) ),
+				_analyticsProvider.SendEvent( new ResourceEvent( ResourceEvent.EType.Source, "pack", "gems_pack_01", 10, "gems" ) ),
 				"Resource event failed");
 		}
 

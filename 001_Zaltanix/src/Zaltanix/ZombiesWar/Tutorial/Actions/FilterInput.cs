@@ -65,7 +65,7 @@ namespace Zaltanix.ZombiesWar.Tutorial.Actions
                 Button uiButton = co.GetComponent<Button>();
                 if (uiButton != null)
                 {
-                    StartCoroutine(inputModule.WaitAndTimeout(() => {
+                    inputModule.StartCoroutine(inputModule.WaitAndTimeout(() => {
                         uiButton.onClick.Invoke();
                          Fsm.Event("OnTouchHandled");
                     }));

@@ -188,7 +188,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
             additionalReward.gameObject.SetActive(false);
             _exitButton.GetComponent<CanvasGroup>().alpha = 0;
             
-            _audioSystem.Stop(AudioSystem.ECategory.effects);
+            _audioSystem.Stop(AudioSystem.ECategory.FX);
             // A draw also plays _loseSound, because only Win is tested and _drawSound is not read
             // here.
             var soundToPlay = _battleData.Result ==  BattleData.ResultType.Win ? _winSound : _loseSound;

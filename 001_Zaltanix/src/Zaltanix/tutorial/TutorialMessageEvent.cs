@@ -1,0 +1,14 @@
+using Zaltanix.Messaging;
+
+namespace zaltanix.tutorial
+{
+    public class TutorialMessageEvent : IMessageBusEvent
+    {
+        public readonly MESSAGE_EVENTS messageEvent;
+
+        public TutorialMessageEvent(MESSAGE_EVENTS messageEvent)
+        {
+            this.messageEvent = messageEvent;
+        }
+    }
+}
