@@ -4,7 +4,7 @@ namespace zaltanix.tutorial
 {
     public class TutorialMessageEvent : IMessageBusEvent
     {
-        public readonly MESSAGE_EVENTS messageEvent;
+        public MESSAGE_EVENTS messageEvent;
 
         public TutorialMessageEvent(MESSAGE_EVENTS messageEvent)
         {

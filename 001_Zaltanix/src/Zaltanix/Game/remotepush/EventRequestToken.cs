@@ -2,10 +2,10 @@ using Zaltanix.Messaging;
 
 namespace zaltanix.game.remotepush
 {
-    /// <summary>
-    /// Asks for the device's push notification token.
-    /// </summary>
-    public class EventRequestToken : IMessageBusEvent
-    {
-    }
+  /// <summary>
+  /// Asks, on the global bus, for the device's push notification token.
+  /// </summary>
+  public class EventRequestToken : IMessageBusEvent
+  {
+  }
 }

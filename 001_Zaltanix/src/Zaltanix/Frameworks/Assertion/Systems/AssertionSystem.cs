@@ -1,45 +1,41 @@
+using System;
 using UnityEngine;
-using Zaltanix.Core.Analytics;
-using Zenject;
 
 namespace Zaltanix.Frameworks.Assertion.Systems
 {
     public class AssertionSystem : IAssertionSystem
     {
-        [Inject]
-        private IAnalyticsProvider _analyticsProvider;
-
-        public bool IsEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT)
+        public bool IsEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.EXCEPTION)
         {
             return Check(Equals(expected, actual), message, mode);
         }
 
-        public bool IsNotEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT)
+        public bool IsNotEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.EXCEPTION)
         {
             return Check(!Equals(expected, actual), message, mode);
         }
 
-        public bool IsTrue(bool value, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT)
+        public bool IsTrue(bool condition, string message, EErrorMode mode = EErrorMode.EXCEPTION)
         {
-            return Check(value, message, mode);
+            return Check(condition, message, mode);
         }
 
-        public bool IsFalse(bool value, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT)
+        public bool IsFalse(bool condition, string message, EErrorMode mode = EErrorMode.EXCEPTION)
         {
-            return Check(!value, message, mode);
+            return Check(!condition, message, mode);
         }
 
-        private bool Check(bool holds, string message, EErrorMode mode)
+        private static bool Check(bool holds, string message, EErrorMode mode)
         {
-            if (!holds)
+            if (holds) return true;
+
+            if (mode == EErrorMode.JUST_LOG)
             {
-                Debug.LogError("#Assertion# " + message);
-                if (mode == EErrorMode.LOG_AND_REPORT)
-                {
-                    _analyticsProvider.SendEvent(new ErrorEvent("assertion", ErrorEvent.ESeverity.ERROR, message));
-                }
+                Debug.LogError(message);
+                return false;
             }
-            return holds;
+
+            throw new Exception(message);
         }
     }
 }

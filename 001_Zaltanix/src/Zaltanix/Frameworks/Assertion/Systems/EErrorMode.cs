@@ -1,11 +1,10 @@
 namespace Zaltanix.Frameworks.Assertion.Systems
 {
-    /// <summary>
-    /// What a failed assertion does: log only, or log and report it to analytics.
-    /// </summary>
     public enum EErrorMode
     {
-        LOG_AND_REPORT,
+        /// <summary>A failed assertion throws.</summary>
+        EXCEPTION,
+        /// <summary>A failed assertion is only logged.</summary>
         JUST_LOG
     }
 }

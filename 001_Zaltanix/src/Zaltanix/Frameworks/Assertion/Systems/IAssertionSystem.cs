@@ -1,16 +1,16 @@
 namespace Zaltanix.Frameworks.Assertion.Systems
 {
     /// <summary>
-    /// Checks that report a failure with the message given; each returns whether the check held.
+    /// Each check returns whether it held; a failed one reports its message as the mode says.
     /// </summary>
     public interface IAssertionSystem
     {
-        bool IsEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT);
+        bool IsEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.EXCEPTION);
 
-        bool IsNotEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT);
+        bool IsNotEqual(object expected, object actual, string message, EErrorMode mode = EErrorMode.EXCEPTION);
 
-        bool IsTrue(bool value, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT);
+        bool IsTrue(bool condition, string message, EErrorMode mode = EErrorMode.EXCEPTION);
 
-        bool IsFalse(bool value, string message, EErrorMode mode = EErrorMode.LOG_AND_REPORT);
+        bool IsFalse(bool condition, string message, EErrorMode mode = EErrorMode.EXCEPTION);
     }
 }
