@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Zaltanix.Core.Analytics;
 using zaltanix.corebase;
 using zaltanix.coreserver.calls;

@@ -5,11 +5,11 @@ namespace Zaltanix.Core.Game.Utils
     public static class LanguageUtil
     {
         /// <summary>
-        /// The language the device is set to.
+        /// The name of the language the device is set to, e.g. "English".
         /// </summary>
-        public static SystemLanguage GetDeviceLanguage()
+        public static string GetDeviceLanguage()
         {
-            return Application.systemLanguage;
+            return Application.systemLanguage.ToString();
         }
     }
 }

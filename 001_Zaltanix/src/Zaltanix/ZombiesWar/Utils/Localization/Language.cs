@@ -32,9 +32,8 @@ namespace Zaltanix.ZombiesWar.Utils.Localization
             if (_sheets == null)
             {
                 var asset = Resources.Load<TextAsset>(ResourcePath);
-                _sheets = asset != null
-                    ? JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(asset.text)
-                    : new Dictionary<string, Dictionary<string, string>>();
+                _sheets = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(asset.text ?? "")
+                    ?? new Dictionary<string, Dictionary<string, string>>();
             }
 
             Dictionary<string, string> texts;

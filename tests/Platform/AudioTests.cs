@@ -1,0 +1,89 @@
+using System.Linq;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.Audio;
+using Xunit;
+using Zaltanix.Core.Game.Audio;
+using Zaltanix.ZombiesWar.Audio;
+
+namespace Zaltanix.Tests.Platform
+{
+    [Collection("Engine")]
+    public class AudioTests
+    {
+        private static ZombiesWarAudioSystem CreateAudioSystem(bool firstRun = true)
+        {
+            Engine.Reset();
+            if (firstRun)
+            {
+                PlayerPrefs.DeleteAll();
+            }
+            var audio = Engine.CreateSceneObject<ZombiesWarAudioSystem>();
+            var music = new AudioMixer();
+            audio.categoriesSetup = new[]
+            {
+                new AudioSystem.CategorySetup { category = AudioSystem.ECategory.ARENA_MUSIC, maxSimultaneousSounds = 1, Volume = 1f },
+                new AudioSystem.CategorySetup { category = AudioSystem.ECategory.FX, maxSimultaneousSounds = 2, Volume = 1f }
+            };
+            audio.mixerNodes = new[]
+            {
+                new ZombiesWarAudioSystem.BindMixerNode { category = AudioSystem.ECategory.ARENA_MUSIC, mixer = music.FindMatchingGroups("Music")[0] },
+                new ZombiesWarAudioSystem.BindMixerNode { category = AudioSystem.ECategory.FX, mixer = null }
+            };
+            audio.audioLibrary = new[]
+            {
+                new AudioSystem.AudioLibrary { category = AudioSystem.ECategory.ARENA_MUSIC, clips = new[] { Resources.Load<AudioClip>("TestMusic") } }
+            };
+            typeof(ZombiesWarAudioSystem).GetField("music", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(audio, music);
+            return audio;
+        }
+
+        private static float Volume(ZombiesWarAudioSystem audio, string mixerField)
+        {
+            var mixer = (AudioMixer)typeof(ZombiesWarAudioSystem).GetField(mixerField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(audio);
+            float value;
+            Assert.True(mixer.GetFloat("Volume", out value));
+            return value;
+        }
+
+        [Fact]
+        public void PlayMusicLoopsTheClipOnTheMusicMixerAndMutingSetsThatMixerToMinus80()
+        {
+            var audio = CreateAudioSystem();
+            audio.Initialize();
+
+            new PlayMusic
+            {
+                MusicName = "TestMusic",
+                Category = new FsmEnum { Value = AudioSystem.ECategory.ARENA_MUSIC },
+                LoopMode = new FsmEnum { Value = AudioSystem.EPlayMode.LOOP }
+            }.OnEnter();
+            Engine.Run(60);
+
+            var playing = audio.GetComponentsInChildren<AudioSource>().Single(s => s.isPlaying);
+            Assert.Equal("TestMusic", playing.clip.name);
+            Assert.Equal("Music", playing.outputAudioMixerGroup.name);
+
+            audio.ToggleMusic(true);
+
+            Assert.Equal(-80f, Volume(audio, "music"));
+            Assert.Equal(-80f, PlayerPrefs.GetFloat(ZombiesWarAudioSystem.MusicMuteName));
+            Assert.Equal(0f, Volume(audio, "sound"));
+        }
+
+        [Fact]
+        public void AMuteSavedInAnEarlierRunIsAppliedAtStart()
+        {
+            var earlier = CreateAudioSystem();
+            earlier.Initialize();
+            earlier.ToggleSoundFX(true);
+
+            var audio = CreateAudioSystem(firstRun: false);
+            audio.Initialize();
+
+            Assert.Equal(-80f, Volume(audio, "sound"));
+            Assert.Equal(0f, Volume(audio, "music"));
+        }
+    }
+}
