@@ -1,6 +1,4 @@
 using System.Linq;
-using HutongGames.PlayMaker;
-using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using UnityEngine.Audio;
 using Xunit;
@@ -48,18 +46,18 @@ namespace Zaltanix.Tests.Platform
         }
 
         [Fact]
-        public void PlayMusicLoopsTheClipOnTheMusicMixerAndMutingSetsThatMixerToMinus80()
+        public void TheMusicKeyPlaysTheMusicOnItsMixerAndMutingSetsThatMixerToMinus80()
         {
             var audio = CreateAudioSystem();
+            audio.audioLibrary[0].clips[0].length = 120f;
+            var tester = Engine.CreateSceneObject<TestAudioSystem>();
+            tester.audioSystem = audio;
             audio.Initialize();
 
-            new PlayMusic
-            {
-                MusicName = "TestMusic",
-                Category = new FsmEnum { Value = AudioSystem.ECategory.ARENA_MUSIC },
-                LoopMode = new FsmEnum { Value = AudioSystem.EPlayMode.LOOP }
-            }.OnEnter();
-            Engine.Run(60);
+            Engine.SetKey(KeyCode.M, true);
+            Engine.Step();
+            Engine.SetKey(KeyCode.M, false);
+            Engine.Run(30);
 
             var playing = audio.GetComponentsInChildren<AudioSource>().Single(s => s.isPlaying);
             Assert.Equal("TestMusic", playing.clip.name);
