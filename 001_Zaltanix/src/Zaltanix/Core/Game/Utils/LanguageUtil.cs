@@ -5,11 +5,11 @@ namespace Zaltanix.Core.Game.Utils
     public static class LanguageUtil
     {
         /// <summary>
-        /// The name of the language the device is set to, e.g. "English".
+        /// The language the device is set to.
         /// </summary>
-        public static string GetDeviceLanguage()
+        public static SystemLanguage GetDeviceLanguage()
         {
-            return Application.systemLanguage.ToString();
+            return Application.systemLanguage;
         }
     }
 }
