@@ -6,17 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object { }
-
-    public struct AnimatorStateInfo
-    {
-        internal string _name;
-        internal float _time;
-        public bool IsName(string name) => _name == name || _name != null && _name.EndsWith("." + name);
-        public float normalizedTime => _time;
-        public int shortNameHash => Animator.StringToHash(_name ?? "");
-    }
-
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
@@ -24,25 +13,15 @@ namespace UnityEngine
         private string _state;
         private float _stateTime;
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1;
-        public bool applyRootMotion { get; set; }
 
         public void SetTrigger(string name) => _triggers.Add(name);
-        public void ResetTrigger(string name) => _triggers.Remove(name);
-        public bool IsTriggerSet(string name) => _triggers.Contains(name);
         public void SetBool(string name, bool value) => _parameters[name] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && (bool)v;
         public void SetFloat(string name, float value) => _parameters[name] = value;
         public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) ? (float)v : 0f;
-        public void SetInteger(string name, int value) => _parameters[name] = value;
-        public int GetInteger(string name) => _parameters.TryGetValue(name, out var v) ? (int)v : 0;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) { _state = stateName; _stateTime = normalizedTime; }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1) => Play(stateName, layer);
-        public void Rebind() { _parameters.Clear(); _triggers.Clear(); _state = null; }
         public void Update(float deltaTime) { }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { _name = _state, _time = _stateTime };
-        public static int StringToHash(string name) => name.GetHashCode();
     }
 
     public class AnimationClip : Object
@@ -54,7 +33,6 @@ namespace UnityEngine
     {
         private string _playing;
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public bool isPlaying => _playing != null;
         public bool IsPlaying(string name) => _playing == name;
         public bool Play() { _playing = clip?.name ?? ""; return true; }
@@ -63,7 +41,6 @@ namespace UnityEngine
         public void Stop(string name) { if (_playing == name) _playing = null; }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     [Serializable]
     public struct Keyframe
@@ -83,20 +60,6 @@ namespace UnityEngine
         public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { _keys = keys.OrderBy(k => k.time).ToList(); }
         public Keyframe[] keys { get { return _keys.ToArray(); } set { _keys = value.OrderBy(k => k.time).ToList(); } }
-        public int length => _keys.Count;
-        public Keyframe this[int index] => _keys[index];
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
-        public int AddKey(float time, float value) { _keys.Add(new Keyframe(time, value)); _keys = _keys.OrderBy(k => k.time).ToList(); return _keys.FindIndex(k => k.time == time); }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, t), new Keyframe(timeEnd, valueEnd, t, 0));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-            => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         public float Evaluate(float time)
         {

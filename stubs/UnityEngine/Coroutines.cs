@@ -39,7 +39,6 @@ namespace UnityEngine
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
         private readonly float _until;
-        public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting => Time.realtimeSinceStartup < _until;
     }
 
@@ -53,7 +52,6 @@ namespace UnityEngine
     public sealed class WaitWhile : CustomYieldInstruction
     {
         private readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
         public override bool keepWaiting => _predicate();
     }
 }

@@ -277,12 +277,6 @@ namespace UnityEngine
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
 
-        internal static void Send(GameObject go, string method, object value, bool children)
-        {
-            foreach (var c in go._components.OfType<MonoBehaviour>().ToArray()) Call(c, method, value, value != null);
-            if (children) foreach (Transform t in go._transform) Send(t.gameObject, method, value, true);
-        }
-
         #endregion
 
         #region Coroutines and Invoke

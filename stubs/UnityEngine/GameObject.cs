@@ -32,7 +32,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && !_destroyed && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
         public SceneManagement.Scene scene => Engine.ActiveScene;
         public bool CompareTag(string t) => tag == t;
 
@@ -77,7 +76,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
         public Component GetComponent(string type) => _components.FirstOrDefault(c => c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => _components.Where(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -89,8 +87,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type) { for (var t = _transform; t != null; t = t._parent) { var c = t.gameObject.GetComponent(type); if (c != null) return c; } return null; }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); for (var t = _transform; t != null; t = t._parent) l.AddRange(t.gameObject.GetComponents<T>()); return l.ToArray(); }
 
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(this, method, value, false);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(this, method, value, true);
 
         public static GameObject Find(string name)
         {
@@ -104,10 +100,6 @@ namespace UnityEngine
             return Engine.Objects.FirstOrDefault(g => g._name == name && g.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

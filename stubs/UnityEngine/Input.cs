@@ -1,4 +1,5 @@
 // Stands in for UnityEngine.Input: the pointer and keys as the host feeds them (Engine.SetMousePosition, SetMouseButton, SetKey).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,11 +14,9 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => _buttons[button];
         public static bool GetMouseButtonDown(int button) => _buttons[button] && !_buttonsBefore[button];
         public static bool GetMouseButtonUp(int button) => !_buttons[button] && _buttonsBefore[button];
-        public static bool GetKey(KeyCode key) => _keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => _keys.Contains(key) && !_keysBefore.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !_keys.Contains(key) && _keysBefore.Contains(key);
-        public static bool anyKey => _keys.Count > 0 || _buttons[0] || _buttons[1] || _buttons[2];
-        public static bool anyKeyDown => anyKey && !(_keysBefore.Count > 0 || _buttonsBefore[0] || _buttonsBefore[1] || _buttonsBefore[2]);
+
+        public static bool GetKeyDown(string name) => Enum.TryParse(name, true, out KeyCode key) && GetKeyDown(key);
 
         internal static void Set(KeyCode key, bool down) { if (down) _keys.Add(key); else _keys.Remove(key); }
         internal static void SetButton(int button, bool down) => _buttons[button] = down;

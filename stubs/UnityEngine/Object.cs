@@ -18,9 +18,6 @@ namespace UnityEngine
             set { if (this is Component c && (object)c._gameObject != null) c._gameObject._name = value; else _name = value; }
         }
 
-        internal string _nameField { get { return _name; } set { _name = value; } }
-
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => _id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && _destroyed);
@@ -49,8 +46,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (obj != null) Engine.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -63,7 +58,4 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

@@ -15,10 +15,7 @@ namespace UnityEngine
         internal bool _loop = true, _colorOverLifetimeEnabled;
 
         public bool isPlaying => _playing && gameObject.activeInHierarchy;
-        public bool isStopped => !_playing;
         public bool isPaused => false;
-        public bool isEmitting => isPlaying;
-        public int particleCount { get; private set; }
 
         [Obsolete("startColor property is deprecated. Use main.startColor instead.")]
         public Color startColor { get { return _startColor.color; } set { _startColor = new MinMaxGradient(value); } }
@@ -31,9 +28,6 @@ namespace UnityEngine
         public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) p._playing = true; }
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Systems(withChildren)) p._playing = false; }
         public void Pause(bool withChildren = true) => Stop(withChildren);
-        public void Clear(bool withChildren = true) { foreach (var p in Systems(withChildren)) p.particleCount = 0; }
-        public void Emit(int count) => particleCount += count;
-        public void Simulate(float t, bool withChildren = true, bool restart = true) { }
 
         public struct MainModule
         {
@@ -41,9 +35,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { _ps = ps; }
             public MinMaxGradient startColor { get { return _ps._startColor; } set { _ps._startColor = value; } }
             public float startSizeMultiplier { get { return _ps._startSizeMultiplier; } set { _ps._startSizeMultiplier = value; } }
-            public float startSpeedMultiplier { get { return _ps._startSpeedMultiplier; } set { _ps._startSpeedMultiplier = value; } }
-            public float startLifetimeMultiplier { get { return _ps._startLifetimeMultiplier; } set { _ps._startLifetimeMultiplier = value; } }
-            public float simulationSpeed { get { return _ps._simulationSpeed; } set { _ps._simulationSpeed = value; } }
             public float duration { get { return _ps._duration; } set { _ps._duration = value; } }
             public bool loop { get { return _ps._loop; } set { _ps._loop = value; } }
         }
@@ -106,18 +97,18 @@ namespace UnityEngine
 
         public Color Evaluate(float time)
         {
-            var c = Interpolate(colorKeys.Select(k => (k.time, (Vector4)k.color)).ToArray(), time);
-            var a = Interpolate(alphaKeys.Select(k => (k.time, new Vector4(k.alpha, 0, 0, 0))).ToArray(), time);
-            return new Color(c.x, c.y, c.z, a.x);
+            var c = Interpolate(colorKeys.Select(k => (k.time, k.color)).ToArray(), time);
+            var a = Interpolate(alphaKeys.Select(k => (k.time, new Color(k.alpha, 0, 0))).ToArray(), time);
+            return new Color(c.r, c.g, c.b, a.r);
         }
 
-        private static Vector4 Interpolate((float t, Vector4 v)[] keys, float time)
+        private static Color Interpolate((float t, Color v)[] keys, float time)
         {
-            if (keys.Length == 0) return Vector4.one;
+            if (keys.Length == 0) return Color.white;
             keys = keys.OrderBy(k => k.t).ToArray();
             if (time <= keys[0].t) return keys[0].v;
             for (int i = 1; i < keys.Length; i++)
-                if (time <= keys[i].t) return Vector4.Lerp(keys[i - 1].v, keys[i].v, (time - keys[i - 1].t) / (keys[i].t - keys[i - 1].t));
+                if (time <= keys[i].t) return Color.Lerp(keys[i - 1].v, keys[i].v, (time - keys[i - 1].t) / (keys[i].t - keys[i - 1].t));
             return keys[keys.Length - 1].v;
         }
     }

@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         public float length { get; set; }
         public int samples { get; set; }
-        public int channels { get; set; } = 2;
-        public int frequency { get; set; } = 44100;
     }
 
     public class AudioSource : Behaviour
@@ -21,21 +19,18 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
+        public bool bypassEffects { get; set; }
+        public bool bypassReverbZones { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
-        public float spatialBlend { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public float time => isPlaying ? (float)(Time._time - _startedAt) : 0;
         public bool isPlaying => !double.IsNaN(_startedAt) && clip != null && (loop || Time._time - _startedAt < clip.length);
         public void Play() => _startedAt = Time._time;
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => _startedAt = Time._time + delay;
         public void Stop() => _startedAt = double.NaN;
         public void Pause() => Stop();
-        public void UnPause() { }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1) { }
     }
 
     public class AudioListener : Behaviour
@@ -49,7 +44,6 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; internal set; }
     }
 
     public class AudioMixer : Object
@@ -59,7 +53,6 @@ namespace UnityEngine.Audio
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool SetFloat(string name, float value) { _parameters[name] = value; return true; }
         public bool GetFloat(string name, out float value) => _parameters.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => _parameters.Remove(name);
 
         // A mixer holds a Master group; other groups the code asks for by path are made on first request.
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
@@ -67,7 +60,7 @@ namespace UnityEngine.Audio
             var name = string.IsNullOrEmpty(subPath) ? "Master" : subPath.Split('/').Last();
             var found = _groups.Where(g => g.name == name).ToArray();
             if (found.Length > 0) return found;
-            var group = new AudioMixerGroup { name = name, audioMixer = this };
+            var group = new AudioMixerGroup { name = name };
             _groups.Add(group);
             return new[] { group };
         }

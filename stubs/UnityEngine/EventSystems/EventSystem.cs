@@ -9,8 +9,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -21,10 +19,6 @@ namespace UnityEngine.EventSystems
         private static EventSystem _current;
         private PointerEventData _pointer;
         public static EventSystem current { get { return _current != null ? _current : (_current = FindObjectOfType<EventSystem>()); } set { _current = value; } }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public bool sendNavigationEvents { get; set; } = true;
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => Raycast(Input.mousePosition) != null;
         private void OnEnable() { if (_current == null) _current = this; }
 
         private void Update()
@@ -34,10 +28,9 @@ namespace UnityEngine.EventSystems
             if (Input.GetMouseButtonDown(0))
             {
                 var hit = Raycast(position);
-                _pointer = new PointerEventData(this) { position = position, pressPosition = position, pointerId = -1, clickCount = 1 };
+                _pointer = new PointerEventData(this) { position = position, pressPosition = position };
                 _pointer.pointerPress = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(_pointer)) ?? Handler<IPointerClickHandler>(hit);
                 _pointer.pointerDrag = Handler<IDragHandler>(hit);
-                SetSelectedGameObject(_pointer.pointerPress);
             }
             else if (_pointer != null && Input.GetMouseButton(0) && position != _pointer.position)
             {
@@ -82,10 +75,8 @@ namespace UnityEngine.EventSystems
                 var canvas = g.canvas;
                 if (!g.raycastTarget || !g.isActiveAndEnabled || canvas == null || !Contains(g, canvas, screen)) continue;
                 if (Array.Exists(g.GetComponentsInParent<CanvasGroup>(), cg => !cg.blocksRaycasts)) continue;
-                var order = new List<int> { canvas.sortingOrder };
-                var path = new List<int>();
-                for (var t = g.transform; t != null; t = t.parent) path.Insert(0, t.GetSiblingIndex());
-                order.AddRange(path);
+                var order = new List<int>();
+                for (var t = g.transform; t != null; t = t.parent) order.Insert(0, t.GetSiblingIndex());
                 if (bestOrder == null || Compare(order, bestOrder) > 0) { best = g; bestOrder = order; }
             }
             return best?.gameObject;
@@ -102,7 +93,7 @@ namespace UnityEngine.EventSystems
             var corners = new Vector3[4];
             g.rectTransform.GetWorldCorners(corners);
             var root = canvas.rootCanvas;
-            var camera = root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera;
+            var camera = root.worldCamera;
             Vector2 Screen(Vector3 p) => camera != null ? (Vector2)camera.WorldToScreenPoint(p)
                 : (Vector2)root.transform.InverseTransformPoint(p) + new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height) * 0.5f;
             var a = Screen(corners[0]); var b = Screen(corners[2]);
@@ -114,30 +105,24 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
         internal EventSystem currentInputModule { get; }
-        public GameObject selectedObject { get; set; }
         public bool used { get; private set; }
         public void Use() => used = true;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public int pointerId { get; set; }
-        public int clickCount { get; set; }
-        public InputButton button { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
         public GameObject pointerDrag { get; set; }
         public bool dragging { get; set; }
     }
 
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
 
-    public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -159,8 +144,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
         public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
         public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
-        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
-        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
         public virtual void OnBeginDrag(PointerEventData eventData) => Execute(EventTriggerType.BeginDrag, eventData);
         public virtual void OnDrag(PointerEventData eventData) => Execute(EventTriggerType.Drag, eventData);
         public virtual void OnEndDrag(PointerEventData eventData) => Execute(EventTriggerType.EndDrag, eventData);

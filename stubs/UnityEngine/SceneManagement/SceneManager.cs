@@ -11,14 +11,12 @@ namespace UnityEngine.SceneManagement
         internal Scene(int index, string name) { buildIndex = index; this.name = name; }
         public int buildIndex { get; }
         public string name { get; }
-        public bool isLoaded => buildIndex >= 0;
         public bool IsValid() => buildIndex >= 0;
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCountInBuildSettings => Engine.SceneCount;
         public static Scene GetActiveScene() => Engine.ActiveScene;
         public static void LoadScene(string sceneName) => Engine.LoadScene(Engine.SceneIndex(sceneName));
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
@@ -39,7 +37,6 @@ namespace UnityEngine
         internal AsyncOperation(Func<bool> done) { _done = done; }
         public bool isDone => _done();
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
     }
 }

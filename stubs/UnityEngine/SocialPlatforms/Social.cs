@@ -12,7 +12,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         bool authenticated { get; }
-        bool underage { get; }
         void Authenticate(Action<bool> callback);
         void Authenticate(Action<bool, string> callback);
     }
@@ -28,7 +27,6 @@ namespace UnityEngine.SocialPlatforms
         public string userName => "";
         public string id => "";
         public bool authenticated => false;
-        public bool underage => false;
         public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
         public void Authenticate(Action<bool, string> callback) => callback?.Invoke(false, "Not signed in on this device");
     }

@@ -15,15 +15,10 @@ namespace UnityEngine.UI
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => (RectTransform)transform;
         public Canvas canvas => GetComponentInParent<Canvas>();
-        public void SetAllDirty() { }
-        public void SetVerticesDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) => color = useAlpha ? target : new Color(target.r, target.g, target.b, color.a);
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
@@ -32,11 +27,8 @@ namespace UnityEngine.UI
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         private float _fillAmount = 1;
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
         public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
-        public bool preserveAspect { get; set; }
         public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
 
@@ -50,12 +42,10 @@ namespace UnityEngine.UI
         public virtual string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
     }
 
     public class Mask : UIBehaviour
     {
-        public bool showMaskGraphic { get; set; } = true;
     }
 
     public enum Transition { None, ColorTint, SpriteSwap, Animation }
@@ -116,7 +106,6 @@ namespace UnityEngine.UI
         }
 
         public bool isOn { get { return _isOn; } set { Set(value, true); } }
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
 
         private void Set(bool value, bool notify)
         {
@@ -136,11 +125,6 @@ namespace UnityEngine.UI
         internal readonly List<Toggle> _toggles = new List<Toggle>();
         public bool allowSwitchOff { get; set; }
         public void NotifyToggleOn(Toggle toggle) { foreach (var t in _toggles.ToArray()) if (t != toggle && t.isOn) { var a = allowSwitchOff; allowSwitchOff = true; t.isOn = false; allowSwitchOff = a; } }
-        public bool AnyTogglesOn() => _toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => _toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff(bool sendCallback = true) { var a = allowSwitchOff; allowSwitchOff = true; foreach (var t in _toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); allowSwitchOff = a; }
-        public void RegisterToggle(Toggle toggle) { if (!_toggles.Contains(toggle)) _toggles.Add(toggle); }
-        public void UnregisterToggle(Toggle toggle) => _toggles.Remove(toggle);
     }
 
     public class Slider : Selectable
@@ -148,17 +132,13 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         private float _value, _min, _max = 1;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public bool wholeNumbers { get; set; }
         public float minValue { get { return _min; } set { _min = value; Set(_value, true); } }
         public float maxValue { get { return _max; } set { _max = value; Set(_value, true); } }
         public float value { get { return _value; } set { Set(value, true); } }
-        public float normalizedValue { get { return Mathf.Approximately(_min, _max) ? 0 : Mathf.InverseLerp(_min, _max, _value); } set { value = Mathf.Lerp(_min, _max, value); } }
-        public void SetValueWithoutNotify(float v) => Set(v, false);
 
         private void Set(float v, bool notify)
         {
             v = Mathf.Clamp(v, _min, _max);
-            if (wholeNumbers) v = Mathf.Round(v);
             if (_value == v) return;
             _value = v;
             if (notify) onValueChanged.Invoke(v);
@@ -169,25 +149,21 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public bool inertia { get; set; } = true;
         public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
         private Vector2 _position = new Vector2(0, 1);
         public Vector2 normalizedPosition { get { return _position; } set { _position = value; onValueChanged.Invoke(value); } }
         public float horizontalNormalizedPosition { get { return _position.x; } set { normalizedPosition = new Vector2(value, _position.y); } }
         public float verticalNormalizedPosition { get { return _position.y; } set { normalizedPosition = new Vector2(_position.x, value); } }
-        public void StopMovement() => velocity = Vector2.zero;
     }
 
     public class CanvasScaler : UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public ScaleMode uiScaleMode { get; set; }
-        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
-        public float matchWidthOrHeight { get; set; }
+        private float _match;
+        public float matchWidthOrHeight { get { return _match; } set { _match = Mathf.Clamp01(value); } }
     }
 
     public static class LayoutRebuilder
