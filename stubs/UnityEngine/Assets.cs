@@ -24,6 +24,8 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(string, Type), Object> _loaded = new Dictionary<(string, Type), Object>();
 
+        internal static void Forget() => _loaded.Clear();
+
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 

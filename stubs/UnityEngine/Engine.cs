@@ -92,7 +92,7 @@ namespace UnityEngine
                         return _resourcesRoot = System.IO.Path.Combine(dir.FullName, "001_Zaltanix", "Resources");
                 return _resourcesRoot = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
             }
-            set { _resourcesRoot = value; }
+            set { _resourcesRoot = value; Resources.Forget(); }
         }
 
         /// <summary>The file PlayerPrefs are kept in.</summary>

@@ -14,8 +14,8 @@ namespace UnityEngine
 
         public string name
         {
-            get { return this is Component c && (object)c._gameObject != null ? c._gameObject._name : _name; }
-            set { if (this is Component c && (object)c._gameObject != null) c._gameObject._name = value; else _name = value; }
+            get { return this is GameObject g ? g._name : this is Component c && (object)c._gameObject != null ? c._gameObject._name : _name; }
+            set { if (this is GameObject g) g._name = value; else if (this is Component c && (object)c._gameObject != null) c._gameObject._name = value; else _name = value; }
         }
 
         public int GetInstanceID() => _id;
