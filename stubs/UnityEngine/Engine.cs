@@ -23,7 +23,6 @@ namespace UnityEngine
         private static int _deferDepth;
         private static int _activeScene = -1;
         private static int? _sceneToLoad;
-        internal static double _levelLoadTime;
         internal static Scene ActiveScene => _activeScene < 0 ? new Scene(-1, "") : new Scene(_activeScene, _scenes[_activeScene].name);
         internal static int SceneCount => _scenes.Count;
 
@@ -33,7 +32,7 @@ namespace UnityEngine
             foreach (var go in Objects.Where(g => g._transform._parent == null).ToArray()) DestroyNow(go);
             Objects.Clear(); Behaviours.Clear(); Coroutines.Clear(); Invokes.Clear(); _destroys.Clear(); _pendingWake.Clear(); _pendingFill.Clear();
             _deferDepth = 0; _activeScene = -1; _sceneToLoad = null;
-            Time._time = Time._unscaledTime = Time._realtime = Time._fixedTime = _levelLoadTime = 0;
+            Time._time = Time._unscaledTime = Time._realtime = 0;
             Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
             Input.ResetAll();
         }
@@ -46,7 +45,7 @@ namespace UnityEngine
             _stepping = true;
             try { Frame(); } finally { _stepping = false; }
             if (_sceneToLoad.HasValue) { int i = _sceneToLoad.Value; _sceneToLoad = null; LoadSceneNow(i); }
-            Time._time += Time.deltaTime; Time._unscaledTime += deltaTime; Time._realtime += deltaTime; Time._fixedTime = Time._time;
+            Time._time += Time.deltaTime; Time._unscaledTime += deltaTime; Time._realtime += deltaTime;
             Time.frameCount++;
             Input.EndFrame();
         }
@@ -151,7 +150,6 @@ namespace UnityEngine
         {
             foreach (var go in Objects.Where(g => g._transform._parent == null && !g._dontDestroy).ToArray()) DestroyNow(go);
             _activeScene = index;
-            _levelLoadTime = Time._time;
             Defer(_scenes[index].build);
             SceneManager.RaiseLoaded(ActiveScene);
         }
@@ -264,14 +262,13 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message method (Awake, Update, ...) if the object's class has one; exceptions are logged, as Unity does.</summary>
-        internal static void Call(Object target, string method, object arg = null, bool withArg = false)
+        internal static void Call(Object target, string method)
         {
-            var m = FindMethod(target.GetType(), method, withArg ? 1 : 0);
-            if (m == null && withArg) m = FindMethod(target.GetType(), method, 0);
+            var m = FindMethod(target.GetType(), method, 0);
             if (m == null) return;
             try
             {
-                var r = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
+                var r = m.Invoke(target, null);
                 if (r is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }

@@ -28,7 +28,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double _time, _unscaledTime, _realtime, _fixedTime;
+        internal static double _time, _unscaledTime, _realtime;
         public static float time => (float)_time;
         public static float unscaledTime => (float)_unscaledTime;
         public static float realtimeSinceStartup => (float)_realtime;
