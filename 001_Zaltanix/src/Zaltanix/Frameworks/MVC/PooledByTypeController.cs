@@ -16,7 +16,7 @@ namespace Zaltanix.Frameworks.MVC
             public GenericPooledController controller;
         }
 
-        [SerializeField] private ControllerByType[] _controllers;
+        public ControllerByType[] controllers;
 
         private Dictionary<string, GenericPooledController> _controllersByType;
 
@@ -26,7 +26,7 @@ namespace Zaltanix.Frameworks.MVC
 
             _controllersByType = new Dictionary<string, GenericPooledController>();
 
-            foreach (ControllerByType entry in _controllers)
+            foreach (ControllerByType entry in controllers)
             {
                 entry.controller.Initialize();
                 _controllersByType[entry.type] = entry.controller;

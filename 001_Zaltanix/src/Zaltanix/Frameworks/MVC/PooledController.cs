@@ -10,7 +10,7 @@ namespace Zaltanix.Frameworks.MVC
     /// </summary>
     public class PooledController<TModel, TView> : GenericPooledController where TModel : IModel where TView : View<TModel>
     {
-        [SerializeField] private TView _prefab;
+        public TView prefab;
 
         [Inject(Optional = true)] private DiContainer _container;
 
@@ -35,7 +35,7 @@ namespace Zaltanix.Frameworks.MVC
             }
             else
             {
-                view = Instantiate(_prefab, transform);
+                view = Instantiate(prefab, transform);
 
                 if (_container != null)
                 {
