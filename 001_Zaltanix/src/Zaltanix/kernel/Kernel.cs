@@ -62,7 +62,7 @@ namespace zaltanix.kernel
 
       private void StartSceneTasks()
       {
-          if (settings == null || !settings.autoStartTasks) return;
+          if (_taskManager != null || settings == null || !settings.autoStartTasks) return;
 
           _taskManager = FindObjectOfType<TaskManager>();
 
