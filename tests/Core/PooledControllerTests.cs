@@ -14,11 +14,12 @@ public class PooledControllerTests
     {
         Engine.Reset();
         TestPooledController test = null;
+        AnimalsController cats = null;
         Engine.RegisterScene("TestMVC", () =>
         {
             Engine.CreateSceneObject<LaserController>("LaserController");
-            Engine.CreateSceneObject<AnimalsController>("AnimalsController");
-            var cats = Engine.CreateSceneObject<AnimalsController>("CatsController");
+            Engine.CreateSceneObject<AnimalsController>("AnimalsController").prefab = Engine.CreateSceneObject<AnimalView>("AnimalView");
+            cats = Engine.CreateSceneObject<AnimalsController>("CatsController");
             cats.prefab = Engine.CreateSceneObject<CatView>("CatView");
             var byType = Engine.CreateSceneObject<PooledByTypeController>("ByType");
             byType.controllers = new[] { new PooledByTypeController.ControllerByType { type = "Cat", controller = cats } };
@@ -30,6 +31,8 @@ public class PooledControllerTests
             test.CatAmount = 1;
         });
         SceneManager.LoadScene("TestMVC");
+        // The scene fill gives both texts of the cat view the same text object.
+        ((CatView)cats.prefab).ExtraText = new GameObject("ExtraText").AddComponent<TextMesh>();
         Engine.Step();
 
         test.DoTest();
