@@ -9,7 +9,6 @@ using zaltanix.coreserver.calls.user;
 using Zaltanix.Core.Game.Base.Warehouses;
 using zaltanix.buildings;
 using zaltanix.core.model.character;
-using zaltanix.utils;
 using zaltanix.core.model.unit;
 
 /// <summary>

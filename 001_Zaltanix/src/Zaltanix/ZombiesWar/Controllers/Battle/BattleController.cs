@@ -100,7 +100,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
         public bool IsPaused { get; private set; }
 
         [Inject]
-        public void InjectDependencies([Inject(Id = "localplayer")] ZombiesWarUserModel player, GameSettings gameSettings, Kernel kernel, BattleData battleData, CallFactory callFactory, ChaptersSystem chaptersSystem)
+        public void InjectDependencies([Inject(Id = "localplayer")] ZombiesWarUserModel player, GameSettings gameSettings, zaltanix.kernel.Kernel kernel, BattleData battleData, CallFactory callFactory, ChaptersSystem chaptersSystem)
         {
             this._player = player;
             this._gameSettings = gameSettings;
@@ -1247,7 +1247,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
 
         private GameSettings _gameSettings;
 
-        private Kernel _kernel;
+        private zaltanix.kernel.Kernel _kernel;
 
         private SceneSettings.PlayerSettings _playerSettings;
 

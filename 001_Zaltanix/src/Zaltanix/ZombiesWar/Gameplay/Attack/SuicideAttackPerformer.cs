@@ -1,5 +1,4 @@
 using System;
-using Zaltanix.Core.Game.Utils.Extensions;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay.Explosions;
 using Zaltanix.ZombiesWar.Model.Battle.Results;
