@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Zaltanix.Test.MVC;
 using Zenject;
+using Random = UnityEngine.Random;
 
 namespace Zaltanix.Tests.Zenject
 {
@@ -45,12 +48,41 @@ namespace Zaltanix.Tests.Zenject
             Engine.RegisterScene("Test", () =>
             {
                 var context = Engine.CreateSceneObject<SceneContext>();
+                addObjects?.Invoke();
                 installer = Engine.CreateSceneObject<T>();
                 context.Installers = new MonoInstaller[] { installer };
-                addObjects?.Invoke();
             });
             SceneManager.LoadScene("Test");
             return installer;
+        }
+
+        [Fact]
+        public void AnimalsInstallerBindsItsSceneControllersAndSharedSinglesWhoseSystemIsInitialized()
+        {
+            // A seed whose first Range(0, 5) is not 0, so an initialized system reads other than [0...0].
+            var seed = Enumerable.Range(1, 100).First(s => { Random.InitState(s); return Random.Range(0, 5) != 0; });
+            Random.InitState(seed);
+            int min = Random.Range(0, 5), max = Random.Range(min, min * 2);
+            Random.InitState(seed);
+            LaserController lasers = null;
+            AnimalsController animals = null;
+            CatView view = null;
+            var installer = Load<DIAnimalsInstaller>(() =>
+            {
+                lasers = Engine.CreateSceneObject<LaserController>();
+                animals = Engine.CreateSceneObject<AnimalsController>();
+                view = Engine.CreateSceneObject<CatView>();
+            });
+            Engine.Step();
+            var container = installer.Container;
+            lasers.Initialize();
+            view.UpdateView(new Dog());
+
+            Assert.Same(lasers, container.Resolve<LaserController>());
+            Assert.Same(animals, container.Resolve<AnimalsController>());
+            Assert.Same(container.Resolve<PurrController>(), view.PurrController);
+            Assert.Same(container.Resolve<TestMvcInjectedSystem>(), container.Resolve<IInitializable>());
+            Assert.Equal("Guau![" + min + "..." + max + "]", view.Text.text);
         }
 
         [Fact]
