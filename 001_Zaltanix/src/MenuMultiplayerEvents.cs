@@ -4,7 +4,6 @@ using Zaltanix.ZombiesWar.Ui.Menus;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.calls;
-using Zaltanix.Core.Game.Events;
 using Zaltanix.ZombiesWar.Gameplay;
 using Cysharp.Threading.Tasks;
 using TMPro;

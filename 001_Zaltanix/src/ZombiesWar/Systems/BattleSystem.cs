@@ -6,7 +6,6 @@ using zaltanix.corebase.user;
 using zaltanix.coreserver.calls;
 using Zaltanix.ZombiesWar.Systems;
 using Zaltanix.ZombiesWar.Multiplayer;
-using Zaltanix.Core.Game.Events;
 using Zaltanix.ZombiesWar.Ai.Bot;
 using Zaltanix.ZombiesWar.Utils;
 using System;

@@ -8,7 +8,7 @@ namespace Zaltanix.Frameworks.MVC
     /// Shows models in views taken from a pool of copies of the view prefab; a freed view is
     /// cleaned, hidden and kept for the next Show.
     /// </summary>
-    public class PooledController<TModel, TView> : GenericPooledController where TModel : IModel where TView : View<TModel>
+    public class PooledController<TModel, TView> : GenericPooledController where TView : View<TModel>
     {
         public TView prefab;
 

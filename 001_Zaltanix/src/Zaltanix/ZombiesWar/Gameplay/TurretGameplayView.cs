@@ -1,6 +1,5 @@
 using Zaltanix.ZombiesWar.Gameplay.Explosions;
 using Zaltanix.ZombiesWar.Model.Battle;
-using Zaltanix.ZombiesWar.Utils.Extensions;
 using UnityEngine;
 
 namespace Zaltanix.ZombiesWar.Gameplay

@@ -1,4 +1,3 @@
-using Zaltanix.Core.Game.Events;
 using zaltanix.corebase.user;
 using Zaltanix.ZombiesWar.Base;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.ZombiesWar.Utils.Behaviours;
-using Zaltanix.ZombiesWar.Utils.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

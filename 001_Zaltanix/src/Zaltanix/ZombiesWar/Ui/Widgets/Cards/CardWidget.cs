@@ -1,5 +1,4 @@
 using System;
-using Zaltanix.Core.Utils.Logging;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Model;
 using Zaltanix.ZombiesWar.Model.Factions;
