@@ -1,0 +1,43 @@
+// Stand-in for the game's own server: one player's state as the server keeps it.
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace GameServer
+{
+    public class User
+    {
+        public string id_user;
+        public string nick;
+        public int elo;
+        public Dictionary<string, int> resources = new Dictionary<string, int>();
+        public string[][] squads = new string[3][];
+
+        [JsonIgnore] public Dictionary<string, Character> characters = new Dictionary<string, Character>();
+        [JsonIgnore] public Dictionary<string, Progress> progress = new Dictionary<string, Progress>();
+        [JsonIgnore] public string device;
+        [JsonIgnore] public Battle battle;
+    }
+
+    public class Character
+    {
+        public string id;
+        public string templateId;
+        public int level;
+    }
+
+    public class Progress
+    {
+        public string templateId;
+        public int currentLevel;
+    }
+
+    public class Battle
+    {
+        public string token;
+        public string kind;
+        public string enemyId;
+        public int enemyElo;
+        public string chapter;
+        public int level;
+    }
+}
