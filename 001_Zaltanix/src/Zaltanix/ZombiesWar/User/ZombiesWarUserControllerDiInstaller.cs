@@ -23,6 +23,10 @@ namespace Zaltanix.ZombiesWar.User
 
     public override void InstallBindings()
     {
+      // The local user's model, which the controller's view shows and the server calls fill.
+      Container.Bind<ZombiesWarUserModel>().WithId("localplayer").AsSingle();
+      Container.Bind<UserModel>().WithId("localplayer").To<ZombiesWarUserModel>().AsSingle();
+
       Container.BindAllInterfacesAndSelf<UserController>()
         .To<ZombiesWarUserController>()
         .FromInstance(userController)
