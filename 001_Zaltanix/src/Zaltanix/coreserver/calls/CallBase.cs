@@ -10,7 +10,6 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Zaltanix.Kernel;
 using zaltanix.corebase;
-using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
 
@@ -30,7 +29,6 @@ namespace zaltanix.coreserver.calls
 
         [Inject] protected CoreServerSettings _coreServerSettings;
         [Inject] protected ServerTimeController _serverTimeController;
-        [Inject(Id = "localplayer", Optional = true)] protected UserModel _localUserModel;
         [Inject(Id = "localplayer", Optional = true)] protected IGameDynamicModel _localDynamicModel;
         [Inject(Optional = true)] protected IMessageBusGlobalSubscriber _messageBus;
 
@@ -103,13 +101,12 @@ namespace zaltanix.coreserver.calls
         }
 
         /// <summary>
-        /// Fills this call's fields from the reply's data and the local player's models from its
-        /// user and dynamic parts.
+        /// Fills this call's fields from the reply's data and the local player's dynamic model from
+        /// its dynamic part.
         /// </summary>
         protected virtual void OnReply(JObject reply)
         {
             Sync(this, reply["data"] as JObject);
-            Sync(_localUserModel, reply["user"] as JObject);
             Sync(_localDynamicModel, reply["dynamic"] as JObject);
         }
 
