@@ -1,4 +1,5 @@
 using Newtonsoft.Json.Linq;
+using Zaltanix.Kernel;
 using zaltanix.coreserver.calls;
 using Zenject;
 
@@ -6,7 +7,8 @@ namespace zaltanix.coreserver.calls.user
 {
     /// <summary>
     /// Registers the device with the server, or logs it in when already known; the session in
-    /// the reply is kept in CoreServerSettings for the calls that follow.
+    /// the reply is kept in CoreServerSettings for the calls that follow, and LoginOkEvent tells
+    /// the game it is logged in.
     /// </summary>
     public class CallUserRegister : CallBase
     {
@@ -29,6 +31,10 @@ namespace zaltanix.coreserver.calls.user
         {
             base.OnReply(reply);
             _coreServerSettings.session = session;
+            if (_messageBus != null)
+            {
+                _messageBus.Notify(new LoginOkEvent());
+            }
         }
         #endregion
 
