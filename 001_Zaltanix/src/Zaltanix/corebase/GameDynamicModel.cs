@@ -92,6 +92,7 @@ namespace zaltanix.corebase
         }
 
         BuildingDynamicModel IGameDynamicModel.GetBuilding(string id) { return GetBuilding(id); }
+        ProgressDynamicModel IGameDynamicModel.GetProgressByTemplateId(string templateId) { return GetProgressByTemplateId(templateId); }
 
         public void Clear()
         {

@@ -1,4 +1,5 @@
 using zaltanix.buildings;
+using Zaltanix.Core.Game.Base.Model.Progress;
 
 namespace zaltanix.corebase
 {
@@ -8,6 +9,7 @@ namespace zaltanix.corebase
     public interface IGameDynamicModel
     {
         BuildingDynamicModel GetBuilding(string id);
+        ProgressDynamicModel GetProgressByTemplateId(string templateId);
         int GetProgressLevel(string templateId);
     }
 }
