@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Zaltanix.Kernel;
 using zaltanix.corebase;
+using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
 
@@ -29,6 +30,7 @@ namespace zaltanix.coreserver.calls
 
         [Inject] protected CoreServerSettings _coreServerSettings;
         [Inject] protected ServerTimeController _serverTimeController;
+        [Inject(Id = "localplayer", Optional = true)] protected UserModel _localUserModel;
         [Inject(Id = "localplayer", Optional = true)] protected IGameDynamicModel _localDynamicModel;
         [Inject(Optional = true)] protected IMessageBusGlobalSubscriber _messageBus;
 
@@ -101,12 +103,13 @@ namespace zaltanix.coreserver.calls
         }
 
         /// <summary>
-        /// Fills this call's fields from the reply's data and the local player's dynamic model from
-        /// its dynamic part.
+        /// Fills this call's fields from the reply's data and the local player's models from its
+        /// user and dynamic parts.
         /// </summary>
         protected virtual void OnReply(JObject reply)
         {
             Sync(this, reply["data"] as JObject);
+            Sync(_localUserModel, reply["user"] as JObject);
             Sync(_localDynamicModel, reply["dynamic"] as JObject);
         }
 

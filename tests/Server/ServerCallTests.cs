@@ -1,0 +1,77 @@
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using Zaltanix.Kernel;
+using Zaltanix.Messaging;
+using Zaltanix.ZombiesWar.User;
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.progress;
+using zaltanix.coreserver.calls.user;
+using zaltanix.coreserver.controllers;
+using Zenject;
+
+[Collection("Engine")]
+public class ServerCallTests : IDisposable
+{
+    private readonly GameServerProcess _server = new GameServerProcess();
+    private readonly CoreServerSettings _settings;
+    private readonly ZombiesWarUserModel _player = new ZombiesWarUserModel();
+    private readonly MessageBus _messageBus = new MessageBus();
+    private readonly CallFactory _callFactory;
+
+    public ServerCallTests()
+    {
+        Engine.Reset();
+        _settings = new CoreServerSettings { url = _server.Url };
+        var container = new DiContainer();
+        container.Bind<CoreServerSettings>().FromInstance(_settings);
+        container.Bind<ServerTimeController>().AsSingle();
+        container.Bind<CallFactory>().AsSingle();
+        container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
+        container.Bind<IMessageBusGlobalSubscriber>().FromInstance(_messageBus);
+        _callFactory = container.Resolve<CallFactory>();
+    }
+
+    public void Dispose()
+    {
+        _server.Dispose();
+    }
+
+    /// <summary>Sends the call and runs frames until its reply comes back on the frame loop.</summary>
+    private bool Send(CallBase call)
+    {
+        bool? ok = null;
+        int frameThread = Environment.CurrentManagedThreadId;
+        Action<CallBase> answered = result => { Assert.Equal(frameThread, Environment.CurrentManagedThreadId); ok = result == call; };
+        call.Call(reply => answered(reply), reply => { answered(reply); ok = false; });
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return ok.HasValue; }, 10000));
+        return ok.Value;
+    }
+
+    [Fact]
+    public void CallForAnUnknownUserFailsWithTheServersErrorCode()
+    {
+        _settings.session = "no-such-session";
+        var progress = _callFactory.Create<CallProgressSet>();
+        progress.chapter = "FirstGameplay";
+        progress.currentLevel = 3;
+        Assert.False(Send(progress));
+        Assert.Equal(ErrorCodes.UserDoesNotExist, progress.errorCode);
+    }
+
+    [Fact]
+    public void CallTheServerNeverAnswersFailsAndReportsASyncError()
+    {
+        bool syncError = false;
+        _messageBus.Subscribe<SyncErrorEvent>(e => syncError = true);
+        _settings.url = "http://127.0.0.1:1";
+        var register = _callFactory.Create<CallUserRegister>();
+        Assert.False(Send(register));
+        Assert.Equal(ErrorCodes.NoConnection, register.errorCode);
+        Assert.True(syncError);
+    }
+}
