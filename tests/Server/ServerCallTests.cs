@@ -53,6 +53,21 @@ public class ServerCallTests : IDisposable
     }
 
     [Fact]
+    public void RegisterLogsInAndFillsThePlayersModel()
+    {
+        bool loggedIn = false;
+        _messageBus.Subscribe<LoginOkEvent>(e => loggedIn = true);
+        var register = _callFactory.Create<CallUserRegister>();
+        register.device = "test-device";
+        Assert.True(Send(register));
+        Assert.NotNull(_settings.session);
+        Assert.True(loggedIn);
+        Assert.NotNull(_player.id_user);
+        Assert.Equal(1200, _player.elo.Value);
+        Assert.Equal(1000, _player.resources["gold"].Value);
+    }
+
+    [Fact]
     public void CallForAnUnknownUserFailsWithTheServersErrorCode()
     {
         _settings.session = "no-such-session";
