@@ -1,5 +1,4 @@
 // Namespaces the calls import that hold none of the types they use.
 namespace zaltanix.corebase.time { }
-namespace Zaltanix.Quest { }
 namespace zaltanix.coreserver.emitter { }
 namespace zaltanix.coreserver.content { }
