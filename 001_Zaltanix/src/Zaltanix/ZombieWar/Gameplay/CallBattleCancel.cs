@@ -5,7 +5,6 @@ using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.corebase.time;
 using Zaltanix.ZombieWar.Utils;
-using Zaltanix.Quest;
 using Zaltanix.ZombiesWar.User;
 using Zenject;
 

@@ -6,7 +6,6 @@ using zaltanix.corebase.user;
 using zaltanix.corebase.time;
 using System;
 using Zaltanix.ZombieWar.Utils;
-using Zaltanix.Quest;
 using Zaltanix.ZombiesWar.User;
 using Zenject;
 

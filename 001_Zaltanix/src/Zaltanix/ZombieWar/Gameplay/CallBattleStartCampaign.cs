@@ -5,7 +5,6 @@ using zaltanix.corebase.user;
 using zaltanix.corebase.time;
 using System;
 using Zaltanix.ZombieWar.Utils;
-using Zaltanix.Quest;
 using Zenject;
 
 namespace Zaltanix.ZombieWar.Gameplay
