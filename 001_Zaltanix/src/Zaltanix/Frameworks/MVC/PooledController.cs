@@ -8,9 +8,9 @@ namespace Zaltanix.Frameworks.MVC
     /// Shows models in views taken from a pool of copies of the view prefab; a freed view is
     /// cleaned, hidden and kept for the next Show.
     /// </summary>
-    public class PooledController<TModel, TView> : GenericPooledController where TModel : IModel where TView : View<TModel>
+    public class PooledController<TModel, TView> : GenericPooledController where TView : View<TModel>
     {
-        [SerializeField] private TView _prefab;
+        public TView prefab;
 
         [Inject(Optional = true)] private DiContainer _container;
 
@@ -35,7 +35,7 @@ namespace Zaltanix.Frameworks.MVC
             }
             else
             {
-                view = Instantiate(_prefab, transform);
+                view = Instantiate(prefab, transform);
 
                 if (_container != null)
                 {
