@@ -9,15 +9,18 @@ namespace GameServer
     public class GameState
     {
         private readonly Settings _settings;
+        private readonly JObject _static;
         private readonly Dictionary<string, User> _usersById = new Dictionary<string, User>();
         private readonly Dictionary<string, User> _usersByDevice = new Dictionary<string, User>();
         private readonly Dictionary<string, User> _usersBySession = new Dictionary<string, User>();
         private readonly Dictionary<string, string> _links = new Dictionary<string, string>();
         private readonly Dictionary<string, Func<User, JObject, JObject, int>> _commands;
 
-        public GameState(Settings settings)
+        /// <param name="staticData">The game's own definitions (GameStaticModel.json): chapters, in-game offers.</param>
+        public GameState(Settings settings, JObject staticData)
         {
             _settings = settings;
+            _static = staticData;
             _commands = new Dictionary<string, Func<User, JObject, JObject, int>>
             {
                 { "/Battle/Start", (u, p, d) => StartBattle(u, p, d, "ranked") },
@@ -33,6 +36,7 @@ namespace GameServer
                 { "/User/ConvertResourceWithoutLimit", ConvertResource },
                 { "/Progress/Set", SetProgress },
                 { "/Character/LevelUp", LevelUpCharacter },
+                { "/InGame/Purchase", PurchaseInGame },
                 { "/InApp/Purchase", (u, p, d) => ErrorCodes.PurchaseNotPaid },
                 { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
             };
@@ -126,6 +130,11 @@ namespace GameServer
             {
                 battle.chapter = (string)p["chapter"];
                 battle.level = (int?)p["level"] ?? 0;
+                var chapter = _static["chapters"]?[battle.chapter ?? ""];
+                if (chapter == null || battle.level < 0 || battle.level >= ((JArray)chapter["fuel_cost"]).Count)
+                    return ErrorCodes.BadParameters;
+                if (!Spend(user, "lives", (int)chapter["fuel_cost"][battle.level]))
+                    return ErrorCodes.NotEnoughResources;
             }
             user.battle = battle;
             data["lastBattleToken"] = battle.token;
@@ -145,10 +154,19 @@ namespace GameServer
             double score = victory == "true" ? 1 : victory == "draw" ? 0.5 : 0;
             int gold = victory == "true" ? _settings.winGold : victory == "draw" ? _settings.drawGold : 0;
             int eloDelta = 0;
+            var prizes = new JArray();
             if (kind == "campaign")
             {
+                var chapter = _static["chapters"][battle.chapter];
+                gold = score == 1 ? (int)chapter["gold_reward"][battle.level] : 0;
                 if (score == 1 && ProgressOf(user, battle.chapter).currentLevel < battle.level + 1)
+                {
                     ProgressOf(user, battle.chapter).currentLevel = battle.level + 1;
+                    var resource = (string)chapter["first_time_reward_resource"][battle.level];
+                    var amount = (int)chapter["first_time_reward_amount"][battle.level];
+                    Grant(user, resource, amount);
+                    prizes.Add(ResourcePrize(resource, amount));
+                }
             }
             else
             {
@@ -157,14 +175,36 @@ namespace GameServer
                 user.elo += eloDelta;
             }
 
-            var prizes = new JArray();
             if (gold > 0)
             {
                 Grant(user, "gold", gold);
-                prizes.Add(new JObject { ["Type"] = "resource", ["json"] = "gold", ["value"] = gold, ["is_new"] = false });
+                prizes.Insert(0, ResourcePrize("gold", gold));
             }
             data["eloDelta"] = eloDelta;
             data["battleEndGacha"] = prizes;
+            return ErrorCodes.None;
+        }
+
+        private static JObject ResourcePrize(string resource, int amount)
+        {
+            return new JObject { ["Type"] = "resource", ["json"] = resource, ["value"] = amount, ["is_new"] = false };
+        }
+
+        /// <summary>
+        /// An in-game offer costs its amount of the premium resource and gives amount_result of the
+        /// resource its id starts with (gold_1 gives gold).
+        /// </summary>
+        private int PurchaseInGame(User user, JObject p, JObject data)
+        {
+            var offer = _static["ingames"]?[(string)p["id"] ?? ""];
+            if (offer == null)
+                return ErrorCodes.BadParameters;
+            var resource = ((string)offer["id"]).Split('_')[0];
+            if (!Spend(user, _settings.premiumResource, (int)offer["amount"]))
+                return ErrorCodes.NotEnoughResources;
+            int amount = (int?)offer["amount_result"] ?? 1;
+            Grant(user, resource, amount);
+            data["prizes"] = new JArray(ResourcePrize(resource, amount));
             return ErrorCodes.None;
         }
 

@@ -20,7 +20,8 @@ namespace GameServer
                 if (args[i] == "--port") settings.port = int.Parse(args[i + 1]);
             }
 
-            var state = new GameState(settings);
+            var staticData = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameStaticModel.json")));
+            var state = new GameState(settings, staticData);
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + settings.port + "/");
             listener.Start();
