@@ -3,3 +3,5 @@ namespace zaltanix.corebase.time { }
 namespace Zaltanix.ZombieWar.Utils { }
 namespace zaltanix.coreserver.emitter { }
 namespace zaltanix.coreserver.content { }
+namespace zaltanix.coreserver.definition.models { }
+namespace zaltanix.coreserver.calls.quests { }
