@@ -7,7 +7,6 @@ namespace Zaltanix.ZombiesWar.Systems { }
 namespace Zaltanix.ZombiesWar.Base { }
 namespace Zaltanix.ZombiesWar.Calls { }
 namespace Zaltanix.ZombiesWar.Content.Analytics { }
-namespace Zaltanix.Core.Game.Events { }
 namespace NotificationsCenter.Data { }
 namespace zaltanix.corebase.encounters { }
 namespace zaltanix.corebaseserver.user.content { }
