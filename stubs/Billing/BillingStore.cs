@@ -1,5 +1,5 @@
 // Stands in for the platform's billing service (the app store). It charges nobody: every purchase
-// comes back unpaid, and its catalogue holds no products, unless a test's own call sets it otherwise.
+// comes back unpaid unless a test's own call sets it otherwise, and its catalogue holds no products.
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +14,6 @@ public static class BillingStore
     }
 
     private static bool _acceptsPayments;
-    private static readonly List<Product> Catalogue = new List<Product>();
     private static int _receipts;
 
     /// <summary>
@@ -27,7 +26,7 @@ public static class BillingStore
 
     public static void LoadProducts(Action<IEnumerable<Product>> onLoaded)
     {
-        onLoaded(Catalogue.ToArray());
+        onLoaded(new Product[0]);
     }
 
     /// <summary>
