@@ -3,18 +3,13 @@ using System.Collections.Generic;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.ZombiesWar.Base;
-using Zaltanix.Core.Game.Ui;
-using Zaltanix.Core.Game.Ui.Popup;
 using Zaltanix.ZombiesWar.Multiplayer;
 using Zaltanix.ZombiesWar.Ui;
 using UnityEngine;
 using UnityEngine.UI;
 using zaltanix.kernel;
 using zaltanix.taskmanager;
-using Zaltanix.ZombiesWar.Utils.Billing;
-using Zaltanix.ZombiesWar.Analytics;
 using Zenject;
-using ZombiesWar.Systems.Ui;
 using ZombiesWar.Systems.Tutorial;
 
 /// <summary>

@@ -124,6 +124,9 @@ namespace DG.Tweening
         public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
             Shake(t, duration, () => t.localScale, v => t.localScale = v, Vector3.one * strength, vibrato, fadeOut);
 
+        public static Tweener DOShakeScale(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
+            Shake(t, duration, () => t.localScale, v => t.localScale = v, strength, vibrato, fadeOut);
+
         /// <summary>Moves along straight lines through the waypoints at an even speed.</summary>
         public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10)
         {

@@ -26,6 +26,10 @@ namespace UnityEngine
 
         internal static void Forget() => _loaded.Clear();
 
+        /// <summary>Every loaded object of the type, active or not: the scenes' objects and the assets loaded so far.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
+            Engine.FindObjects(typeof(T), true).Concat(_loaded.Values.OfType<T>()).Cast<T>().Distinct().ToArray();
+
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 

@@ -7,7 +7,7 @@ namespace Zaltanix.ZombiesWar.Ui
 {
     public class ZombiesWarBasicMenu : BasicMenu
     {
-        protected AudioSystem ns;
+        protected AudioSystem _audioSystem;
 
         [SerializeField] private bool _needToShowMainBar;
         [SerializeField] protected string _mainBarLabelKey = "FILL_ME!";
@@ -17,7 +17,7 @@ namespace Zaltanix.ZombiesWar.Ui
         [Inject]
         public void InjectDependencies(AudioSystem audioSystem)
         {
-            ns = audioSystem;
+            _audioSystem = audioSystem;
         }
 
         /// <summary>

@@ -5,17 +5,12 @@ using zaltanix.corebase;
 using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.Core.Game.Audio;
-using Zaltanix.Core.Game.Configuration;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
-using Zaltanix.Core.Gameplay.Player;
 using Zaltanix.ZombieWar.Game.Model;
 using Zaltanix.ZombieWar.Gameplay;
-using Zaltanix.ZombieWar.Repository;
-using Zaltanix.ZombieWar.User;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.User;
 using Zaltanix.ZombiesWar.Utils;
-using Zaltanix.ZombiesWar.Utils.Authentication;
 using DG.Tweening;
 using DG.Tweening.Core;
 using Newtonsoft.Json;
@@ -32,12 +27,7 @@ using Debug = UnityEngine.Debug;
 using Image = UnityEngine.UI.Image;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
-using Resources = zaltanix.corebase.Resources;
 using Text = UnityEngine.UI.Text;
-using Zaltanix.ZombiesWar.Arena;
-using Zaltanix.ZombiesWar.Game.Audio;
-using Zaltanix.ZombiesWar.PVE.Model;
-using Zaltanix.ZombiesWar.PVE.Repository;
 using Newtonsoft.Json.Linq;
 
 namespace Zaltanix.ZombiesWar.Ui.Menus
@@ -240,7 +230,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
                         {
                             // On a map event win, gold and the reward label stay hidden even when
                             // gacha rewards exist.
-                            if (_battleData.GameMode == GameplayGameMode.EVENT && _battleData.IsMapEvent)
+                            if (_battleData.GameMode != EGameMode.Normal && _battleData.IsMapEvent)
                             {
                                 goldReward.gameObject.SetActive(false);
                                 rewardLabel.gameObject.SetActive(false);
@@ -259,7 +249,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
                                 }
                             }
                         }
-                        else if (_battleData.GameMode == GameplayGameMode.EVENT && !_battleData.IsMapEvent)
+                        else if (_battleData.GameMode != EGameMode.Normal && !_battleData.IsMapEvent)
                         {
                             var levelData = _chapterSystem.FindLevel(_battleData.ChapterId, _battleData.ChapterLevel);
                             

@@ -97,7 +97,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
         /// Adds one batch to the existing queue, keeping any batches still waiting; id, box,
         /// context and callback are overwritten and apply to all queued batches.
         /// </summary>
-        public void SetupGacha(string id, GachaPrizeModel[] prizes, string visualBox, string context, Action onFinishAction)
+        public void SetupGacha(string id, GachaPrizeModel[] prizes, string visualBox, string context, Action onFinishAction = null)
         {
             _gachaId = id;
             prizesQueue.Enqueue(prizes);

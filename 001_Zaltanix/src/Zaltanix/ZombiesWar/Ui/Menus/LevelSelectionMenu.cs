@@ -157,8 +157,8 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
         {
             MenuProvider.TransitionTo(
                 ZombiesWarMenuProvider.MenuType.SquadMenu,
-                show: true,
-                hideCurrent: false);
+                shouldAddToStack: true,
+                shouldCleanStack: false);
         }
 
         /// <summary>
@@ -275,10 +275,10 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
             // selection.
             _resourcesController.CheckResource("lives", requiredAmount,
 
-                onEnough: () =>
+                successCallback: () =>
                 {
                     PlayLevel(_selectedLevel);
-                }, onNotEnough: () =>
+                }, errorCallback: () =>
                 {
                     // Do nothing user should continue in the same.
                 });

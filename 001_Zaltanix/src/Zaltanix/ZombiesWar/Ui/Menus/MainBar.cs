@@ -4,28 +4,21 @@ using System.Collections.Generic;
 using zaltanix.buildings;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;
-using zaltanix.ui.game.menu;
 using Zaltanix;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Messaging;
-using Zaltanix.UI.Game.Menu;
 using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Chests;
-using Zaltanix.ZombiesWar.GameStateDynamic.LocalDynamicModleHolder;
-using Zaltanix.ZombiesWar.GameStateStatic;
-using Zaltanix.ZombiesWar.Ui.Dialogs;
 using Zaltanix.ZombiesWar.Ui.Widgets;
 using Zaltanix.ZombiesWar.User;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using Zaltanix.ZombieWar.Game.Model;
-using static Zaltanix.UI.Game.Menu.ZombiesWarMenuProvider;
-using static Zaltanix.ZombiesWar.Utils.SoundManager;
+using static Zaltanix.ZombiesWar.Ui.ZombiesWarMenuProvider;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using Zenject;
 using ExtensionMethods = Zaltanix.ExtensionMethods.ZombieWarMiscExtensions;
 
@@ -170,7 +163,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
                 _flyingParticles.DoFlyParticles(FlyingParticlesType.XP, Vector3.zero, xpTransform.position, 2, () =>
                 {
-                    AudioManager.Instance.Play("UI-CountMaterials");
+                    _audioSystem.Play("UI-CountMaterials");
                     xpXplosion.Play();
                 });
             }
@@ -188,7 +181,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
                 updatedGold = false;
                 _flyingParticles.DoFlyParticles(FlyingParticlesType.COINS, Vector3.zero, coinsTransform.position, duration, () =>
                 {
-                    AudioManager.Instance.Play("UI-CountGold");
+                    _audioSystem.Play("UI-CountGold");
                     goldExplosion.Play();
                     // The label takes the new amount only when the particles land, so the count
                     // appears to arrive with them.
@@ -201,7 +194,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
                 updatedGems = false;
                 _flyingParticles.DoFlyParticles(FlyingParticlesType.GEMS, Vector3.zero, gemsTransform.position, 2, () =>
                 {
-                    AudioManager.Instance.Play("UI-CountPremium");
+                    _audioSystem.Play("UI-CountPremium");
                     gemsExplosion.Play();
                     RefreshGems(newGemsValue);
                 });

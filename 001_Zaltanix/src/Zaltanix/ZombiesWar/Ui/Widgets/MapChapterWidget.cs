@@ -84,14 +84,15 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets
             }
 
             var levelSelectionMenu =
-                ZombiesWarMenuProvider.Instance.TransitionTo(ZombiesWarMenuProvider.MenuType.LevelSelectionMenu, true, false) as LevelSelectionMenu;
+                ZombiesWarMenuProvider.Instance.GetMenuAssociatedWithType(ZombiesWarMenuProvider.MenuType.LevelSelectionMenu) as LevelSelectionMenu;
             
-            // TransitionTo may return another menu type; the cast then yields null and the click
+            // The lookup may return another menu type; the cast then yields null and the click
             // does nothing.
             if (levelSelectionMenu == null) 
                 return;
             
             levelSelectionMenu.AssociateWith(chapterName);
+            ZombiesWarMenuProvider.Instance.TransitionTo(ZombiesWarMenuProvider.MenuType.LevelSelectionMenu, true, false);
         }
     }
 }

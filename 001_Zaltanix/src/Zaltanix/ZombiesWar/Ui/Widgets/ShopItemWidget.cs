@@ -81,7 +81,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets
     /// Shows the parent of the chosen price label and hides the other one; the other label may be
     /// left unassigned.
     /// </summary>
-    public void SetPrice(string price, bool gems)
+    public void SetPrice(string price, bool gems = false)
     {
       if (gems)
       {

@@ -14,7 +14,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets
   /// for each state.
   /// </summary>
   [RequireComponent(typeof(EventTrigger))]
-  public class TapWidget : MonoBehaviour, IInitializable, IDisposable
+  public class TapWidget : MonoBehaviour, Zaltanix.ZombiesWar.Utils.Behaviours.IInitializable, IDisposable
   {
     public enum EState
     {

@@ -1,0 +1,6 @@
+namespace Zaltanix.ZombiesWar.Ui.Menus
+{
+    public class ChapterSelectionMenu : ZombiesWarBasicMenu
+    {
+    }
+}
