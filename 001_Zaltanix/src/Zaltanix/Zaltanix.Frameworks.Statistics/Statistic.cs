@@ -1,3 +1,5 @@
+using Zenject;
+
 namespace Zaltanix.Frameworks.Statistics
 {
     /// <summary>
@@ -5,5 +7,8 @@ namespace Zaltanix.Frameworks.Statistics
     /// </summary>
     public class Statistic
     {
+        public class Factory : Factory<Statistic>
+        {
+        }
     }
 }

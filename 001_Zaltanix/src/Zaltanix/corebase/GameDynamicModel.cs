@@ -68,6 +68,7 @@ namespace zaltanix.corebase
         public void SetQuest(string id, TQuest quest) { _quests[id] = quest; }
         public void SetQuestsGroup(string id, TQuestGroup group) { _questGroups[id] = group; }
         public void SetStatistic(string id, TStatistics statistic) { statistics[id] = statistic; }
+        public TStatistics GetStatistic(string id) { return statistics.GetValueOrDefault(id); }
 
         /// <summary>
         /// The progress record of a template (a chapter, a tutorial), or null when there is none.
@@ -93,6 +94,12 @@ namespace zaltanix.corebase
 
         BuildingDynamicModel IGameDynamicModel.GetBuilding(string id) { return GetBuilding(id); }
         ProgressDynamicModel IGameDynamicModel.GetProgressByTemplateId(string templateId) { return GetProgressByTemplateId(templateId); }
+        QuestDynamicModel IGameDynamicModel.GetQuest(string id) { return GetQuest(id); }
+        QuestGroupDynamicModel IGameDynamicModel.GetQuestGroup(string id) { return GetQuestGroup(id); }
+        void IGameDynamicModel.SetQuest(string id, QuestDynamicModel quest) { SetQuest(id, (TQuest)quest); }
+        void IGameDynamicModel.SetQuestsGroup(string id, QuestGroupDynamicModel group) { SetQuestsGroup(id, (TQuestGroup)group); }
+        StatisticsDynamicModel IGameDynamicModel.GetStatistic(string id) { return GetStatistic(id); }
+        void IGameDynamicModel.SetStatistic(string id, StatisticsDynamicModel statistic) { SetStatistic(id, (TStatistics)statistic); }
 
         public void Clear()
         {

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using zaltanix.buildings;
 using Zaltanix.Core.Game.Base.Model.Progress;
+using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Core.Game.Base.Model.Statistics;
 
 namespace zaltanix.corebase
 {
@@ -11,5 +14,14 @@ namespace zaltanix.corebase
         BuildingDynamicModel GetBuilding(string id);
         ProgressDynamicModel GetProgressByTemplateId(string templateId);
         int GetProgressLevel(string templateId);
+
+        IEnumerable<string> Quests { get; }
+        IEnumerable<string> QuestsGroups { get; }
+        QuestDynamicModel GetQuest(string id);
+        QuestGroupDynamicModel GetQuestGroup(string id);
+        void SetQuest(string id, QuestDynamicModel quest);
+        void SetQuestsGroup(string id, QuestGroupDynamicModel group);
+        StatisticsDynamicModel GetStatistic(string id);
+        void SetStatistic(string id, StatisticsDynamicModel statistic);
     }
 }

@@ -10,7 +10,6 @@ using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Model.Seasons;
 using Zaltanix.Core.Game.Base.Model.Statistics;
 using Zaltanix.Game;
-using Zaltanix.Game.Base.Router;
 using Newtonsoft.Json;
 
 namespace Zaltanix.Test.TestSales

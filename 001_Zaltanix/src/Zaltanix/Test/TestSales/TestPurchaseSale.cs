@@ -25,7 +25,7 @@ namespace Zaltanix.Test.TestSales
         [Inject]
         private SaleFactory _saleFactory;
         [Inject(Id = "localplayer")]
-        private GameDynamicModel _gameDynamicModel;
+        private CustomGameDynamicModel _gameDynamicModel;
         [Inject]
         private IWarehouse<ISale> _salesWarehouse;
         [Inject]

@@ -3,7 +3,6 @@ using Zaltanix.Frameworks.Statistics;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Core.Game.Base.Model.Statistics;
-using Zaltanix.Core.Game.Base.Model.Inventory;
 
 using Newtonsoft.Json;
 using UnityEngine;

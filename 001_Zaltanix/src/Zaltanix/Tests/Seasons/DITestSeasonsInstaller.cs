@@ -2,7 +2,6 @@ using Zaltanix.Game.Scripts.Warehouses;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.user;
 using Zaltanix.Core.Game.Base.Model.Seasons;
-using Zaltanix.Core.Game.Base.Model.StaticData;
 using Zaltanix.Core.Game.Base.System;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;

@@ -1,7 +1,6 @@
 using System;
 using zaltanix.coreserver.calls.user;
 using Zaltanix.Core.Game.Base.Model.Seasons;
-using Zaltanix.Core.Game.Base.Model.StaticData;
 using Zaltanix.Core.Game.Base.System;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;

@@ -1,0 +1,7 @@
+namespace Zaltanix.Core.Game.Base.Model.Seasons
+{
+    public interface ISeasonReward
+    {
+        string Id { get; }
+    }
+}

@@ -1,0 +1,26 @@
+using zaltanix.coreserver.calls;
+using Zenject;
+
+namespace zaltanix.coreserver.calls.quests
+{
+    /// <summary>
+    /// Claims a completed quest of a group; the server gives its rewards as a gacha.
+    /// </summary>
+    public class CallQuestClaim : CallBase
+    {
+        #region Parameters Out
+        public QuestGachaRewardModel questGachaReward;
+        #endregion
+
+        [Inject]
+        public CallQuestClaim(CoreServerSettings settings) : base()
+        {
+            command = "/Quests/Claim";
+
+            AddParameter("session", settings.session);
+        }
+
+        public string group { set { AddParameter("group", value); } }
+        public string quest { set { AddParameter("quest", value); } }
+    }
+}
