@@ -6,7 +6,7 @@ using zaltanix.coreserver.calls;
 
 namespace GameServer
 {
-    public class GameState
+    public partial class GameState
     {
         private readonly Settings _settings;
         private readonly JObject _static;
@@ -40,6 +40,7 @@ namespace GameServer
                 { "/InApp/Purchase", (u, p, d) => ErrorCodes.PurchaseNotPaid },
                 { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
             };
+            AddEconomyCommands();
         }
 
         /// <summary>Answers one call: {errorCode, time, data, user}.</summary>
@@ -79,6 +80,7 @@ namespace GameServer
                     ["characters"] = JObject.FromObject(user.characters),
                     ["progress"] = JObject.FromObject(user.progress)
                 };
+                AddEconomyDynamic(user, (JObject)reply["dynamic"]);
             }
             return reply;
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class Settings
+    public partial class Settings
     {
         public int port = 8080;
         public int startingElo = 1200;

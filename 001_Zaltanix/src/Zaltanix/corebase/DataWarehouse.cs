@@ -40,6 +40,16 @@ namespace zaltanix.corebase
             }
         }
 
+        public void Remove(string id)
+        {
+            T model;
+            if (id != null && _records.TryGetValue(id, out model))
+            {
+                _records.Remove(id);
+                _pending.Remove(model);
+            }
+        }
+
         public void Clear()
         {
             _records.Clear();

@@ -69,6 +69,7 @@ namespace zaltanix.corebase
         public void SetQuestsGroup(string id, TQuestGroup group) { _questGroups[id] = group; }
         public void SetStatistic(string id, TStatistics statistic) { statistics[id] = statistic; }
         public TStatistics GetStatistic(string id) { return statistics.GetValueOrDefault(id); }
+        public void RemoveChest(string id) { playerChests.Remove(id); }
 
         /// <summary>
         /// The progress record of a template (a chapter, a tutorial), or null when there is none.

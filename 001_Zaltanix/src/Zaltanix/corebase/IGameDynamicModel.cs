@@ -23,5 +23,6 @@ namespace zaltanix.corebase
         void SetQuestsGroup(string id, QuestGroupDynamicModel group);
         StatisticsDynamicModel GetStatistic(string id);
         void SetStatistic(string id, StatisticsDynamicModel statistic);
+        void RemoveChest(string id);
     }
 }

@@ -14,6 +14,8 @@ namespace zaltanix.coreserver.calls
         public const int NotEnoughResources = 200;
         public const int CharacterDoesNotExist = 201;
         public const int PurchaseNotPaid = 202;
+        public const int ChestDoesNotExist = 203;
+        public const int ChestNotReady = 204;
         public const int BattleTokenInvalid = 300;
         public const int BuildingsNone = 0;
     }

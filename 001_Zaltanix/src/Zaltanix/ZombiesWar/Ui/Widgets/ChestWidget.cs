@@ -379,7 +379,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets
             // timeLeft is negative once the server time passes finishOpenTime, and that is what
             // switches the slot to ready.
             TimeSpan timeLeft = Model.data.finishOpenTime - _timeController.GetServerTime();
-            TimeSpan secondsUntilReady;
+            TimeSpan secondsUntilReady = default(TimeSpan);
             if (timeLeft.TotalSeconds <= 0)
             {
                 // This unsubscribes RefreshTimer from inside its own handler, so the countdown
@@ -388,7 +388,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets
             }
             else
             {
-                _gemsText.text = _chestSystem.GetOpenInstantlyPriceQuantity(Model, out secondsUntilReady).ToString();
+                _gemsText.text = _chestSystem.GetOpenInstantlyPriceQuantity(Model, ref secondsUntilReady).ToString();
                 _timerLabel.text = timeLeft.ToShortReadableTime();
             }
         }

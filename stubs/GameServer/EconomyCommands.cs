@@ -1,0 +1,138 @@
+// Stand-in for the game's own server: sales, chests and their prizes, which the player's dynamic data carries
+// as sales and playerChests.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using zaltanix.coreserver.calls;
+
+namespace GameServer
+{
+    public partial class GameState
+    {
+        private class Chest
+        {
+            public string id;
+            public string templateId;
+            public string arena = "ARENA_1";
+            public bool isOpening;
+            public DateTime startOpenTime;
+            public DateTime finishOpenTime;
+        }
+
+        private readonly Dictionary<string, Dictionary<string, Chest>> _chests = new Dictionary<string, Dictionary<string, Chest>>();
+
+        private void AddEconomyCommands()
+        {
+            _commands["/InApp/PurchaseSale"] = PurchaseSale;
+            _commands["/Chest/StartOpen"] = StartOpenChest;
+            _commands["/Chest/Open"] = OpenChest;
+            _commands["/Chest/Remove"] = (u, p, d) => ChestsOf(u).Remove((string)p["id"] ?? "") ? ErrorCodes.None : ErrorCodes.ChestDoesNotExist;
+        }
+
+        private void AddEconomyDynamic(User user, JObject dynamic)
+        {
+            var sales = new JObject();
+            foreach (var sale in _settings.sales)
+            {
+                sales[sale.Key] = new JObject { ["id"] = sale.Key, ["inapp_id"] = sale.Value };
+            }
+            dynamic["sales"] = sales;
+            dynamic["playerChests"] = JObject.FromObject(ChestsOf(user));
+        }
+
+        private Dictionary<string, Chest> ChestsOf(User user)
+        {
+            Dictionary<string, Chest> chests;
+            if (!_chests.TryGetValue(user.id_user, out chests))
+            {
+                chests = new Dictionary<string, Chest>();
+                foreach (var template in _settings.startingChests)
+                {
+                    var chest = new Chest { id = Guid.NewGuid().ToString("N"), templateId = template };
+                    chests[chest.id] = chest;
+                }
+                _chests[user.id_user] = chests;
+            }
+            return chests;
+        }
+
+        /// <summary>
+        /// A sale is granted only with a receipt the store gave for its in-app entry; it gives
+        /// amount1 of the resource the entry's id starts with (gems_1 gives gems).
+        /// </summary>
+        private int PurchaseSale(User user, JObject p, JObject data)
+        {
+            string inAppId;
+            if (!_settings.sales.TryGetValue((string)p["id"] ?? "", out inAppId) || _static["inapps"]?[inAppId] == null)
+                return ErrorCodes.BadParameters;
+            var inApp = _static["inapps"][inAppId];
+            if (!((string)p["receipt"] ?? "").StartsWith((string)inApp["sku"] + ":"))
+                return ErrorCodes.PurchaseNotPaid;
+            var resource = inAppId.Split('_')[0];
+            Grant(user, resource, (int)inApp["amount1"]);
+            data["prizes"] = new JArray(ResourcePrize(resource, (int)inApp["amount1"]));
+            return ErrorCodes.None;
+        }
+
+        /// <summary>
+        /// Unlocking takes one of the player's trucks not already unlocking a chest.
+        /// </summary>
+        private int StartOpenChest(User user, JObject p, JObject data)
+        {
+            Chest chest;
+            if (!ChestsOf(user).TryGetValue((string)p["id"] ?? "", out chest))
+                return ErrorCodes.ChestDoesNotExist;
+            int unlocking = 0;
+            foreach (var other in ChestsOf(user).Values)
+            {
+                if (other.isOpening && other.finishOpenTime > DateTime.UtcNow) unlocking++;
+            }
+            int trucks;
+            user.resources.TryGetValue("trucks", out trucks);
+            if (chest.isOpening || unlocking >= trucks)
+                return ErrorCodes.NotEnoughResources;
+            chest.isOpening = true;
+            chest.startOpenTime = DateTime.UtcNow;
+            chest.finishOpenTime = chest.startOpenTime.AddSeconds((int)_static["chests"][chest.templateId]["time_to_open"]);
+            data["chest"] = JObject.FromObject(chest);
+            return ErrorCodes.None;
+        }
+
+        /// <summary>
+        /// An unlocked chest opens for free, as does one opened with a video; otherwise it costs a
+        /// gem per seconds_per_gem of unlock time left. Its gacha's guaranteed resources are given.
+        /// </summary>
+        private int OpenChest(User user, JObject p, JObject data)
+        {
+            Chest chest;
+            if (!ChestsOf(user).TryGetValue((string)p["id"] ?? "", out chest))
+                return ErrorCodes.ChestDoesNotExist;
+            var template = _static["chests"][chest.templateId];
+            double left = chest.isOpening ? (chest.finishOpenTime - DateTime.UtcNow).TotalSeconds : (int)template["time_to_open"];
+            var mode = (string)p["mode"];
+            if (mode == "finish" && (!chest.isOpening || left > 0))
+                return ErrorCodes.ChestNotReady;
+            if ((mode == "instant" || mode == "finishInstant") && left > 0
+                && !Spend(user, _settings.premiumResource, (int)Math.Ceiling(left / Math.Max(1, (int)template["seconds_per_gem"]))))
+                return ErrorCodes.NotEnoughResources;
+            if (mode != "finish" && mode != "instant" && mode != "finishInstant" && mode != "video")
+                return ErrorCodes.BadParameters;
+
+            var gacha = _static["gachas"][(string)template["gacha"]];
+            var prizes = new JArray();
+            var resources = gacha["guaranteed_resource"] as JArray ?? new JArray();
+            for (int i = 0; i < resources.Count; i++)
+            {
+                int amount = (int)gacha["guaranteed_resource_amount"][i];
+                Grant(user, (string)resources[i], amount);
+                var prize = ResourcePrize((string)resources[i], amount);
+                prize["characters_created"] = new JArray();
+                prize["items_created"] = new JArray();
+                prizes.Add(prize);
+            }
+            ChestsOf(user).Remove(chest.id);
+            data["prizes"] = prizes;
+            return ErrorCodes.None;
+        }
+    }
+}
