@@ -44,6 +44,13 @@ namespace HutongGames.PlayMaker
                 foreach (var action in state.Actions)
                 {
                     action.Fsm = this;
+                    foreach (var field in action.GetType().GetFields())
+                    {
+                        if (typeof(NamedVariable).IsAssignableFrom(field.FieldType) && field.GetValue(action) == null)
+                        {
+                            field.SetValue(action, System.Activator.CreateInstance(field.FieldType));
+                        }
+                    }
                 }
             }
         }

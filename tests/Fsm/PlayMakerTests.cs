@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Zaltanix.ZombiesWar.Tutorial.Actions;
+using zaltanix.tutorial;
 
 [Collection("Engine")]
 public class PlayMakerTests
@@ -41,5 +44,41 @@ public class PlayMakerTests
         {
             Application.logMessageReceived -= onLog;
         }
+    }
+
+    [Fact]
+    public void FilterInputWithForcedTimeoutClicksTheOnlyClickableButtonAndTakesTheHandledTransition()
+    {
+        Engine.Reset();
+        var controller = Engine.CreateSceneObject<TutorialController>("Tutorial");
+        var button = Engine.CreateSceneObject<Button>("PlayButton");
+        var clicks = 0;
+        button.onClick.AddListener(() => clicks++);
+        var fsm = controller.gameObject.AddComponent<PlayMakerFSM>();
+        fsm.Fsm = new Fsm
+        {
+            States = new[]
+            {
+                new FsmState
+                {
+                    Name = "Filter",
+                    Actions = new FsmStateAction[] { new FilterInput { clickableObject = "PlayButton", clickableWithoutCallbackObjects = new FsmString[0], forceTimeout = true } },
+                    Transitions = new[]
+                    {
+                        new FsmTransition { FsmEvent = new FsmEvent("OnTouchHandled"), ToState = "Handled" },
+                        new FsmTransition { FsmEvent = new FsmEvent("OnTouchUnhandled"), ToState = "Unhandled" }
+                    }
+                },
+                new FsmState { Name = "Handled" },
+                new FsmState { Name = "Unhandled" }
+            }
+        };
+
+        Engine.Step();
+        Assert.Equal("PlayButton", controller.inputModule.clickableObject);
+        Assert.True(Engine.RunUntil(() => fsm.Fsm.ActiveState.Name != "Filter", 300));
+
+        Assert.Equal("Handled", fsm.Fsm.ActiveState.Name);
+        Assert.Equal(1, clicks);
     }
 }
