@@ -1,7 +1,6 @@
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using Zaltanix.ZombiesWar.Ai.Variables;
-using Zaltanix.ZombiesWar.Gameplay.Navigation;
 
 public class CheckCharacterStatus : Conditional
 {

@@ -21,7 +21,15 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => _parameters[name] = value;
         public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) ? (float)v : 0f;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) { _state = stateName; _stateTime = normalizedTime; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(_state);
         public void Update(float deltaTime) { }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private readonly string _name;
+        internal AnimatorStateInfo(string name) { _name = name; }
+        public bool IsName(string name) => _name == name;
     }
 
     public class AnimationClip : Object

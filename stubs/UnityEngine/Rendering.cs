@@ -32,6 +32,13 @@ namespace UnityEngine
         }
 
         public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
+
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            var h = HalfExtents(1f);
+            var local = new Vector3((p.x / pixelWidth - 0.5f) * 2f * h.x, (p.y / pixelHeight - 0.5f) * 2f * h.y, 1f);
+            return new Ray(transform.position, transform.rotation * local);
+        }
     }
 
 

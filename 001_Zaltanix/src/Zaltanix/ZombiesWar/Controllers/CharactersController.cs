@@ -349,7 +349,7 @@ namespace Zaltanix.ZombiesWar.Controllers
         }
         
         /// <summary>
-        /// Counts only fighters whose template type is ENEMY, that are not friends of the given
+        /// Counts only fighters whose template type is Character, that are not friends of the given
         /// faction and that are still alive.
         /// </summary>
         public bool IsAnyEnemyAlive(IFaction faction)
@@ -358,7 +358,7 @@ namespace Zaltanix.ZombiesWar.Controllers
             {
                 var controller = keyValue.Value;
                 if (controller == null) continue;
-                if (controller.Model.Template.Type != ECharacterType.ENEMY) continue;
+                if (controller.Model.Template.Type != Model.ECardType.Character) continue;
                 if (_factionsController.AreFriends(faction, controller.Model.Faction)) continue;
                 if (controller.Model.IsDead) continue;
                 return true;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using Zaltanix.ZombiesWar.Gameplay;
-using Zaltanix.ZombiesWar.Gameplay.Factions;
 using Zaltanix.ZombiesWar.Model;
 using Zaltanix.ZombiesWar.Model.Factions;
 using Zaltanix.ZombiesWar.Settings.Battle;
 using Zaltanix.ZombiesWar.Ui.Widgets;
-using Zaltanix.ZombiesWar.Utils.Behaviours.BehaviourTree;
 using UnityEngine;
 using Zenject;
 using IInitializable = Zaltanix.ZombiesWar.Utils.Behaviours.IInitializable;

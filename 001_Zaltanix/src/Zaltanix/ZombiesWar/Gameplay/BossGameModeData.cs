@@ -1,4 +1,4 @@
-using Zaltanix.ZombiesWar.Controllers.Battle.PhasesController;
+using static Zaltanix.ZombiesWar.Controllers.Battle.PhasesController;
 
 namespace  Zaltanix.ZombiesWar.Gameplay
     {

@@ -3,7 +3,6 @@ using Zaltanix.ZombiesWar.Ai.Bot;
 using Zaltanix.ZombiesWar.Utils;
 using Zaltanix.ZombiesWar.Model.Factions;
 using Zaltanix.ZombiesWar.Model.Spells;
-using Zaltanix.ZombiesWar.Neuron.Signals;
 using Zaltanix.ZombiesWar.User;
 using ExitGames.Client.Photon;
 using Newtonsoft.Json;

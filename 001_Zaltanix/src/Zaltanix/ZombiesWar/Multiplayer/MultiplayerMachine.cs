@@ -2,14 +2,12 @@ namespace Zaltanix.ZombiesWar.Multiplayer
 {
     using zaltanix.coreserver.calls;
     using Zaltanix.Core.Analytics;
-    using Zaltanix.Core.Base;
     using Zaltanix.ZombieWar.Game.Model;
     using Zaltanix.ZombieWar.Gameplay;
     using Zaltanix.ZombieWar.Settings;
     using Zaltanix.ZombiesWar.Base;
     using Zaltanix.ZombiesWar.Controllers.Battle;
     using Zaltanix.ZombiesWar.Gameplay;
-    using Zaltanix.ZombiesWar.Slots;
     using Zaltanix.ZombiesWar.Systems;
     using Zaltanix.ZombiesWar.User;
     using global::ZombiesWar.Systems;

@@ -4,7 +4,6 @@ using zaltanix.coreserver.emitter;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.taskmanager;
-using zaltanix.spactionmanager;
 using zaltanix.kernel;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Multiplayer;

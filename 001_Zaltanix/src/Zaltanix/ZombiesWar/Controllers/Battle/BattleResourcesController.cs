@@ -4,7 +4,6 @@ using TMPro;
 using Zenject;
 using UnityEngine.UI;
 using DG.Tweening;
-using Zaltanix.Core.CoreBase.Debugger;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Utils.Behaviours;

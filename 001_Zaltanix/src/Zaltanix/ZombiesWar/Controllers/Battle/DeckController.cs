@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using zaltanix.corebase;
-using Zaltanix.Core.CoreBase.Debugger;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.ZombiesWar.Characters;

@@ -1,6 +1,5 @@
 using System;
 using Zaltanix.Core.Game.Audio;
-using Zaltanix.ZombiesWar.Audio.Entries.Battle;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Model;
 using Zaltanix.ZombiesWar.Ui.Notifications;

@@ -8,7 +8,6 @@ using Zaltanix.ZombiesWar.User;
 using zaltanix.buildings;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
-using zaltanix.corebaseserver.operations.results;
 using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.Kernel;

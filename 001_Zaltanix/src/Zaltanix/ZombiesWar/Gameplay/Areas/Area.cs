@@ -364,7 +364,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Areas
 
             this.StatsEffectApplier.Remove(character);
             this.DamageEffectApplier.Remove(character);
-            this.HealEffectApplier.Apply(character);
+            this.HealEffectApplier.Remove(character);
         }
         #endregion
 

@@ -49,8 +49,8 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
             
             Target.ApplyDamage(Owner.View, damage, Owner.Model.DamageType);
 
-            // Only Unit characters are pushed; other character types take the damage but stay put.
-            if (Target.Model.Template.Type == Model.Factions.Characters.ECharacterType.Unit)
+            // Only Character cards are pushed; turrets and vehicles take the damage but stay put.
+            if (Target.Model.Template.Type == Model.ECardType.Character)
                 Target.Push(Owner.View, Target.View.Body.position, direction, PushDistance, PushSpeed);
         }
 

@@ -1,7 +1,6 @@
 using System;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay.Explosions;
-using Zaltanix.ZombiesWar.Model.Battle.Results;
 using DG.Tweening;
 using UnityEngine;
 using Zenject;

@@ -1,5 +1,4 @@
 using Zaltanix.Core.Analytics;
-using Zaltanix.Core.Base;
 using HutongGames.PlayMaker;
 using Zenject;
 

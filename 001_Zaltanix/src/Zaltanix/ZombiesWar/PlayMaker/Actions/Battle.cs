@@ -1,13 +1,9 @@
 using System.Linq;
 using Zaltanix.ZombiesWar.Characters;
 using Zaltanix.ZombiesWar.Controllers.Battle;
-using Zaltanix.ZombiesWar.Common.Controller;
-using Zaltanix.ZombiesWar.Equipment;
-using Zaltanix.ZombiesWar.Equipment.Armor;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Model.Factions;
 using Zaltanix.ZombiesWar.Utils.Localization;
-using Zaltanix.ZombiesWar.Vehicles;
 using DG.Tweening;
 using HutongGames.PlayMaker;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Kernel;
 using Zaltanix.ZombiesWar.Characters;
 using Zaltanix.ZombiesWar.Model.Gachas.Prizes;
-using Zaltanix.ZombiesWar.Model.Gachas.Results;
 using zaltanix.core.model.character;
 using Zenject;
 
