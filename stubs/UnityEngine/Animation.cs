@@ -1,5 +1,5 @@
-// Stands in for Unity's animation parts: Animator (records its parameters and the current state), Animation (the playing clip),
-// AnimationCurve (evaluates its keys as Hermite splines).
+// Stands in for Unity's animation parts: Animator (records its parameters; a trigger reads as a set bool), Animation (whether it
+// was played), AnimationCurve (evaluates its keys, set from data, as Hermite splines).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,44 +9,23 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
-        private readonly HashSet<string> _triggers = new HashSet<string>();
-        private string _state;
-        private float _stateTime;
 
-        public float speed { get; set; } = 1;
-
-        public void SetTrigger(string name) => _triggers.Add(name);
+        public void SetTrigger(string name) => _parameters[name] = true;
         public void SetBool(string name, bool value) => _parameters[name] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && (bool)v;
         public void SetFloat(string name, float value) => _parameters[name] = value;
         public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) ? (float)v : 0f;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) { _state = stateName; _stateTime = normalizedTime; }
-        public void Update(float deltaTime) { }
-    }
-
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
     }
 
     public class Animation : Behaviour
     {
-        private string _playing;
-        public AnimationClip clip { get; set; }
-        public bool isPlaying => _playing != null;
-        public bool IsPlaying(string name) => _playing == name;
-        public bool Play() { _playing = clip?.name ?? ""; return true; }
-        public bool Play(string animation) { _playing = animation; return true; }
-        public void Stop() => _playing = null;
-        public void Stop(string name) { if (_playing == name) _playing = null; }
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
     }
-
 
     [Serializable]
     public struct Keyframe
     {
-        public Keyframe(float time, float value) : this(time, value, 0, 0) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
         public float time { get; set; }
         public float value { get; set; }
         public float inTangent { get; set; }
@@ -56,9 +35,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        private List<Keyframe> _keys;
-        public AnimationCurve() : this(new Keyframe[0]) { }
-        public AnimationCurve(params Keyframe[] keys) { _keys = keys.OrderBy(k => k.time).ToList(); }
+        private List<Keyframe> _keys = new List<Keyframe>();
         public Keyframe[] keys { get { return _keys.ToArray(); } set { _keys = value.OrderBy(k => k.time).ToList(); } }
 
         public float Evaluate(float time)

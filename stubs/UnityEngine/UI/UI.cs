@@ -17,71 +17,29 @@ namespace UnityEngine.UI
         public Canvas canvas => GetComponentInParent<Canvas>();
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         private float _fillAmount = 1;
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
         public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
         public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
-    }
-
     public class Text : MaskableGraphic
     {
-        public virtual string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
+        public string text { get; set; } = "";
     }
-
-    public class Mask : UIBehaviour
-    {
-    }
-
-    public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
     [Serializable]
-    public struct ColorBlock
-    {
-        public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
-        public Color selectedColor { get; set; }
-        public Color disabledColor { get; set; }
-        public float colorMultiplier { get; set; }
-        public float fadeDuration { get; set; }
-        public static ColorBlock defaultColorBlock => new ColorBlock
-        {
-            normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f),
-            selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f
-        };
-    }
+    public struct ColorBlock { }
 
     public class Selectable : UIBehaviour
     {
-        private bool _interactable = true;
-        private ColorBlock _colors = ColorBlock.defaultColorBlock;
-        public Graphic targetGraphic { get; set; }
-        public Transition transition { get; set; } = Transition.ColorTint;
-        public bool interactable { get { return _interactable; } set { _interactable = value; Tint(); } }
-        public ColorBlock colors { get { return _colors; } set { _colors = value; Tint(); } }
-        public bool IsInteractable() => _interactable && GetComponentsInParent<CanvasGroup>().All(g => g.interactable);
-
-        private void Tint()
-        {
-            if (targetGraphic != null && transition == Transition.ColorTint)
-                targetGraphic.color = (_interactable ? _colors.normalColor : _colors.disabledColor) * _colors.colorMultiplier;
-        }
+        public bool interactable { get; set; } = true;
+        public ColorBlock colors { get; set; }
+        public bool IsInteractable() => interactable && GetComponentsInParent<CanvasGroup>().All(g => g.interactable);
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -149,9 +107,6 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
         private Vector2 _position = new Vector2(0, 1);
         public Vector2 normalizedPosition { get { return _position; } set { _position = value; onValueChanged.Invoke(value); } }
@@ -161,7 +116,6 @@ namespace UnityEngine.UI
 
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         private float _match;
         public float matchWidthOrHeight { get { return _match; } set { _match = Mathf.Clamp01(value); } }
     }
@@ -171,9 +125,4 @@ namespace UnityEngine.UI
         public static void MarkLayoutForRebuild(RectTransform rect) { }
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
     }
-}
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
