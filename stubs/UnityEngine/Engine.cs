@@ -23,8 +23,7 @@ namespace UnityEngine
         private static int _deferDepth;
         private static int _activeScene = -1;
         private static int? _sceneToLoad;
-        internal static Scene ActiveScene => _activeScene < 0 ? new Scene(-1, "") : new Scene(_activeScene, _scenes[_activeScene].name);
-        internal static int SceneCount => _scenes.Count;
+        internal static Scene ActiveScene => new Scene(_activeScene < 0 ? "" : _scenes[_activeScene].name);
 
         /// <summary>Destroys every object, forgets scenes' state, and sets time and frame count back to 0.</summary>
         public static void Reset()
@@ -151,7 +150,6 @@ namespace UnityEngine
             foreach (var go in Objects.Where(g => g._transform._parent == null && !g._dontDestroy).ToArray()) DestroyNow(go);
             _activeScene = index;
             Defer(_scenes[index].build);
-            SceneManager.RaiseLoaded(ActiveScene);
         }
 
         #endregion
@@ -286,7 +284,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { _owner = owner, _root = routine, _method = method };
+            var c = new Coroutine { _owner = owner, _method = method };
             c._stack.Push(routine);
             Coroutines.Add(c);
             Advance(c);
@@ -326,7 +324,6 @@ namespace UnityEngine
                 var w = c._wait;
                 bool ready = endOfFrame ? w is WaitForEndOfFrame
                     : w is Coroutine sub ? sub._done
-                    : w is AsyncOperation op ? op.isDone
                     : w is WaitForEndOfFrame ? false
                     : c._waitFrame < Time.frameCount && (!(w is WaitForSeconds) || Time._time >= c._resumeAt - 1e-6);
                 if (ready) Advance(c);
@@ -401,7 +398,7 @@ namespace UnityEngine
             if (from is Behaviour fb && to is Behaviour tb) tb._enabled = fb._enabled;
         }
 
-        internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+        internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 
         private static object CopyValue(object v, Dictionary<object, object> map, int depth)
         {
@@ -421,7 +418,7 @@ namespace UnityEngine
                 foreach (var item in list) copy.Add(CopyValue(item, map, depth + 1));
                 return copy;
             }
-            if (!type.IsSerializable) return v;
+            if (!type.IsDefined(typeof(SerializableAttribute), false)) return v;
             var o = Activator.CreateInstance(type, true);
             foreach (var f in AllFields(type)) if (IsSerialized(f) || type.Assembly == typeof(Object).Assembly) f.SetValue(o, CopyValue(f.GetValue(v), map, depth + 1));
             return o;
@@ -468,7 +465,7 @@ namespace UnityEngine
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (depth > 7 || !type.IsClass || type.IsAbstract || !type.IsSerializable || typeof(Delegate).IsAssignableFrom(type) || type.Assembly == typeof(object).Assembly) return null;
+            if (depth > 7 || !type.IsClass || type.IsAbstract || !type.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(type) || type.Assembly == typeof(object).Assembly) return null;
             if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
             var o = Activator.CreateInstance(type, true);
             foreach (var f in AllFields(type).Where(IsSerialized))

@@ -1,4 +1,4 @@
-// Stands in for Unity's audio: AudioClip, AudioSource (plays silently, as long as its clip lasts), AudioListener, and the
+// Stands in for Unity's audio: AudioClip, AudioSource (plays silently, as long as its clip lasts), and the
 // UnityEngine.Audio mixer (exposed parameters and named groups).
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; set; }
-        public int samples { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -18,7 +17,6 @@ namespace UnityEngine
         private double _startedAt = double.NaN;
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool bypassEffects { get; set; }
         public bool bypassReverbZones { get; set; }
         public bool playOnAwake { get; set; } = true;
@@ -28,23 +26,13 @@ namespace UnityEngine
         public float time => isPlaying ? (float)(Time._time - _startedAt) : 0;
         public bool isPlaying => !double.IsNaN(_startedAt) && clip != null && (loop || Time._time - _startedAt < clip.length);
         public void Play() => _startedAt = Time._time;
-        public void Play(ulong delay) => Play();
         public void Stop() => _startedAt = double.NaN;
-        public void Pause() => Stop();
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object
-    {
-    }
+    public class AudioMixerGroup : Object { }
 
     public class AudioMixer : Object
     {
