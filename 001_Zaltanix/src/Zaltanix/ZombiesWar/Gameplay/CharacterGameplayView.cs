@@ -165,12 +165,12 @@ namespace Zaltanix.ZombiesWar.Gameplay
 
         public void Pause()
         {
-            if (animator != null) animator.speed = 0f;
+            if (animator != null) animator.enabled = false;
         }
 
         public void Resume()
         {
-            if (animator != null) animator.speed = 1f;
+            if (animator != null) animator.enabled = true;
         }
 
         public void Stop()
