@@ -1,5 +1,5 @@
 // Stands in for PlayMaker's PlayMakerFSM component: it runs its Fsm from Start and every frame, and takes events
-// sent to it or broadcast to every FSM.
+// sent to it or broadcast to every enabled FSM.
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -12,8 +12,12 @@ public class PlayMakerFSM : MonoBehaviour
 
     private void Awake()
     {
-        _fsmList.Add(this);
         Fsm.Init(this);
+    }
+
+    private void OnEnable()
+    {
+        _fsmList.Add(this);
     }
 
     private void Start()
@@ -27,7 +31,7 @@ public class PlayMakerFSM : MonoBehaviour
         Fsm.Update();
     }
 
-    private void OnDestroy()
+    private void OnDisable()
     {
         _fsmList.Remove(this);
     }
