@@ -53,6 +53,7 @@ namespace zaltanix.corebase
 
         public TPlayer GetPlayer(string id) { return players.GetValueOrDefault(id); }
         public TCharacter GetCharacter(string id) { return characters.GetValueOrDefault(id); }
+        CharacterDynamicModel IGameDynamicModel.GetCharacter(string id) { return GetCharacter(id); }
         public TItem GetItem(string id) { return items.GetValueOrDefault(id); }
         public TBuilding GetBuilding(string id) { return buildings.GetValueOrDefault(id); }
         public TInventory GetInventory(string id) { return inventories.GetValueOrDefault(id); }

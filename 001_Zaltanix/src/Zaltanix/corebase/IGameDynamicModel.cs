@@ -1,3 +1,4 @@
+using zaltanix.core.model.character;
 using zaltanix.buildings;
 using Zaltanix.Core.Game.Base.Model.Progress;
 
@@ -9,6 +10,7 @@ namespace zaltanix.corebase
     public interface IGameDynamicModel
     {
         BuildingDynamicModel GetBuilding(string id);
+        CharacterDynamicModel GetCharacter(string id);
         ProgressDynamicModel GetProgressByTemplateId(string templateId);
         int GetProgressLevel(string templateId);
     }

@@ -12,8 +12,8 @@ namespace ZombiesWar.Ai.Actions {
 
         public override TaskStatus OnUpdate() {
 
-            // Any value other than PLAYER selects the enemy faction.
-            var faction = (Faction == EFaction.PLAYER) ? BattleController.Value.PlayerFaction : BattleController.Value.EnemyFaction;
+            // Any value other than Player selects the enemy faction.
+            var faction = (Faction == EFaction.Player) ? BattleController.Value.PlayerFaction : BattleController.Value.EnemyFaction;
             SpawnArea.Value.Spawn(faction);
             return TaskStatus.Success;
         }

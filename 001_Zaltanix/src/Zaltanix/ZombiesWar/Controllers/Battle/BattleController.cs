@@ -32,6 +32,7 @@ using Zaltanix.ZombieWar.Model.Characters;
 using zaltanix.corebase;
 using zaltanix.coreserver.calls;
 using zaltanix.kernel;
+using ITickable = Zaltanix.ZombiesWar.Utils.Behaviours.ITickable;
 namespace Zaltanix.ZombiesWar.Controllers.Battle
 {
     public class BattleController : MonoBehaviour, IEventListener, Zaltanix.ZombiesWar.Utils.Behaviours.IInitializable, IDisposable, IEventNotifier, Zenject.IInitializable

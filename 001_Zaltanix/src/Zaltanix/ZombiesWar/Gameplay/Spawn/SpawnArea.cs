@@ -108,8 +108,8 @@ namespace Zaltanix.ZombiesWar.Gameplay.Spawn
             Vector3 target = enemyFaction.MainVehicle.View.Body.position;
             
             CharacterStaticModel characterModel = _gameStaticModel.GetCharacter(characterType);
-            // Clamp bounds are inclusive, so a level equal to EvolutionAmount.Length is kept.
-            level = Mathf.Clamp(level, 0, characterModel.EvolutionAmount.Length);
+            // Clamp bounds are inclusive, so a level equal to EvolutionQuantity.Length is kept.
+            level = Mathf.Clamp(level, 0, characterModel.EvolutionQuantity.Length);
 
             // PhotonTargets.All includes this client, so the spawn happens through the RPC here
             // too. The arguments must follow RPCSpawnCharacter's parameter order.
