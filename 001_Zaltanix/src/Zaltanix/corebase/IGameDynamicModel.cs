@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using zaltanix.core.model.character;
 using zaltanix.buildings;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
@@ -12,6 +13,7 @@ namespace zaltanix.corebase
     public interface IGameDynamicModel
     {
         BuildingDynamicModel GetBuilding(string id);
+        CharacterDynamicModel GetCharacter(string id);
         ProgressDynamicModel GetProgressByTemplateId(string templateId);
         int GetProgressLevel(string templateId);
 
