@@ -4,7 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
@@ -12,8 +11,6 @@ namespace UnityEngine
         Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
         ChineseSimplified, ChineseTraditional, Unknown, Hungarian
     }
-
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -23,10 +20,7 @@ namespace UnityEngine
 
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool runInBackground { get; set; }
-        public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.zaltanix.zombieswar";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "Zaltanix", "persistent");
     }

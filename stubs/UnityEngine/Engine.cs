@@ -31,20 +31,19 @@ namespace UnityEngine
             foreach (var go in Objects.Where(g => g._transform._parent == null).ToArray()) DestroyNow(go);
             Objects.Clear(); Behaviours.Clear(); Coroutines.Clear(); Invokes.Clear(); _destroys.Clear(); _pendingWake.Clear(); _pendingFill.Clear();
             _deferDepth = 0; _activeScene = -1; _sceneToLoad = null;
-            Time._time = Time._unscaledTime = Time._realtime = 0;
-            Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
+            Time._time = Time._realtime = 0;
+            Time.frameCount = 0; Time.deltaTime = 0; Time.timeScale = 1;
             Input.ResetAll();
         }
 
         /// <summary>Runs one frame of deltaTime seconds.</summary>
         public static void Step(float deltaTime = 1f / 30f)
         {
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             _stepping = true;
             try { Frame(); } finally { _stepping = false; }
             if (_sceneToLoad.HasValue) { int i = _sceneToLoad.Value; _sceneToLoad = null; LoadSceneNow(i); }
-            Time._time += Time.deltaTime; Time._unscaledTime += deltaTime; Time._realtime += deltaTime;
+            Time._time += Time.deltaTime; Time._realtime += deltaTime;
             Time.frameCount++;
             Input.EndFrame();
         }

@@ -28,12 +28,10 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double _time, _unscaledTime, _realtime;
+        internal static double _time, _realtime;
         public static float time => (float)_time;
-        public static float unscaledTime => (float)_unscaledTime;
         public static float realtimeSinceStartup => (float)_realtime;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }

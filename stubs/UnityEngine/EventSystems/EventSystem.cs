@@ -28,7 +28,7 @@ namespace UnityEngine.EventSystems
             if (Input.GetMouseButtonDown(0))
             {
                 var hit = Raycast(position);
-                _pointer = new PointerEventData(this) { position = position, pressPosition = position };
+                _pointer = new PointerEventData(this) { position = position };
                 _pointer.pointerPress = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(_pointer)) ?? Handler<IPointerClickHandler>(hit);
                 _pointer.pointerDrag = Handler<IDragHandler>(hit);
             }
@@ -114,7 +114,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public bool dragging { get; set; }

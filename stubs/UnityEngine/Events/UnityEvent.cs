@@ -6,31 +6,24 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-
-    public abstract class UnityEventBase
-    {
-        public abstract void RemoveAllListeners();
-    }
 
     [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         private List<UnityAction> _calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => _calls.Add(call);
         public void RemoveListener(UnityAction call) => _calls.Remove(call);
-        public override void RemoveAllListeners() => _calls.Clear();
+        public void RemoveAllListeners() => _calls.Clear();
         public void Invoke() { foreach (var c in _calls.ToArray()) c(); }
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         private List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => _calls.Remove(call);
-        public override void RemoveAllListeners() => _calls.Clear();
+        public void RemoveAllListeners() => _calls.Clear();
         public void Invoke(T0 arg0) { foreach (var c in _calls.ToArray()) c(arg0); }
     }
 }
