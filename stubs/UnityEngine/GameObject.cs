@@ -73,18 +73,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => _components.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => _components.Where(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => Engine.InChildren(this, type, includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)Engine.InChildren(this, typeof(T), includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Engine.InChildren(this, typeof(T), includeInactive).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Engine.InChildren(this, type, includeInactive).ToArray();
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public Component GetComponentInParent(Type type) { for (var t = _transform; t != null; t = t._parent) { var c = t.gameObject.GetComponent(type); if (c != null) return c; } return null; }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); for (var t = _transform; t != null; t = t._parent) l.AddRange(t.gameObject.GetComponents<T>()); return l.ToArray(); }
-
+        internal Component GetComponentInParent(Type type) { for (var t = _transform; t != null; t = t._parent) { var c = t.gameObject.GetComponent(type); if (c != null) return c; } return null; }
 
         public static GameObject Find(string name)
         {
