@@ -4,6 +4,7 @@ using HutongGames.PlayMaker;
 using zaltanix.tutorial;
 using zaltanix.input;
 using UnityEngine.UI;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace Zaltanix.ZombiesWar.Tutorial.Actions
 {
@@ -65,7 +66,7 @@ namespace Zaltanix.ZombiesWar.Tutorial.Actions
                 Button uiButton = co.GetComponent<Button>();
                 if (uiButton != null)
                 {
-                    StartCoroutine(inputModule.WaitAndTimeout(() => {
+                    inputModule.StartCoroutine(inputModule.WaitAndTimeout(() => {
                         uiButton.onClick.Invoke();
                          Fsm.Event("OnTouchHandled");
                     }));

@@ -6,7 +6,6 @@ using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Configuration;
-using Zaltanix.Core.Game.Utils.Cloud.Data;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Core.Gameplay.Player;
 using Zaltanix.ZombieWar.Game.Model;
@@ -34,9 +33,7 @@ using Image = UnityEngine.UI.Image;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using Resources = zaltanix.corebase.Resources;
-using Reward = Zaltanix.Core.Game.Utils.Cloud.Data.Reward;
 using Text = UnityEngine.UI.Text;
-using Zaltanix.Core.Game.Utils.Misc;
 using Zaltanix.ZombiesWar.Arena;
 using Zaltanix.ZombiesWar.Game.Audio;
 using Zaltanix.ZombiesWar.PVE.Model;
@@ -188,7 +185,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
             additionalReward.gameObject.SetActive(false);
             _exitButton.GetComponent<CanvasGroup>().alpha = 0;
             
-            _audioSystem.Stop(AudioSystem.ECategory.effects);
+            _audioSystem.Stop(AudioSystem.ECategory.FX);
             // A draw also plays _loseSound, because only Win is tested and _drawSound is not read
             // here.
             var soundToPlay = _battleData.Result ==  BattleData.ResultType.Win ? _winSound : _loseSound;
