@@ -23,7 +23,7 @@ namespace zaltanix.taskmanager
 
       internal bool Cached => dontRunAgain && completed;
 
-      internal void Reset(TaskManager manager)
+      internal void Prepare(TaskManager manager)
       {
           _manager = manager;
           started = false;

@@ -27,7 +27,7 @@ namespace zaltanix.taskmanager
               // A completed task that asked not to run again counts as done without running.
               if (task.Cached) continue;
 
-              task.Reset(this);
+              task.Prepare(this);
               _tasks.Add(task);
           }
 
