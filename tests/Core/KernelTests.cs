@@ -1,30 +1,37 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
+using zaltanix.game.ui;
 using zaltanix.kernel;
 using zaltanix.taskmanager;
+using Zenject;
 
 [Collection("Engine")]
 public class KernelTests
 {
     [Fact]
-    public void EnteringASceneLoadsItAndRunsItsTasksOnce()
+    public void ALevelCellEntersTheGameplaySceneAndItsTasksRunOnce()
     {
         Engine.Reset();
-        TaskManager menuTasks = null;
-        Engine.RegisterScene("Menu", () =>
+        TaskManager gameplayTasks = null;
+        Engine.RegisterScene("Gameplay", () =>
         {
-            menuTasks = Engine.CreateSceneObject<TaskManager>("Tasks");
-            new GameObject("Task").AddComponent<TestTaskCacheableDefault>().transform.SetParent(menuTasks.transform);
+            gameplayTasks = Engine.CreateSceneObject<TaskManager>("Tasks");
+            new GameObject("Task").AddComponent<TestTaskCacheableDefault>().transform.SetParent(gameplayTasks.transform);
         });
         TestTaskCacheableDefault.taskRuns = 0;
         var kernel = new GameObject("Kernel").AddComponent<Kernel>();
-        kernel.settings = new KernelSettings { scenes = new[] { new SceneModel { id = 1, name = "Menu" } } };
+        kernel.settings = new KernelSettings { scenes = new[] { new SceneModel { id = 1, name = "Menu" }, new SceneModel { id = 2, name = "Gameplay" } } };
+        var cell = Engine.CreateSceneObject<LevelCellView>();
+        var container = new DiContainer();
+        container.Bind<Kernel>().FromInstance(kernel);
+        container.Inject(cell);
 
-        kernel.EnterScene(1, null);
+        cell.OnCellViewClick();
 
-        Assert.True(Engine.RunUntil(() => menuTasks != null && menuTasks.bootCompleted, 5));
+        Assert.True(Engine.RunUntil(() => gameplayTasks != null && gameplayTasks.bootCompleted, 5));
         Engine.Run(2);
         Assert.Equal(1, TestTaskCacheableDefault.taskRuns);
-        Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
     }
 }
