@@ -3,7 +3,6 @@ using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Messaging;
 using Zaltanix.ZombiesWar.Controllers.User;
-using Zaltanix.ZombiesWar.Controllers.User.Commands;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using System.Collections;
 using System.Collections.Generic;

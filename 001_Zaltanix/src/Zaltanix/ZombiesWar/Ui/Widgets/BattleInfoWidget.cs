@@ -1,13 +1,10 @@
 using Zaltanix.Core.Game;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
-using Zaltanix.Core.Model.Clan;
-using Zaltanix.Core.Model.Player;
 using Zaltanix.Frameworks.Clans.Model;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.ZombiesWar.Characters;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay;
-using Zaltanix.ZombiesWar.Messaging;
 using Zaltanix.ZombiesWar.Multiplayer;
 using Zaltanix.ZombiesWar.User;
 using Zaltanix.ZombiesWar.Utils.Localization;

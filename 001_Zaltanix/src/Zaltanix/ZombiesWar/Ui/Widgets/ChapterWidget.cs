@@ -5,7 +5,6 @@ using TMPro;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using Zenject;
 using Zaltanix.Core.Game.AssetsProviders;
-using Zaltanix.ZombiesWar.Modules.SinglePlayer;
 using DG.Tweening;
 
 namespace Zaltanix.ZombiesWar.Ui.Widgets
