@@ -10,6 +10,8 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
+        public float speed { get; set; } = 1f;
+
         public void SetTrigger(string name) => _parameters[name] = true;
         public void SetBool(string name, bool value) => _parameters[name] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && (bool)v;

@@ -11,5 +11,7 @@ namespace Zaltanix.Core.Game.Arenas
         public int complete_amount;
         public int variant;
         public string scene;
+        public int min_elo;
+        public string[] unlock_templates;
     }
 }

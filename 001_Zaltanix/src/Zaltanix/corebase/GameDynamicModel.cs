@@ -65,6 +65,7 @@ namespace zaltanix.corebase
         {
             return main_player;
         }
+        CharacterDynamicModel IGameDynamicModel.GetMainCharacter() { return GetMainCharacter(); }
 
         public void SetQuest(string id, TQuest quest) { _quests[id] = quest; }
         public void SetQuestsGroup(string id, TQuestGroup group) { _questGroups[id] = group; }

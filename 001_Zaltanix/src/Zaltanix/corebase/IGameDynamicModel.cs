@@ -14,6 +14,7 @@ namespace zaltanix.corebase
     {
         BuildingDynamicModel GetBuilding(string id);
         CharacterDynamicModel GetCharacter(string id);
+        CharacterDynamicModel GetMainCharacter();
         ProgressDynamicModel GetProgressByTemplateId(string templateId);
         int GetProgressLevel(string templateId);
 

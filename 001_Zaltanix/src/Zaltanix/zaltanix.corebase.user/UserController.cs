@@ -14,6 +14,8 @@ namespace zaltanix.corebase.user
     {
         [SerializeField] private UserView _initialView;
 
+        [Inject(Id = "localplayer")] private IGameDynamicModel _gameDynamicModel;
+
         protected List<IDisposable> localSubscriptions = new List<IDisposable>();
 
         public UserView InitialView
@@ -49,6 +51,29 @@ namespace zaltanix.corebase.user
         {
             ReactiveProperty<int> amount;
             return View.Model.resources.TryGetValue(resourceId, out amount) ? amount.Value : 0;
+        }
+
+        /// <summary>
+        /// Takes the amount off the resource and returns what is left.
+        /// </summary>
+        public int SpendResource(string resourceId, int amount)
+        {
+            ReactiveProperty<int> resource;
+            if (!View.Model.resources.TryGetValue(resourceId, out resource))
+            {
+                resource = View.Model.resources[resourceId] = new ReactiveProperty<int>();
+            }
+
+            resource.Value -= amount;
+            return resource.Value;
+        }
+
+        /// <summary>
+        /// The player's level: that of the main character in the local player's game model.
+        /// </summary>
+        public int GetUserCurrentLevel()
+        {
+            return _gameDynamicModel.GetMainCharacter().level;
         }
 
         /// <summary>

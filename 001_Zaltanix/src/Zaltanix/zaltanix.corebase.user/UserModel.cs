@@ -16,6 +16,7 @@ namespace zaltanix.corebase.user
         [JsonConverter(typeof(ReactivePropertyConverter<int>))]
         public ReactiveProperty<int> elo = new ReactiveProperty<int>();
         public string arena_rank;
+        public string clanId;
         public string clanName;
         public IDictionary<string, string> clanVisuals;
         [JsonConverter(typeof(ReactiveValuesConverter<int>))]

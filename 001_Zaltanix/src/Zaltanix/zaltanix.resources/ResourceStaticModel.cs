@@ -7,5 +7,9 @@ namespace zaltanix.resources
     {
         public string id;
         public bool premium;
+        /// <summary>
+        /// The premium resource it takes to get one unit of this one; 0 where it can't be bought so.
+        /// </summary>
+        public float premium_per_unit;
     }
 }

@@ -123,7 +123,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets.Cards
 
             _unlockedInfo.SetActive(true);
             _cardView.SetCardMaterial(_colorMaterial);
-            _backgroundName.color = _colorLibrary.GetAssociatedColor(model.Template.Rarity.ToString());
+            _backgroundName.color = _colorLibrary.GetAssociatedColor(model.FullTemplate.Rarity.ToString());
 
             _lockedInfo.SetActive(false);
 
