@@ -16,34 +16,28 @@ using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
 
-/// <summary>
-/// Plays the project context's part for the economy scenes: the server's settings and calls, the
-/// local player's account and the shipped static data.
-/// </summary>
-public class EconomyProjectInstaller : MonoInstaller
-{
-    public static string ServerUrl;
-    public static bool BindStaticModel;
-
-    public override void InstallBindings()
-    {
-        Container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = ServerUrl }).AsSingle();
-        Container.Bind<ServerTimeController>().AsSingle();
-        Container.Bind<CallFactory>().AsSingle();
-        Container.Bind<IMessageBusGlobalSubscriber>().FromInstance(new MessageBus()).AsSingle();
-        Container.Bind<UserModel>().WithId("localplayer").FromInstance(new ZombiesWarUserModel()).AsSingle();
-        Container.BindFactory<CallUserRegister, CallUserRegister.Factory>();
-        if (BindStaticModel)
-        {
-            var model = JsonConvert.DeserializeObject<Zaltanix.Game.GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
-            Container.Bind<IGameStaticModel>().FromInstance(model).AsSingle();
-            Container.Bind<Zaltanix.Game.GameStaticModel>().FromInstance(model).AsSingle();
-        }
-    }
-}
-
 public static class EconomyScene
 {
+    /// <summary>
+    /// Plays the project context's part for the economy scenes: the server's settings, the local
+    /// player's account and, when asked, the shipped static data.
+    /// </summary>
+    public static void BindProject(string serverUrl, bool staticModel)
+    {
+        var container = ProjectContext.Instance.Container;
+        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = serverUrl }).AsSingle();
+        container.Bind<ServerTimeController>().AsSingle();
+        container.Bind<CallFactory>().AsSingle();
+        container.Bind<IMessageBusGlobalSubscriber>().FromInstance(new MessageBus()).AsSingle();
+        container.Bind<UserModel>().WithId("localplayer").FromInstance(new ZombiesWarUserModel()).AsSingle();
+        if (staticModel)
+        {
+            var model = JsonConvert.DeserializeObject<Zaltanix.Game.GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
+            container.Bind<IGameStaticModel>().FromInstance(model).AsSingle();
+            container.Bind<Zaltanix.Game.GameStaticModel>().FromInstance(model).AsSingle();
+        }
+    }
+
     /// <summary>
     /// Loads a scene holding a SceneContext with these installers and the given objects, and runs
     /// frames until each DynamicTest among them has reported (or the frames run out). Returns the container.

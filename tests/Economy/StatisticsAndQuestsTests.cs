@@ -11,7 +11,7 @@ public class StatisticsAndQuestsTests : IDisposable
     public StatisticsAndQuestsTests()
     {
         Engine.Reset();
-        EconomyProjectInstaller.BindStaticModel = false;
+        EconomyScene.BindProject(null, false);
     }
 
     public void Dispose()
@@ -33,7 +33,7 @@ public class StatisticsAndQuestsTests : IDisposable
     [Fact]
     public void TestLoadQuestsPasses()
     {
-        EconomyScene.Run(new[] { typeof(EconomyProjectInstaller), typeof(DIStatisticsInstaller), typeof(DIQuestsTestInstaller) },
+        EconomyScene.Run(new[] { typeof(DIStatisticsInstaller), typeof(DIQuestsTestInstaller) },
             new[] { typeof(QuestsGroupController), typeof(QuestController), typeof(QuestsMenu), typeof(TestLoadQuests) });
 
         Assert.True(EconomyScene.Results()["TestLoadQuests"]);

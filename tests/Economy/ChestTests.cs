@@ -1,0 +1,95 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+using Zaltanix.Game;
+using Zaltanix.ZombiesWar.Chests;
+using Zaltanix.ZombiesWar.User;
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.gachas;
+using zaltanix.coreserver.calls.user;
+using zaltanix.coreserver.controllers;
+using Zenject;
+
+[Collection("Engine")]
+public class ChestTests : IDisposable
+{
+    private readonly GameServerProcess _server = new GameServerProcess();
+    private readonly ZombiesWarUserModel _player = new ZombiesWarUserModel();
+    private readonly GameDynamicModel _dynamicModel = new GameDynamicModel();
+    private readonly ChestWarehouse _chests = new ChestWarehouse();
+    private readonly ZombiesWarChestSystem _chestSystem;
+    private ChestModel _chest;
+
+    public ChestTests()
+    {
+        Engine.Reset();
+        var container = new DiContainer();
+        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = _server.Url });
+        container.Bind<ServerTimeController>().AsSingle();
+        container.Bind<CallFactory>().AsSingle();
+        container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
+        container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(_dynamicModel);
+        container.Bind<ChestWarehouse>().FromInstance(_chests);
+        container.Bind<ZombiesWarChestSystem>().AsSingle();
+        _chestSystem = container.Resolve<ZombiesWarChestSystem>();
+
+        // A new player starts with one chest; it is registered in the warehouse as the dynamic
+        // model's chest refresh does.
+        var register = container.Resolve<CallFactory>().Create<CallUserRegister>();
+        Wait(done => register.Call(r => done(), r => done()));
+        var staticModel = JsonConvert.DeserializeObject<GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
+        var data = _dynamicModel.playerChests.Values.Single();
+        _chest = new ChestModel();
+        _chest.Init(data, staticModel.GetChest(data.templateId));
+        _chests.Register(data.id, _chest);
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        _server.Dispose();
+    }
+
+    private static void Wait(Action<Action> call)
+    {
+        bool done = false;
+        call(() => done = true);
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return done; }, 10000));
+    }
+
+    [Fact]
+    public void OpeningAChestForGemsGivesItsPrizesToThePlayer()
+    {
+        TimeSpan left = default(TimeSpan);
+        Assert.Equal(10, _chestSystem.GetOpenInstantlyPriceQuantity(_chest, ref left));
+        GachaPrizesModel[] prizes = null;
+
+        Wait(done => _chestSystem.OpenInstantly(_chest.Id, "0", p => { prizes = p; done(); }, e => done()));
+
+        Assert.Equal(new[] { "gold:50", "gems:2" }, prizes.Select(p => p.json + ":" + p.value));
+        Assert.Equal(1000 + 50, _player.resources["gold"].Value);
+        Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
+        Assert.Null(_chests.Find(_chest.Id));
+        Assert.Empty(_dynamicModel.playerChests);
+    }
+
+    [Fact]
+    public void AnUnlockingChestTakesATruckAndDoesNotOpenFreeBeforeItsTime()
+    {
+        int error = 0;
+        Wait(done => _chestSystem.StartOpen(_chest.Id, done, e => done()));
+        Wait(done => _chestSystem.FinishOpen(_chest.Id, "0", p => done(), e => { error = e; done(); }));
+
+        Assert.True(_chest.data.isOpening);
+        Assert.False(_chestSystem.IsReadyToBeOpened(_chest));
+        Assert.Equal(5 - 1, _player.FreeTrucks.Value);
+        Assert.Equal(ErrorCodes.ChestNotReady, error);
+        Assert.Same(_chest, _chests.Find(_chest.Id));
+    }
+}
