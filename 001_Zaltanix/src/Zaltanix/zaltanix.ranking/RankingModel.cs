@@ -1,0 +1,9 @@
+namespace zaltanix.ranking
+{
+    /// <summary>
+    /// One entry of the ranking.
+    /// </summary>
+    public class RankingModel
+    {
+    }
+}
