@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace zaltanix.corebase
 {
     /// <summary>
-    /// An inventory the player holds; its slots hold items looked up in the item warehouse.
+    /// An inventory the player holds; its slots hold items looked up in the item warehouse. Slot i
+    /// holds the item of Data.items[i]; a slot past them, or whose item is not found, is empty.
     /// </summary>
     public class Inventory
     {
@@ -11,6 +12,8 @@ namespace zaltanix.corebase
         public InventoryDynamicModel Data { get; private set; }
         public IGameDynamicModel Owner { get; private set; }
         public List<Item> Items { get; private set; }
+
+        private Item[] _slots;
 
         /// <summary>
         /// Slot item ids the warehouse does not hold are left out.
@@ -21,12 +24,14 @@ namespace zaltanix.corebase
             Data = data;
             Owner = owner;
             Items = new List<Item>();
-            foreach (var itemId in data.items)
+            _slots = new Item[data.items.Length];
+            for (int i = 0; i < data.items.Length; i++)
             {
-                var item = items.Find(itemId);
+                var item = items.Find(data.items[i]);
                 if (item != null)
                 {
                     Items.Add(item);
+                    _slots[i] = item;
                 }
             }
         }
@@ -39,6 +44,24 @@ namespace zaltanix.corebase
         public string TemplateId
         {
             get { return Data.templateId; }
+        }
+
+        public int Size
+        {
+            get { return Template.size; }
+        }
+
+        public Item GetItemBySlotPosition(int slot)
+        {
+            return slot >= 0 && slot < _slots.Length ? _slots[slot] : null;
+        }
+
+        /// <summary>
+        /// Whether the slot exists in this inventory, so the item can be put in it.
+        /// </summary>
+        public bool IsValidSlot(int slot, Item item)
+        {
+            return item != null && slot >= 0 && slot < Size;
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace zaltanix.corebase
 {
     /// <summary>
@@ -17,6 +19,21 @@ namespace zaltanix.corebase
         public string Id
         {
             get { return Data.id; }
+        }
+
+        public string Type
+        {
+            get { return Template.type; }
+        }
+
+        public IEnumerable<ItemCategory> Categories
+        {
+            get { return Template.categories; }
+        }
+
+        public string DescriptionKey
+        {
+            get { return Template.description; }
         }
     }
 }
