@@ -27,6 +27,7 @@ namespace GameServer
             _commands["/Chest/StartOpen"] = StartOpenChest;
             _commands["/Chest/Open"] = OpenChest;
             _commands["/Chest/Remove"] = (u, p, d) => ChestsOf(u).Remove((string)p["id"] ?? "") ? ErrorCodes.None : ErrorCodes.ChestDoesNotExist;
+            AddQuestCommands();
         }
 
         private void AddEconomyDynamic(User user, JObject dynamic)
@@ -38,6 +39,7 @@ namespace GameServer
             }
             dynamic["sales"] = sales;
             dynamic["playerChests"] = JObject.FromObject(ChestsOf(user));
+            AddQuestsDynamic(user, dynamic);
         }
 
         private Dictionary<string, Chest> ChestsOf(User user)
