@@ -1,42 +1,31 @@
 using zaltanix.corebase;
 using UnityEngine;
-using UnityEngine.EventSystems;
-
 
 namespace zaltanix.game.ui
 {
     /// <summary>
-    /// The item shown in an inventory slot. A tap opens its details in the inventory's info
-    /// widget.
+    /// An item shown in an inventory slot; the slot and inventory widget it sits in are set by
+    /// InventorySlotWidget.
     /// </summary>
-    public class InventoryItemWidget : MonoBehaviour, IPointerClickHandler
+    public class InventoryItemWidget : MonoBehaviour
     {
-        public Item item { get; private set; }
-
         public InventoryWidget inventoryWidget { get; private set; }
-
-        public InventorySlotWidget slotWidget { get; private set; }
-
-        public void SetItem(Item newItem)
-        {
-            item = newItem;
-        }
+        public InventorySlotWidget slot { get; private set; }
+        public Item item { get; private set; }
 
         public void SetInventoryWidget(InventoryWidget newInventoryWidget)
         {
             inventoryWidget = newInventoryWidget;
         }
 
-        public void SetSlot(InventorySlotWidget newSlotWidget)
+        public void SetSlot(InventorySlotWidget newSlot)
         {
-            slotWidget = newSlotWidget;
-            transform.SetParent(slotWidget.transform, false);
+            slot = newSlot;
         }
 
-        public void OnPointerClick(PointerEventData eventData)
+        public void SetItem(Item newItem)
         {
-            inventoryWidget.itemInfoWidget.SetItem(item);
-            inventoryWidget.itemInfoWidget.Enable();
+            item = newItem;
         }
     }
 }
