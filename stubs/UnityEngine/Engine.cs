@@ -444,7 +444,7 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>Fills the null serialized fields of Unity object types of go's game components: the scene's own object of that type, else a blank placeholder.</summary>
+        /// <summary>Fills the null serialized fields of Unity object types of go's game components: an object of that type the scene already holds, else a blank placeholder.</summary>
         internal static void Fill(GameObject go, int depth)
         {
             if (depth < 0) return;
@@ -477,14 +477,17 @@ namespace UnityEngine
             var holder = owner.gameObject;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                if (type != typeof(GameObject) && type != typeof(Transform) && type != typeof(RectTransform))
+                // A part of the holder (a label, an image, an animator...) is its own component of that type or a new child;
+                // a scene-wide object (a camera, the game's controllers) is the scene's own one where it has one.
+                bool part = type.Assembly == typeof(Object).Assembly && type != typeof(Camera) && type != typeof(Canvas) && type != typeof(EventSystems.EventSystem);
+                if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type))
                 {
-                    var own = InChildren(holder, type, true).FirstOrDefault(o => o != owner)
-                        ?? FindObjects(type, false).FirstOrDefault(o => o != owner && !((Component)o).gameObject._placeholder);
+                    var own = part ? holder.GetComponents(type).FirstOrDefault(o => o != owner)
+                        : InChildren(holder, type, true).FirstOrDefault(o => o != owner) ?? FindObjects(type, false).FirstOrDefault(o => o != owner);
                     if (own != null) return own;
                 }
                 if (type.IsAbstract || type.IsInterface) return null;
-                var go = new GameObject(name) { _placeholder = true };
+                var go = new GameObject(name);
                 if (holder._transform is RectTransform) go.AddComponent<RectTransform>();
                 go._transform.SetParent(holder._transform, false);
                 if (type == typeof(GameObject)) return go;
