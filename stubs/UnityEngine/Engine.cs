@@ -25,7 +25,7 @@ namespace UnityEngine
         private static int? _sceneToLoad;
         internal static Scene ActiveScene => new Scene(_activeScene < 0 ? "" : _scenes[_activeScene].name);
 
-        /// <summary>Destroys every object, forgets scenes' state, and sets time and frame count back to 0.</summary>
+        /// <summary>Destroys every object (DontDestroyOnLoad ones too), forgets which scene is loaded, and sets time and frame count back to 0.</summary>
         public static void Reset()
         {
             foreach (var go in Objects.Where(g => g._transform._parent == null).ToArray()) DestroyNow(go);
@@ -36,7 +36,7 @@ namespace UnityEngine
             Input.ResetAll();
         }
 
-        /// <summary>Runs one frame of deltaTime seconds.</summary>
+        /// <summary>Runs one frame of deltaTime seconds: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines, the frame's Destroys; then time advances.</summary>
         public static void Step(float deltaTime = 1f / 30f)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
