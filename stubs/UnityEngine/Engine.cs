@@ -438,11 +438,19 @@ namespace UnityEngine
             Defer(() =>
             {
                 var go = new GameObject(name ?? type.Name);
+                if (OnCanvas(type)) go.AddComponent<RectTransform>();
                 c = go.AddComponent(type);
                 _pendingFill.Add(go);
             });
             return c;
         }
+
+        // A script that holds UI parts is itself on a UI object, so its object gets a RectTransform, as under a Canvas.
+        private static bool OnCanvas(Type type) => AllFields(type).Any(f =>
+        {
+            var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            return t == typeof(RectTransform) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(t);
+        });
 
         /// <summary>Fills the null serialized fields of Unity object types of go's game components: an object of that type the scene already holds, else a blank placeholder.</summary>
         internal static void Fill(GameObject go, int depth)
@@ -488,7 +496,7 @@ namespace UnityEngine
                 }
                 if (type.IsAbstract || type.IsInterface) return null;
                 var go = new GameObject(name);
-                if (holder._transform is RectTransform) go.AddComponent<RectTransform>();
+                if (holder._transform is RectTransform || OnCanvas(type)) go.AddComponent<RectTransform>();
                 go._transform.SetParent(holder._transform, false);
                 if (type == typeof(GameObject)) return go;
                 var c = go.AddComponent(type);
