@@ -10,6 +10,7 @@ namespace Zaltanix.Core.Game.Base.Model.Sales
     {
         string InAppId { get; }
         InAppStaticModel InApp { get; set; }
+        string Price { get; }
         void AssociateWith(SaleDynamicModel data);
     }
 }
