@@ -1,31 +1,42 @@
 using zaltanix.corebase;
 using UnityEngine;
+using UnityEngine.EventSystems;
+
 
 namespace zaltanix.game.ui
 {
     /// <summary>
-    /// An item shown in an inventory slot; the slot and inventory widget it sits in are set by
-    /// InventorySlotWidget.
+    /// The item shown in an inventory slot. A tap opens its details in the inventory's info
+    /// widget.
     /// </summary>
-    public class InventoryItemWidget : MonoBehaviour
+    public class InventoryItemWidget : MonoBehaviour, IPointerClickHandler
     {
-        public InventoryWidget inventoryWidget { get; private set; }
-        public InventorySlotWidget slot { get; private set; }
         public Item item { get; private set; }
+
+        public InventoryWidget inventoryWidget { get; private set; }
+
+        public InventorySlotWidget slotWidget { get; private set; }
+
+        public void SetItem(Item newItem)
+        {
+            item = newItem;
+        }
 
         public void SetInventoryWidget(InventoryWidget newInventoryWidget)
         {
             inventoryWidget = newInventoryWidget;
         }
 
-        public void SetSlot(InventorySlotWidget newSlot)
+        public void SetSlot(InventorySlotWidget newSlotWidget)
         {
-            slot = newSlot;
+            slotWidget = newSlotWidget;
+            transform.SetParent(slotWidget.transform, false);
         }
 
-        public void SetItem(Item newItem)
+        public void OnPointerClick(PointerEventData eventData)
         {
-            item = newItem;
+            inventoryWidget.itemInfoWidget.SetItem(item);
+            inventoryWidget.itemInfoWidget.Enable();
         }
     }
 }
