@@ -27,5 +27,13 @@ namespace Zaltanix.Core.Game.Base.Model.Quests
         {
             get { return Data.id; }
         }
+
+        /// <summary>
+        /// When the group's period ends and its quests are renewed (unix time, seconds).
+        /// </summary>
+        public int RefreshTime
+        {
+            get { return Template.end_date; }
+        }
     }
 }

@@ -40,5 +40,13 @@ namespace Zaltanix.Core.Game.Utils.ExtensionMethods
         {
             return TimeSpan.FromSeconds(seconds).ToShortReadableTime(maxUnits, smallest, largest);
         }
+
+        /// <summary>
+        /// A unix time (seconds) as a UTC DateTime.
+        /// </summary>
+        public static DateTime ToDateTime(this int timestamp)
+        {
+            return DateTimeOffset.FromUnixTimeSeconds(timestamp).UtcDateTime;
+        }
     }
 }
