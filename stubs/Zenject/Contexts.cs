@@ -87,10 +87,10 @@ namespace Zenject
             Install(ProjectContext.Instance.Container);
         }
 
-        /// <summary>The scene's behaviours, leaving out those kept across scenes and other contexts.</summary>
+        /// <summary>The scene's behaviours, inactive ones too, leaving out those kept across scenes and other contexts.</summary>
         protected override IEnumerable<MonoBehaviour> ObjectsToInject()
         {
-            return FindObjectsOfType<MonoBehaviour>().Where(b => !b.gameObject._dontDestroy && !(b is Context));
+            return Engine.FindObjects(typeof(MonoBehaviour), true).Cast<MonoBehaviour>().Where(b => !b.gameObject._dontDestroy && !(b is Context));
         }
     }
 
