@@ -10,9 +10,7 @@ using TMPro;
 using UnityEngine;
 using ZombiesWar.Systems;
 using Zenject;
-using Imports.ZombiesWar.EndGame;
 using UnityEngine.SceneManagement;
-using EventType = Zaltanix.ZombiesWar.Neuron.Signals.EventType;
 
 /// <summary>
 /// Receives matchmaking events from MultiplayerMachine, updates the status text and arena menu, and

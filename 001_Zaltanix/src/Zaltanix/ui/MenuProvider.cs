@@ -4,17 +4,18 @@ using UnityEngine;
 namespace zaltanix.ui
 {
     /// <summary>
-    /// Finds the scene's menus by their GameObject name, shown or hidden, and keeps what it found.
+    /// Finds the scene's menus and loading screens by their GameObject name, shown or hidden, and
+    /// keeps what it found.
     /// </summary>
     public class MenuProvider : MonoBehaviour
     {
         [SerializeField] protected MenuController _menuController;
 
-        private readonly Dictionary<string, BasicMenu> _menus = new Dictionary<string, BasicMenu>();
+        private readonly Dictionary<string, Component> _menus = new Dictionary<string, Component>();
 
-        public T GetMenuNow<T>(string menuName) where T : BasicMenu
+        public T GetMenuNow<T>(string menuName) where T : Component
         {
-            BasicMenu menu;
+            Component menu;
             if (!_menus.TryGetValue(menuName, out menu) || menu == null)
             {
                 menu = null;
