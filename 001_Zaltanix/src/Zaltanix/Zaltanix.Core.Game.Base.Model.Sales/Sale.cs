@@ -7,6 +7,11 @@ namespace Zaltanix.Core.Game.Base.Model.Sales
         public SaleDynamicModel Data { get; private set; }
         public InAppStaticModel InApp { get; set; }
 
+        public string Price
+        {
+            get { return InApp.pseudoprice; }
+        }
+
         public string InAppId
         {
             get { return Data.inapp_id; }
