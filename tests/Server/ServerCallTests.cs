@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
+using Zaltanix.Test.TestSales;
 using Zaltanix.ZombiesWar.User;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
@@ -32,6 +33,7 @@ public class ServerCallTests : IDisposable
         container.Bind<ServerTimeController>().AsSingle();
         container.Bind<CallFactory>().AsSingle();
         container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
+        container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(new CustomGameDynamicModel());
         container.Bind<IMessageBusGlobalSubscriber>().FromInstance(_messageBus);
         _callFactory = container.Resolve<CallFactory>();
     }
@@ -53,7 +55,7 @@ public class ServerCallTests : IDisposable
     }
 
     [Fact]
-    public void RegisterLogsInAndFillsThePlayersModel()
+    public void RegisteredPlayerLogsInAndStartsASoloBattle()
     {
         bool loggedIn = false;
         _messageBus.Subscribe<LoginOkEvent>(e => loggedIn = true);
@@ -65,6 +67,11 @@ public class ServerCallTests : IDisposable
         Assert.NotNull(_player.id_user);
         Assert.Equal(1200, _player.elo.Value);
         Assert.Equal(1000, _player.resources["gold"].Value);
+
+        var start = _callFactory.Create<CallBattleStartSolo>();
+        start.Elo = 1200;
+        Assert.True(Send(start));
+        Assert.False(string.IsNullOrEmpty(start.lastBattleToken));
     }
 
     [Fact]
