@@ -37,6 +37,8 @@ namespace GameServer
                 { "/Progress/Set", SetProgress },
                 { "/Character/LevelUp", LevelUpCharacter },
                 { "/InGame/Purchase", PurchaseInGame },
+                { "/Quests/Claim", ClaimQuest },
+                { "/Quests/Refresh", (u, p, d) => ErrorCodes.None },
                 { "/InApp/Purchase", (u, p, d) => ErrorCodes.PurchaseNotPaid },
                 { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
             };
@@ -77,7 +79,8 @@ namespace GameServer
                 reply["dynamic"] = new JObject
                 {
                     ["characters"] = JObject.FromObject(user.characters),
-                    ["progress"] = JObject.FromObject(user.progress)
+                    ["progress"] = JObject.FromObject(user.progress),
+                    ["quests"] = JObject.FromObject(user.quests)
                 };
             }
             return reply;
@@ -205,6 +208,26 @@ namespace GameServer
             int amount = (int?)offer["amount_result"] ?? 1;
             Grant(user, resource, amount);
             data["prizes"] = new JArray(ResourcePrize(resource, amount));
+            return ErrorCodes.None;
+        }
+
+        /// <summary>
+        /// A completed, unclaimed quest of the player gives its rewards once. The shipped data
+        /// defines no quests, so players start with none.
+        /// </summary>
+        private int ClaimQuest(User user, JObject p, JObject data)
+        {
+            Quest quest;
+            if (!user.quests.TryGetValue((string)p["quest"] ?? "", out quest) || !quest.completed || quest.claimed)
+                return ErrorCodes.BadParameters;
+            quest.claimed = true;
+            var gacha = new JArray();
+            for (int i = 0; i < quest.reward_resource.Length; i++)
+            {
+                Grant(user, quest.reward_resource[i], quest.reward_amount[i]);
+                gacha.Add(ResourcePrize(quest.reward_resource[i], quest.reward_amount[i]));
+            }
+            data["questGachaReward"] = new JObject { ["gacha"] = gacha };
             return ErrorCodes.None;
         }
 

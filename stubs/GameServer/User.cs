@@ -14,6 +14,7 @@ namespace GameServer
 
         [JsonIgnore] public Dictionary<string, Character> characters = new Dictionary<string, Character>();
         [JsonIgnore] public Dictionary<string, Progress> progress = new Dictionary<string, Progress>();
+        [JsonIgnore] public Dictionary<string, Quest> quests = new Dictionary<string, Quest>();
         [JsonIgnore] public string device;
         [JsonIgnore] public Battle battle;
     }
@@ -29,6 +30,15 @@ namespace GameServer
     {
         public string templateId;
         public int currentLevel;
+    }
+
+    public class Quest
+    {
+        public string id;
+        public bool completed;
+        public bool claimed;
+        [JsonIgnore] public string[] reward_resource;
+        [JsonIgnore] public int[] reward_amount;
     }
 
     public class Battle

@@ -4,4 +4,3 @@ namespace Zaltanix.ZombieWar.Utils { }
 namespace zaltanix.coreserver.emitter { }
 namespace zaltanix.coreserver.content { }
 namespace zaltanix.coreserver.definition.models { }
-namespace zaltanix.coreserver.calls.quests { }

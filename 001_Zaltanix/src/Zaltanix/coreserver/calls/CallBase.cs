@@ -115,8 +115,8 @@ namespace zaltanix.coreserver.calls
 
         /// <summary>
         /// Writes the server's values into a model in place, by field or property name (or its
-        /// JsonProperty name). A reactive value (one with a settable Value) keeps its instance, so
-        /// its subscribers see the change; dictionaries are merged by key.
+        /// JsonProperty name). A reactive value (one with a settable Value) and a record already held
+        /// keep their instance, so subscribers see the change; dictionaries are merged by key.
         /// </summary>
         private static void Sync(object model, JObject values)
         {
@@ -170,6 +170,11 @@ namespace zaltanix.coreserver.calls
                     var existing = dictionary.Contains(entry.Name) ? dictionary[entry.Name] : null;
                     dictionary[entry.Name] = SyncValue(existing, entryType, entry.Value);
                 }
+                return current;
+            }
+            if (current != null && token is JObject fields)
+            {
+                Sync(current, fields);
                 return current;
             }
             return token.ToObject(type);
