@@ -25,7 +25,7 @@ namespace UnityEngine
         private static int? _sceneToLoad;
         internal static Scene ActiveScene => new Scene(_activeScene < 0 ? "" : _scenes[_activeScene].name);
 
-        /// <summary>Destroys every object, forgets scenes' state, and sets time and frame count back to 0.</summary>
+        /// <summary>Destroys every object (DontDestroyOnLoad ones too), forgets which scene is loaded, and sets time and frame count back to 0.</summary>
         public static void Reset()
         {
             foreach (var go in Objects.Where(g => g._transform._parent == null).ToArray()) DestroyNow(go);
@@ -36,7 +36,7 @@ namespace UnityEngine
             Input.ResetAll();
         }
 
-        /// <summary>Runs one frame of deltaTime seconds.</summary>
+        /// <summary>Runs one frame of deltaTime seconds: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines, the frame's Destroys; then time advances.</summary>
         public static void Step(float deltaTime = 1f / 30f)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
@@ -438,13 +438,21 @@ namespace UnityEngine
             Defer(() =>
             {
                 var go = new GameObject(name ?? type.Name);
+                if (OnCanvas(type)) go.AddComponent<RectTransform>();
                 c = go.AddComponent(type);
                 _pendingFill.Add(go);
             });
             return c;
         }
 
-        /// <summary>Fills the null serialized fields of Unity object types of go's game components: the scene's own object of that type, else a blank placeholder.</summary>
+        // A script that holds UI parts is itself on a UI object, so its object gets a RectTransform, as under a Canvas.
+        private static bool OnCanvas(Type type) => AllFields(type).Any(f =>
+        {
+            var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            return t == typeof(RectTransform) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(t);
+        });
+
+        /// <summary>Fills the null serialized fields of Unity object types of go's game components: an object of that type the scene already holds, else a blank placeholder.</summary>
         internal static void Fill(GameObject go, int depth)
         {
             if (depth < 0) return;
@@ -477,15 +485,18 @@ namespace UnityEngine
             var holder = owner.gameObject;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                if (type != typeof(GameObject) && type != typeof(Transform) && type != typeof(RectTransform))
+                // A part of the holder (a label, an image, an animator...) is its own component of that type or a new child;
+                // a scene-wide object (a camera, the game's controllers) is the scene's own one where it has one.
+                bool part = type.Assembly == typeof(Object).Assembly && type != typeof(Camera) && type != typeof(Canvas) && type != typeof(EventSystems.EventSystem);
+                if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type))
                 {
-                    var own = InChildren(holder, type, true).FirstOrDefault(o => o != owner)
-                        ?? FindObjects(type, false).FirstOrDefault(o => o != owner && !((Component)o).gameObject._placeholder);
+                    var own = part ? holder.GetComponents(type).FirstOrDefault(o => o != owner)
+                        : InChildren(holder, type, true).FirstOrDefault(o => o != owner) ?? FindObjects(type, false).FirstOrDefault(o => o != owner);
                     if (own != null) return own;
                 }
                 if (type.IsAbstract || type.IsInterface) return null;
-                var go = new GameObject(name) { _placeholder = true };
-                if (holder._transform is RectTransform) go.AddComponent<RectTransform>();
+                var go = new GameObject(name);
+                if (holder._transform is RectTransform || OnCanvas(type)) go.AddComponent<RectTransform>();
                 go._transform.SetParent(holder._transform, false);
                 if (type == typeof(GameObject)) return go;
                 var c = go.AddComponent(type);
