@@ -1,21 +1,19 @@
 // Stand-in for the game's own server: the quest groups active from registration (GameStaticModel.json questGroups)
-// and their quests, which the player's dynamic data carries as questsGroups and quests, and their claim.
+// and their quests, which the player's dynamic data carries as questsGroups and quests. A quest the game resolves
+// itself (not resolved_at_server) is completed when a claim reports progress reaching each goal.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using zaltanix.coreserver.calls;
 
 namespace GameServer
 {
     public partial class GameState
     {
         private readonly Dictionary<string, JObject> _questGroups = new Dictionary<string, JObject>();
-        private readonly Dictionary<string, JObject> _quests = new Dictionary<string, JObject>();
 
         private void AddQuestCommands()
         {
-            _commands["/Quests/Claim"] = ClaimQuest;
-            _commands["/Quests/Refresh"] = (u, p, d) => ErrorCodes.None;
+            _commands["/Quests/Claim"] = ClaimReportedQuest;
         }
 
         /// <summary>
@@ -26,52 +24,42 @@ namespace GameServer
             if (!_questGroups.ContainsKey(user.id_user))
             {
                 var groups = new JObject();
-                var quests = new JObject();
                 foreach (var group in (_static["questGroups"] as JObject ?? new JObject()).Properties())
                 {
                     if (!(bool)group.Value["active_on_register"]) continue;
                     var ids = new JArray();
                     foreach (var template in group.Value["quests"])
                     {
-                        var id = (string)template + "-001";
-                        ids.Add(id);
-                        quests[id] = new JObject { ["id"] = id, ["template_id"] = template, ["start_time"] = 0, ["goal_start_amount"] = new JArray(0), ["completed"] = false, ["claimed"] = false };
+                        var quest = new Quest
+                        {
+                            id = (string)template + "-001",
+                            template_id = (string)template,
+                            reward_resource = _static["quests"][(string)template]["reward_resource"].ToObject<string[]>(),
+                            reward_amount = _static["quests"][(string)template]["reward_amount"].ToObject<int[]>()
+                        };
+                        user.quests[quest.id] = quest;
+                        ids.Add(quest.id);
                     }
                     groups[group.Name] = new JObject { ["id"] = group.Name, ["template_id"] = group.Name, ["start_date"] = 0, ["quests"] = ids };
                 }
                 _questGroups[user.id_user] = groups;
-                _quests[user.id_user] = quests;
             }
             dynamic["questsGroups"] = _questGroups[user.id_user];
-            dynamic["quests"] = _quests[user.id_user];
+            dynamic["quests"] = JObject.FromObject(user.quests);
         }
 
-        /// <summary>
-        /// A quest of the group is claimed once; its template's rewards are given as a gacha.
-        /// </summary>
-        private int ClaimQuest(User user, JObject p, JObject data)
+        private int ClaimReportedQuest(User user, JObject p, JObject data)
         {
-            var dynamic = new JObject();
-            AddQuestsDynamic(user, dynamic);
-            var group = _questGroups[user.id_user][(string)p["group"] ?? ""];
-            var quest = _quests[user.id_user][(string)p["quest"] ?? ""] as JObject;
-            if (group == null || quest == null || !group["quests"].Any(id => (string)id == (string)quest["id"]))
-                return ErrorCodes.BadParameters;
-            if ((bool)quest["claimed"])
-                return ErrorCodes.QuestClaimed;
-            var template = _static["quests"][(string)quest["template_id"]];
-            var gacha = new JArray();
-            for (int i = 0; i < ((JArray)template["reward_resource"]).Count; i++)
+            Quest quest;
+            if (user.quests.TryGetValue((string)p["quest"] ?? "", out quest) && !quest.completed && quest.template_id != null)
             {
-                var resource = (string)template["reward_resource"][i];
-                int amount = (int)template["reward_amount"][i];
-                Grant(user, resource, amount);
-                gacha.Add(ResourcePrize(resource, amount));
+                var template = _static["quests"][quest.template_id];
+                var progress = (p["progress"] as JArray ?? new JArray()).Select(v => (int)v).ToArray();
+                var goals = template["goal_value"].ToObject<int[]>();
+                quest.completed = !(bool)template["resolved_at_server"] && progress.Length == goals.Length
+                    && goals.Select((goal, i) => progress[i] >= goal).All(reached => reached);
             }
-            quest["completed"] = true;
-            quest["claimed"] = true;
-            data["questGachaReward"] = new JObject { ["gacha"] = gacha };
-            return ErrorCodes.None;
+            return ClaimQuest(user, p, data);
         }
     }
 }

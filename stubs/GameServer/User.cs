@@ -35,6 +35,7 @@ namespace GameServer
     public class Quest
     {
         public string id;
+        public string template_id;
         public bool completed;
         public bool claimed;
         [JsonIgnore] public string[] reward_resource;

@@ -39,7 +39,7 @@ public class QuestClaimTests : IDisposable
     }
 
     [Fact]
-    public void AQuestCompletedThroughStatisticsIsClaimedOnceForItsRewards()
+    public void AQuestIsClaimedOnceForItsRewardsWhenTheProgressReportedReachesItsGoal()
     {
         Engine.Reset();
         var player = new ZombiesWarUserModel();
@@ -71,6 +71,9 @@ public class QuestClaimTests : IDisposable
         container.Resolve<IStatisticsProvider>().AddProgress("BATTLES_PLAYED", 2);
         Assert.False(quests.CheckQuestCompletion(quest));
         Assert.Equal("2/3", quest.GetVisualProgress(0));
+        CallQuestClaim early = null;
+        Wait(done => quests.Claim(group, quest, c => done(), c => { early = c; done(); }));
+        Assert.NotNull(early);
         container.Resolve<IStatisticsProvider>().AddProgress("BATTLES_PLAYED", 1);
         Assert.True(quests.CheckQuestCompletion(quest));
 
@@ -81,6 +84,6 @@ public class QuestClaimTests : IDisposable
         Assert.Equal("gold", claimed.questGachaReward.gacha.Single().json);
         Assert.True(quest.IsClaimed);
         Assert.Equal(1000 + 100, player.resources["gold"].Value);
-        Assert.Equal(ErrorCodes.QuestClaimed, again.errorCode);
+        Assert.Equal(ErrorCodes.BadParameters, again.errorCode);
     }
 }

@@ -74,13 +74,15 @@ namespace Zaltanix.Core.Game.Base.Systems
         }
 
         /// <summary>
-        /// Asks the server for the quest's rewards; the reply's gacha holds the prizes given.
+        /// Asks the server for the quest's rewards, reporting the progress of the last check; the
+        /// reply's gacha holds the prizes given.
         /// </summary>
         public void Claim(QuestGroup group, Quest quest, Action<CallQuestClaim> onSuccess, Action<CallQuestClaim> onError)
         {
             var call = _callFactory.Create<CallQuestClaim>();
             call.group = group.Id;
             call.quest = quest.Id;
+            call.progress = quest.Data.goal_current_amount;
             call.Call(reply =>
             {
                 quest.Data.claimed.Value = true;

@@ -16,7 +16,6 @@ namespace zaltanix.coreserver.calls
         public const int PurchaseNotPaid = 202;
         public const int ChestDoesNotExist = 203;
         public const int ChestNotReady = 204;
-        public const int QuestClaimed = 205;
         public const int BattleTokenInvalid = 300;
         public const int BuildingsNone = 0;
     }

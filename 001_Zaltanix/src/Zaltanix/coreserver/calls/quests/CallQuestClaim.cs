@@ -4,7 +4,8 @@ using Zenject;
 namespace zaltanix.coreserver.calls.quests
 {
     /// <summary>
-    /// Claims a completed quest of a group; the server gives its rewards as a gacha.
+    /// Claims a completed quest of a group, with the progress the game measured on each goal; the
+    /// server gives its rewards as a gacha.
     /// </summary>
     public class CallQuestClaim : CallBase
     {
@@ -22,5 +23,6 @@ namespace zaltanix.coreserver.calls.quests
 
         public string group { set { AddParameter("group", value); } }
         public string quest { set { AddParameter("quest", value); } }
+        public int[] progress { set { AddParameter("progress", value); } }
     }
 }
