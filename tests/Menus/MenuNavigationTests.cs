@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using Game.Scripts.Installers;
 using Newtonsoft.Json;
 using TMPro;
@@ -13,6 +14,7 @@ using zaltanix.buildings;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using zaltanix.ui;
 using Zaltanix.Assets.Zaltanix.ZombiesWar.Calls.Sales;
@@ -48,6 +50,7 @@ namespace Zaltanix.Tests.Menus
         public override void InstallBindings()
         {
             Container.Bind<IMessageBus>().To<MessageBus>().AsSingle();
+            Container.Bind<CallFactory>().AsSingle();
             Container.Bind<ZombiesWarChestSystem>().AsSingle();
             Container.BindFactory<GachaPrizesModel, GachaPrizeModel, GachaPrizeModel.Factory>().FromFactory<GachaPrizeFactory>();
             Container.BindFactory<GachaPrizeModel, GachaPrizeModel, GachaPrizeModel.CopyFactory>().FromFactory<GachaPrizeFactory>();
@@ -94,12 +97,11 @@ namespace Zaltanix.Tests.Menus
             return owner.transform.Find(field).GetComponent<T>();
         }
 
-        private static DiContainer LoadMenuScene()
+        private static DiContainer LoadMenuScene(string serverUrl = null)
         {
             var project = ProjectContext.Instance.Container;
-            project.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings()).AsSingle();
+            project.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = serverUrl }).AsSingle();
             project.Bind<ServerTimeController>().AsSingle();
-            project.Bind<CallFactory>().AsSingle();
             project.Bind<IMessageBusGlobalSubscriber>().FromInstance(new MessageBus()).AsSingle();
 
             SceneContext context = null;
@@ -114,6 +116,8 @@ namespace Zaltanix.Tests.Menus
                 Engine.CreateSceneObject<MainBar>("MainBar");
                 var main = Engine.CreateSceneObject<MainMenu>("MainMenu");
                 var shop = Engine.CreateSceneObject<ShopMenu>("ShopMenu");
+                Engine.CreateSceneObject<LoadingPopup>("UI_LoadingPopup").gameObject.SetActive(false);
+                Engine.CreateSceneObject<BuyResourcesPopup>("UI_BuyResourcesPopup").gameObject.SetActive(false);
                 // As the inspector sets them: both menus show the bar with their title, the shop
                 // has its four tabs.
                 SetField(main, "_needToShowMainBar", true);
@@ -202,6 +206,37 @@ namespace Zaltanix.Tests.Menus
             player.resources["lives"].Value = 2;
             Assert.Equal(1000.ToDotSeparated(), Child<TextMeshProUGUI>(bar, "_goldLabel").text);
             Assert.Equal("2/5", Child<TextMeshProUGUI>(bar, "_livesLabel").text);
+        }
+
+        [Fact]
+        public void ShortOfLivesTheBuyResourcesPopupSellsTheMissingOnesForGemsAndThePlayGoesOn()
+        {
+            using (var server = new GameServerProcess())
+            {
+                var container = LoadMenuScene(server.Url);
+                var player = (ZombiesWarUserModel)container.Resolve<UserModel>("localplayer");
+                bool registered = false;
+                container.Resolve<CallFactory>().Create<CallUserRegister>().Call(r => registered = true, r => registered = true);
+                Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return registered; }));
+                int gems = player.resources["gems"].Value, lives = player.resources["lives"].Value;
+
+                bool played = false;
+                container.Resolve<UserResourcesController>().CheckResource("lives", lives + 2, () => played = true);
+                var popup = ZombiesWarMenuProvider.Instance.GetMenuNow<BuyResourcesPopup>("UI_BuyResourcesPopup");
+
+                // The server stand-in's settings and the shipped static data both price a life at 5 gems.
+                Assert.True(popup.isVisible);
+                Assert.Equal("2", Child<TextMeshProUGUI>(popup, "_amountLabel").text);
+                Assert.Equal("10", Child<TextMeshProUGUI>(popup, "_priceLabel").text);
+
+                Child<Button>(popup, "_buyButton").onClick.Invoke();
+                Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return played; }));
+
+                Assert.False(popup.isVisible);
+                Assert.False(ZombiesWarMenuProvider.Instance.GetMenuNow<LoadingPopup>("UI_LoadingPopup").isVisible);
+                Assert.Equal(lives + 2, player.resources["lives"].Value);
+                Assert.Equal(gems - 10, player.resources["gems"].Value);
+            }
         }
     }
 }
