@@ -68,12 +68,12 @@ namespace zaltanix.ui
             CloseAllPopups(null);
             foreach (BasicMenu menu in _mainMenus)
             {
-                menu.HideNow();
+                menu.Hide();
             }
 
             if (_currentMenu != null)
             {
-                _currentMenu.HideNow();
+                _currentMenu.Hide();
             }
 
             _mainMenus.Clear();
