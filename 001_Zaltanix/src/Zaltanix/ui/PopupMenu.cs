@@ -1,15 +1,10 @@
 namespace zaltanix.ui
 {
     /// <summary>
-    /// A menu shown over the current main menu, kept apart from the main menu stack: closing it
-    /// hides only the popup.
+    /// A menu shown over the current main menu: MenuProvider's ShowPopup and HidePopup keep it in
+    /// the menu controller's popups, apart from the main menu stack.
     /// </summary>
     public class PopupMenu : BasicMenu
     {
-        public override void OnCloseButtonClick()
-        {
-            Hide();
-            _menuController.RemovePopup(this);
-        }
     }
 }

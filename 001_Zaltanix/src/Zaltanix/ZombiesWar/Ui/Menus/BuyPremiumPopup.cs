@@ -41,7 +41,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
         public override void OnCloseButtonClick()
         {
-            base.OnCloseButtonClick();
+            ZombiesWarMenuProvider.Instance.HidePopup(this);
             if (_onCancel != null)
             {
                 _onCancel();
@@ -50,7 +50,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
         private void OnGoToShopButtonClick()
         {
-            base.OnCloseButtonClick();
+            ZombiesWarMenuProvider.Instance.HidePopup(this);
             ShopMenu shop = (ShopMenu)ZombiesWarMenuProvider.Instance.TransitionTo(ZombiesWarMenuProvider.MenuType.ShopMenu);
             shop.SetCurrentTab(PremiumShopTab);
         }

@@ -49,7 +49,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
         public override void OnCloseButtonClick()
         {
-            base.OnCloseButtonClick();
+            ZombiesWarMenuProvider.Instance.HidePopup(this);
             if (_onCancel != null)
             {
                 _onCancel();
@@ -58,7 +58,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
         private void OnBuyButtonClick()
         {
-            base.OnCloseButtonClick();
+            ZombiesWarMenuProvider.Instance.HidePopup(this);
             if (_onBuy != null)
             {
                 _onBuy();
