@@ -86,4 +86,22 @@ public class TaskManagerTests
         Assert.Equal(2, offer.runs);
         Assert.True(manager.bootCompleted);
     }
+
+    [Fact]
+    public void AfterStopTasksNoFurtherTaskStarts()
+    {
+        Engine.Reset();
+        var manager = Engine.CreateSceneObject<TaskManager>("Boot");
+        var slow = AddTask<SlowTask>(manager);
+        var dependent = AddTask<DependentTask>(manager);
+        dependent.dependencies = new Task[] { slow };
+
+        manager.StartTasks();
+        manager.StopTasks();
+        Engine.Run(5);
+
+        Assert.True(slow.completed);
+        Assert.False(dependent.ran);
+        Assert.False(manager.bootCompleted);
+    }
 }
