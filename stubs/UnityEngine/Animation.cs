@@ -15,6 +15,13 @@ namespace UnityEngine
         public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && (bool)v;
         public void SetFloat(string name, float value) => _parameters[name] = value;
         public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) ? (float)v : 0f;
+        // No animator controller runs, so the animator is never in a named state.
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public bool IsName(string name) => false;
     }
 
     public class Animation : Behaviour
