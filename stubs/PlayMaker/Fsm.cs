@@ -22,7 +22,6 @@ namespace HutongGames.PlayMaker
 
     public class Fsm
     {
-        public string Name = "FSM";
         public string StartState;
         public FsmState[] States = new FsmState[0];
         public FsmTransition[] GlobalTransitions = new FsmTransition[0];
