@@ -7,6 +7,8 @@ using Xunit;
 using Zaltanix.Game;
 using Zaltanix.ZombiesWar.Chests;
 using Zaltanix.ZombiesWar.User;
+using Zaltanix.ZombieWar.Game.Model;
+using Zaltanix.Frameworks.Statistics;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
@@ -36,6 +38,12 @@ public class ChestTests : IDisposable
         container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
         container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(_dynamicModel);
         container.Bind<ChestWarehouse>().FromInstance(_chests);
+        container.Bind<ZombieWarGameStaticModel>().FromInstance(
+            JsonConvert.DeserializeObject<ZombieWarGameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text));
+        container.Bind<StatisticsSystem>().AsSingle();
+        var userController = Engine.CreateSceneObject<ZombiesWarUserController>();
+        container.Bind<ZombiesWarUserController>().FromInstance(userController);
+        container.Inject(userController);
         container.Bind<ZombiesWarChestSystem>().AsSingle();
         _chestSystem = container.Resolve<ZombiesWarChestSystem>();
 
@@ -43,7 +51,7 @@ public class ChestTests : IDisposable
         // model's chest refresh does.
         var register = container.Resolve<CallFactory>().Create<CallUserRegister>();
         Wait(done => register.Call(r => done(), r => done()));
-        var staticModel = JsonConvert.DeserializeObject<GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
+        var staticModel = container.Resolve<ZombieWarGameStaticModel>();
         var data = _dynamicModel.playerChests.Values.Single();
         _chest = new ChestModel();
         _chest.Init(data, staticModel.GetChest(data.templateId));

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using zaltanix.corebase;
-using zaltanix.corebase.user;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.chests;
 using zaltanix.coreserver.calls.gachas;
@@ -21,7 +20,7 @@ namespace Zaltanix.ZombiesWar.Chests
         [Inject] private ChestWarehouse _chestWarehouse;
         [Inject] private CallFactory _callFactory;
         [Inject] private ServerTimeController _serverTimeController;
-        [Inject(Id = "localplayer")] private UserModel _userModel;
+        [Inject] private ZombiesWarUserController _userController;
         [Inject(Id = "localplayer")] private IGameDynamicModel _gameDynamicModel;
 
         public bool IsReadyToBeOpened(ChestModel chest)
@@ -70,9 +69,7 @@ namespace Zaltanix.ZombiesWar.Chests
                 }
             }
 
-            var user = (ZombiesWarUserModel)_userModel;
-            int trucks = user.resources.ContainsKey("trucks") ? user.resources["trucks"].Value : 0;
-            user.FreeTrucks.Value = Mathf.Clamp(trucks - unlocking, 0, trucks);
+            _userController.SetFreeTrucks(_userController.GetResourceAmount("trucks") - unlocking);
         }
 
         public void StartOpen(string id, Action onSuccess, Action<int> onError)
