@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using zaltanix.corebase;
+using zaltanix.coreserver.calls;
 using zaltanix.game;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;
@@ -45,6 +46,7 @@ namespace Zaltanix.Tests.Data
         private static DiContainer LoadDataScene()
         {
             SceneContext context = null;
+            ProjectContext.Instance.Container.Bind<CallFactory>().AsSingle();
             Engine.RegisterScene("Data", () =>
             {
                 context = Engine.CreateSceneObject<SceneContext>();
@@ -55,7 +57,8 @@ namespace Zaltanix.Tests.Data
                     Engine.CreateSceneObject<DIItemInstaller>(),
                     Engine.CreateSceneObject<DIPlayerInstaller>(),
                     Engine.CreateSceneObject<DISalesInstaller>(),
-                    Engine.CreateSceneObject<DIQuestsSystemInstaller>()
+                    Engine.CreateSceneObject<DIQuestsSystemInstaller>(),
+                    Engine.CreateSceneObject<DIStatisticsInstaller>()
                 };
             });
             SceneManager.LoadScene("Data");
