@@ -6,7 +6,7 @@ using zaltanix.coreserver.calls;
 
 namespace GameServer
 {
-    public class GameState
+    public partial class GameState
     {
         private readonly Settings _settings;
         private readonly JObject _static;
@@ -42,6 +42,7 @@ namespace GameServer
                 { "/InApp/Purchase", (u, p, d) => ErrorCodes.PurchaseNotPaid },
                 { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
             };
+            AddEconomyCommands();
         }
 
         /// <summary>Answers one call: {errorCode, time, data, user}.</summary>
@@ -82,6 +83,7 @@ namespace GameServer
                     ["progress"] = JObject.FromObject(user.progress),
                     ["quests"] = JObject.FromObject(user.quests)
                 };
+                AddEconomyDynamic(user, (JObject)reply["dynamic"]);
             }
             return reply;
         }

@@ -47,14 +47,3 @@ namespace Zaltanix.Game
 		}
 	}
 }
-
-namespace Zaltanix.Game
-{
-	/// <summary>
-	/// Closes the generic dynamic model over this game's model types so the container can bind one
-	/// concrete type.
-	/// </summary>
-	public class GameDynamicModel : GameDynamicModel<PlayerDynamicModel, CharacterDynamicModel, ItemDynamicModel, BuildingDynamicModel, InventoryDynamicModel, ProgressDynamicModel, QuestDynamicModel, QuestGroupDynamicModel, StatisticsDynamicModel, InBoxModel, SaleDynamicModel, IncrementalSaleDynamicModel, FriendModel, SuggestedFriendsModel>
-	{
-	}
-}

@@ -65,11 +65,13 @@ namespace zaltanix.corebase
         {
             return main_player;
         }
+        CharacterDynamicModel IGameDynamicModel.GetMainCharacter() { return GetMainCharacter(); }
 
         public void SetQuest(string id, TQuest quest) { _quests[id] = quest; }
         public void SetQuestsGroup(string id, TQuestGroup group) { _questGroups[id] = group; }
         public void SetStatistic(string id, TStatistics statistic) { statistics[id] = statistic; }
         public TStatistics GetStatistic(string id) { return statistics.GetValueOrDefault(id); }
+        public void RemoveChest(string id) { playerChests.Remove(id); }
 
         /// <summary>
         /// The progress record of a template (a chapter, a tutorial), or null when there is none.

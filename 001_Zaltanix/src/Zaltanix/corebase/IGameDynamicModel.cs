@@ -14,6 +14,7 @@ namespace zaltanix.corebase
     {
         BuildingDynamicModel GetBuilding(string id);
         CharacterDynamicModel GetCharacter(string id);
+        CharacterDynamicModel GetMainCharacter();
         ProgressDynamicModel GetProgressByTemplateId(string templateId);
         int GetProgressLevel(string templateId);
 
@@ -25,5 +26,6 @@ namespace zaltanix.corebase
         void SetQuestsGroup(string id, QuestGroupDynamicModel group);
         StatisticsDynamicModel GetStatistic(string id);
         void SetStatistic(string id, StatisticsDynamicModel statistic);
+        void RemoveChest(string id);
     }
 }

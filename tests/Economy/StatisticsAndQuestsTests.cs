@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Zaltanix.Game.Installers;
+using Zaltanix.Test.Statistics;
+using Zaltanix.Tests.Quests;
+
+[Collection("Engine")]
+public class StatisticsAndQuestsTests : IDisposable
+{
+    public StatisticsAndQuestsTests()
+    {
+        Engine.Reset();
+        EconomyScene.BindProject(null, false);
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+    }
+
+    [Fact]
+    public void TheFirstCommitsStatisticTestsPass()
+    {
+        EconomyScene.Run(new[] { typeof(DIStatisticsInstaller), typeof(DITestStatisticsInstaller) },
+            new[] { typeof(TestBasicStatistic), typeof(TestComplexStatistic), typeof(TestNegativeStatistic) });
+
+        var results = EconomyScene.Results();
+        Assert.Equal(3, results.Count);
+        Assert.All(results, r => Assert.True(r.Value, r.Key));
+    }
+
+    [Fact]
+    public void TestLoadQuestsPasses()
+    {
+        EconomyScene.Run(new[] { typeof(DIStatisticsInstaller), typeof(DIQuestsTestInstaller) },
+            new[] { typeof(QuestsGroupController), typeof(QuestController), typeof(QuestsMenu), typeof(TestLoadQuests) });
+
+        Assert.True(EconomyScene.Results()["TestLoadQuests"]);
+    }
+}
