@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Starts the game from its first scene and runs its frames; the player's touches come as typed commands.
+/// </summary>
+public static class Program
+{
+    private const string Help =
+        "press <object> [handler [args...]]  touch an object: its Button, or the handler the scene wires to it\n" +
+        "wait [frames]                       let frames run (default 30)\n" +
+        "show <object>                       what the object and its children show\n" +
+        "menus                               the menus and whether they are showing\n" +
+        "quit";
+
+    public static void Main(string[] args)
+    {
+        int i = Array.IndexOf(args, "--server");
+        GameScenes.Start(i >= 0 && i + 1 < args.Length ? args[i + 1] : null);
+        if (GameScenes.Missing.Count > 0) Console.WriteLine("Not in the build yet: " + string.Join(", ", GameScenes.Missing));
+        Engine.Run(30);
+        Console.WriteLine(Help);
+        for (string line; Prompt() && (line = Console.ReadLine()) != null;)
+        {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            try
+            {
+                Console.WriteLine(Run(words));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine((e.InnerException ?? e).Message);
+            }
+        }
+    }
+
+    private static bool Prompt()
+    {
+        Console.Write("[" + SceneManager.GetActiveScene().name + "] > ");
+        return true;
+    }
+
+    public static string Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "wait":
+                Engine.Run(words.Length > 1 ? int.Parse(words[1]) : 30);
+                return "";
+            case "menus":
+                return string.Join("\n", Resources.FindObjectsOfTypeAll<zaltanix.ui.BasicMenu>()
+                    .Select(m => m.name + (m.isVisible ? "  (showing)" : "")));
+            case "show":
+                return string.Join("\n", Find(words[1]).GetComponentsInChildren<Component>(true)
+                    .Select(c => (c, p: c.GetType().GetProperty("text", typeof(string))))
+                    .Where(x => x.p != null && !string.IsNullOrEmpty((string)x.p.GetValue(x.c)))
+                    .Select(x => x.c.name + ": " + x.p.GetValue(x.c)));
+            case "press":
+                Press(Find(words[1]), words.Skip(2).ToArray());
+                Engine.Run(2);
+                return "";
+            default:
+                return Help;
+        }
+    }
+
+    private static GameObject Find(string name)
+    {
+        return Resources.FindObjectsOfTypeAll<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name)
+            ?? throw new ArgumentException("No object " + name);
+    }
+
+    private static void Press(GameObject target, string[] handler)
+    {
+        if (handler.Length == 0)
+        {
+            target.GetComponent<Button>().onClick.Invoke();
+            return;
+        }
+        foreach (var component in target.GetComponents<MonoBehaviour>())
+        {
+            var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == handler[0] && m.GetParameters().Length == handler.Length - 1);
+            if (method == null) continue;
+            var values = method.GetParameters().Select((p, k) => p.ParameterType.IsEnum
+                ? Enum.Parse(p.ParameterType, handler[k + 1])
+                : Convert.ChangeType(handler[k + 1], p.ParameterType)).ToArray();
+            method.Invoke(component, values);
+            return;
+        }
+        throw new ArgumentException(target.name + " has no handler " + handler[0]);
+    }
+}
