@@ -15,6 +15,7 @@ public static class Program
         "wait [frames]                       let frames run (default 30)\n" +
         "show <object>                       what the object and its children show\n" +
         "menus                               the menus and whether they are showing\n" +
+        "tasks                               the scene's tasks and how far they got\n" +
         "quit";
 
     public static void Main(string[] args)
@@ -22,7 +23,7 @@ public static class Program
         int i = Array.IndexOf(args, "--server");
         GameScenes.Start(i >= 0 && i + 1 < args.Length ? args[i + 1] : null);
         if (GameScenes.Missing.Count > 0) Console.WriteLine("Not in the build yet: " + string.Join(", ", GameScenes.Missing));
-        Engine.Run(30);
+        Engine.RunUntil(() => { System.Threading.Thread.Sleep(5); return UnityEngine.Object.FindObjectOfType<zaltanix.taskmanager.TaskManager>().bootCompleted; }, 600);
         Console.WriteLine(Help);
         for (string line; Prompt() && (line = Console.ReadLine()) != null;)
         {
@@ -51,11 +52,18 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Engine.Run(words.Length > 1 ? int.Parse(words[1]) : 30);
+                for (int frames = words.Length > 1 ? int.Parse(words[1]) : 30; frames > 0; frames--)
+                {
+                    System.Threading.Thread.Sleep(5);
+                    Engine.Step();
+                }
                 return "";
             case "menus":
                 return string.Join("\n", Resources.FindObjectsOfTypeAll<zaltanix.ui.BasicMenu>()
                     .Select(m => m.name + (m.isVisible ? "  (showing)" : "")));
+            case "tasks":
+                return string.Join("\n", Resources.FindObjectsOfTypeAll<zaltanix.taskmanager.Task>()
+                    .Select(t => t.name + (t.completed ? "  done" : t.started ? "  running" : "")));
             case "show":
                 return string.Join("\n", Find(words[1]).GetComponentsInChildren<Component>(true)
                     .Select(c => (c, p: c.GetType().GetProperty("text", typeof(string))))
