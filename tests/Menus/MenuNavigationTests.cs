@@ -118,6 +118,7 @@ namespace Zaltanix.Tests.Menus
                 var shop = Engine.CreateSceneObject<ShopMenu>("ShopMenu");
                 Engine.CreateSceneObject<LoadingPopup>("UI_LoadingPopup").gameObject.SetActive(false);
                 Engine.CreateSceneObject<BuyResourcesPopup>("UI_BuyResourcesPopup").gameObject.SetActive(false);
+                Engine.CreateSceneObject<BuyPremiumPopup>("UI_BuyPremiumPopup").gameObject.SetActive(false);
                 // As the inspector sets them: both menus show the bar with their title, the shop
                 // has its four tabs.
                 SetField(main, "_needToShowMainBar", true);
@@ -237,6 +238,28 @@ namespace Zaltanix.Tests.Menus
                 Assert.Equal(lives + 2, player.resources["lives"].Value);
                 Assert.Equal(gems - 10, player.resources["gems"].Value);
             }
+        }
+
+        [Fact]
+        public void HidingAllPopupsLeavesTheLoadingPopupUpUntilItsOwnHide()
+        {
+            LoadMenuScene();
+            var provider = ZombiesWarMenuProvider.Instance;
+            var loading = provider.GetMenuNow<LoadingPopup>("UI_LoadingPopup");
+            var premium = provider.GetMenuNow<BuyPremiumPopup>("UI_BuyPremiumPopup");
+
+            provider.ShowLoadingMenu();
+            provider.ShowPopup(premium);
+            provider.HideAllPopups();
+
+            Assert.False(premium.isVisible);
+            Assert.True(loading.isVisible);
+            Assert.Equal(LocalizationSystem.Localize("UI_WAITING_SERVER", LocalizationSystem.ECategory.UI), Child<TextMeshProUGUI>(loading, "_descriptionLabel").text);
+
+            provider.HideLoadingMenu();
+            provider.HideAllPopups();
+
+            Assert.False(loading.isVisible || loading.gameObject.activeSelf);
         }
     }
 }
