@@ -96,7 +96,6 @@ namespace GameServer
             chest.isOpening = true;
             chest.startOpenTime = DateTime.UtcNow;
             chest.finishOpenTime = chest.startOpenTime.AddSeconds((int)_static["chests"][chest.templateId]["time_to_open"]);
-            data["chest"] = JObject.FromObject(chest);
             return ErrorCodes.None;
         }
 

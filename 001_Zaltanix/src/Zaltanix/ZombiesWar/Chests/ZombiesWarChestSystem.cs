@@ -74,12 +74,10 @@ namespace Zaltanix.ZombiesWar.Chests
 
         public void StartOpen(string id, Action onSuccess, Action<int> onError)
         {
-            ChestModel chest = _chestWarehouse.Find(id);
             var call = _callFactory.Create<CallChestStartOpen>();
             call.id = id;
             call.Call(reply =>
             {
-                chest.Init(call.chest, chest.template);
                 RefreshFreeTrucks();
                 onSuccess();
             }, reply => onError(call.errorCode));
