@@ -1,5 +1,5 @@
-// Stand-in for the game's own server: sales, chests and their prizes, which the player's dynamic data carries
-// as sales and playerChests.
+// Stand-in for the game's own server: sales, chests and gacha offers and their prizes; the player's dynamic data
+// carries the sales and playerChests.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -26,6 +26,7 @@ namespace GameServer
             _commands["/InApp/PurchaseSale"] = PurchaseSale;
             _commands["/Chest/StartOpen"] = StartOpenChest;
             _commands["/Chest/Open"] = OpenChest;
+            _commands["/InGame/Purchase"] = PurchaseGachaInGame;
             _commands["/Chest/Remove"] = (u, p, d) => ChestsOf(u).Remove((string)p["id"] ?? "") ? ErrorCodes.None : ErrorCodes.ChestDoesNotExist;
             AddQuestCommands();
         }
@@ -111,15 +112,40 @@ namespace GameServer
             var template = _static["chests"][chest.templateId];
             double left = chest.isOpening ? (chest.finishOpenTime - DateTime.UtcNow).TotalSeconds : (int)template["time_to_open"];
             var mode = (string)p["mode"];
+            if (mode != "finish" && mode != "instant" && mode != "finishInstant" && mode != "video")
+                return ErrorCodes.BadParameters;
             if (mode == "finish" && (!chest.isOpening || left > 0))
                 return ErrorCodes.ChestNotReady;
             if ((mode == "instant" || mode == "finishInstant") && left > 0
                 && !Spend(user, _settings.premiumResource, (int)Math.Ceiling(left / Math.Max(1, (int)template["seconds_per_gem"]))))
                 return ErrorCodes.NotEnoughResources;
-            if (mode != "finish" && mode != "instant" && mode != "finishInstant" && mode != "video")
-                return ErrorCodes.BadParameters;
 
-            var gacha = _static["gachas"][(string)template["gacha"]];
+            ChestsOf(user).Remove(chest.id);
+            data["prizes"] = GrantGacha(user, (string)template["gacha"]);
+            return ErrorCodes.None;
+        }
+
+        /// <summary>
+        /// An in-game offer that names a gacha gives the gacha's prizes for its amount of the
+        /// premium resource; any other offer is sold as the core sells it.
+        /// </summary>
+        private int PurchaseGachaInGame(User user, JObject p, JObject data)
+        {
+            var offer = _static["ingames"]?[(string)p["id"] ?? ""];
+            if (offer?["gacha"] == null)
+                return PurchaseInGame(user, p, data);
+            if (!Spend(user, _settings.premiumResource, (int)offer["amount"]))
+                return ErrorCodes.NotEnoughResources;
+            data["prizes"] = GrantGacha(user, (string)offer["gacha"]);
+            return ErrorCodes.None;
+        }
+
+        /// <summary>
+        /// Gives the gacha's guaranteed resources and answers them as prizes.
+        /// </summary>
+        private JArray GrantGacha(User user, string gachaId)
+        {
+            var gacha = _static["gachas"][gachaId];
             var prizes = new JArray();
             var resources = gacha["guaranteed_resource"] as JArray ?? new JArray();
             for (int i = 0; i < resources.Count; i++)
@@ -131,9 +157,7 @@ namespace GameServer
                 prize["items_created"] = new JArray();
                 prizes.Add(prize);
             }
-            ChestsOf(user).Remove(chest.id);
-            data["prizes"] = prizes;
-            return ErrorCodes.None;
+            return prizes;
         }
     }
 }

@@ -14,6 +14,8 @@ using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
+using zaltanix.coreserver.calls.inapp;
+using zaltanix.inapp;
 using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
@@ -26,12 +28,14 @@ public class ChestTests : IDisposable
     private readonly GameDynamicModel _dynamicModel = new GameDynamicModel();
     private readonly ChestWarehouse _chests = new ChestWarehouse();
     private readonly ZombiesWarChestSystem _chestSystem;
+    private readonly DiContainer _container = new DiContainer();
     private ChestModel _chest;
 
     public ChestTests()
     {
         Engine.Reset();
-        var container = new DiContainer();
+        var container = _container;
+        container.Bind<InGameSystem>().AsSingle();
         container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = _server.Url });
         container.Bind<ServerTimeController>().AsSingle();
         container.Bind<CallFactory>().AsSingle();
@@ -85,6 +89,18 @@ public class ChestTests : IDisposable
         Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
         Assert.Null(_chests.Find(_chest.Id));
         Assert.Empty(_dynamicModel.playerChests);
+    }
+
+    [Fact]
+    public void AShopGachaOfferGivesItsGachasPrizesForGems()
+    {
+        CallInGame purchase = null;
+        var offer = _container.Resolve<ZombieWarGameStaticModel>().GetInGame("chest_1");
+
+        Wait(done => _container.Resolve<InGameSystem>().Purchase(offer, "SHOP", c => { purchase = c; done(); }));
+
+        Assert.Equal(new[] { "gold:50", "gems:2" }, purchase.prizes.Select(p => p.json + ":" + p.value));
+        Assert.Equal(50 - 50 + 2, _player.resources["gems"].Value);
     }
 
     [Fact]
