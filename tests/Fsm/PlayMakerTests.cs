@@ -4,6 +4,8 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Zaltanix.ZombiesWar.Gameplay;
+using Zaltanix.ZombiesWar.Multiplayer;
 using Zaltanix.ZombiesWar.Tutorial.Actions;
 using zaltanix.tutorial;
 
@@ -80,5 +82,41 @@ public class PlayMakerTests
 
         Assert.Equal("Handled", fsm.Fsm.ActiveState.Name);
         Assert.Equal(1, clicks);
+    }
+
+    [Theory]
+    [InlineData(true, "Online")]
+    [InlineData(false, "Offline")]
+    public void CheckIsOnlineLeadsToTheStateOfWhatTheMenuReceiverReports(bool isOnline, string expectedState)
+    {
+        Engine.Reset();
+        Engine.CreateSceneObject<MultiplayerMachine>("Multiplayer");
+        var receiver = Engine.CreateSceneObject<MenuMultiplayerEvents>("MenuEvents");
+        typeof(MenuMultiplayerEvents).GetField("_battleData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(receiver, new BattleData { IsOnline = isOnline });
+        var fsm = Engine.CreateSceneObject<PlayMakerFSM>("Matchmaking");
+        var online = new FsmEvent("ONLINE");
+        var offline = new FsmEvent("OFFLINE");
+        fsm.Fsm = new Fsm
+        {
+            States = new[]
+            {
+                new FsmState
+                {
+                    Name = "Check",
+                    Actions = new FsmStateAction[] { new CheckIsOnline { eventYes = online, eventNo = offline } },
+                    Transitions = new[]
+                    {
+                        new FsmTransition { FsmEvent = online, ToState = "Online" },
+                        new FsmTransition { FsmEvent = offline, ToState = "Offline" }
+                    }
+                },
+                new FsmState { Name = "Online" },
+                new FsmState { Name = "Offline" }
+            }
+        };
+
+        Engine.Step();
+
+        Assert.Equal(expectedState, fsm.Fsm.ActiveState.Name);
     }
 }
