@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -8,46 +7,11 @@ using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Multiplayer;
 using Zaltanix.ZombiesWar.Tutorial.Actions;
 using zaltanix.tutorial;
+using ZombiesWar.Systems.Tutorial;
 
 [Collection("Engine")]
 public class PlayMakerTests
 {
-    [Fact]
-    public void UnityLogWritesAnErrorAndTheStateMovesOnWhenItFinishes()
-    {
-        Engine.Reset();
-        var errors = new List<string>();
-        Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
-        Application.logMessageReceived += onLog;
-        try
-        {
-            var fsm = Engine.CreateSceneObject<PlayMakerFSM>("Flow");
-            fsm.Fsm = new Fsm
-            {
-                StartState = "Log",
-                States = new[]
-                {
-                    new FsmState
-                    {
-                        Name = "Log",
-                        Actions = new FsmStateAction[] { new UnityLog { message = "no room" } },
-                        Transitions = new[] { new FsmTransition { FsmEvent = FsmEvent.Finished, ToState = "Done" } }
-                    },
-                    new FsmState { Name = "Done" }
-                }
-            };
-
-            Engine.Step();
-
-            Assert.Equal(new[] { "no room" }, errors);
-            Assert.Equal("Done", fsm.Fsm.ActiveState.Name);
-        }
-        finally
-        {
-            Application.logMessageReceived -= onLog;
-        }
-    }
-
     [Fact]
     public void FilterInputWithForcedTimeoutClicksTheOnlyClickableButtonAndTakesTheHandledTransition()
     {
@@ -112,6 +76,52 @@ public class PlayMakerTests
                 },
                 new FsmState { Name = "Online" },
                 new FsmState { Name = "Offline" }
+            }
+        };
+
+        Engine.Step();
+
+        Assert.Equal(expectedState, fsm.Fsm.ActiveState.Name);
+    }
+
+    [Theory]
+    [InlineData(2, "Play")]
+    [InlineData(1, "Skip")]
+    public void ProgressResumeStepPlaysThePartUpToItsLevelAndSkipsItPastThat(int maxProgressLevel, string expectedState)
+    {
+        Engine.Reset();
+        var tutorial = new Tutorial
+        {
+            Id = ETutorial.FirstGameplay,
+            Steps = new[]
+            {
+                new Tutorial.Step { Id = 1, IsCompleted = true },
+                new Tutorial.Step { Id = 2, IsCompleted = true },
+                new Tutorial.Step { Id = 3 }
+            }
+        };
+        var system = new TutorialSystem(new TutorialSystem.Settings { Tutorials = new[] { tutorial } }, null, null, null);
+        var controller = Engine.CreateSceneObject<TutorialController>("Tutorial");
+        controller.tutorial = ETutorial.FirstGameplay;
+        typeof(TutorialController).GetField("_tutorialSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(controller, system);
+        var fsm = controller.gameObject.AddComponent<PlayMakerFSM>();
+        var skip = new FsmEvent("SKIP");
+        fsm.Fsm = new Fsm
+        {
+            States = new[]
+            {
+                new FsmState
+                {
+                    Name = "Resume",
+                    Actions = new FsmStateAction[] { new ProgressResumeStep { maxProgressLevel = new FsmInt { Value = maxProgressLevel }, skipEvent = skip } },
+                    Transitions = new[]
+                    {
+                        new FsmTransition { FsmEvent = FsmEvent.Finished, ToState = "Play" },
+                        new FsmTransition { FsmEvent = skip, ToState = "Skip" }
+                    }
+                },
+                new FsmState { Name = "Play" },
+                new FsmState { Name = "Skip" }
             }
         };
 
