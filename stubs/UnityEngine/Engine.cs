@@ -22,7 +22,9 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static int _deferDepth;
         private static int _activeScene = -1;
-        private static int? _sceneToLoad;
+        private static (int index, bool additive)? _sceneToLoad;
+        private static readonly HashSet<int> _loadedScenes = new HashSet<int>();
+        private static int _newObjectsScene = -1;
         internal static Scene ActiveScene => new Scene(_activeScene < 0 ? "" : _scenes[_activeScene].name);
 
         /// <summary>Destroys every object (DontDestroyOnLoad ones too), forgets which scene is loaded, and sets time and frame count back to 0.</summary>
@@ -30,7 +32,7 @@ namespace UnityEngine
         {
             foreach (var go in Objects.Where(g => g._transform._parent == null).ToArray()) DestroyNow(go);
             Objects.Clear(); Behaviours.Clear(); Coroutines.Clear(); Invokes.Clear(); _destroys.Clear(); _pendingWake.Clear(); _pendingFill.Clear();
-            _deferDepth = 0; _activeScene = -1; _sceneToLoad = null;
+            _deferDepth = 0; _activeScene = -1; _sceneToLoad = null; _loadedScenes.Clear(); _newObjectsScene = -1;
             Time._time = Time._realtime = 0;
             Time.frameCount = 0; Time.deltaTime = 0; Time.timeScale = 1;
             Input.ResetAll();
@@ -42,7 +44,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime * Time.timeScale;
             _stepping = true;
             try { Frame(); } finally { _stepping = false; }
-            if (_sceneToLoad.HasValue) { int i = _sceneToLoad.Value; _sceneToLoad = null; LoadSceneNow(i); }
+            if (_sceneToLoad.HasValue) { var load = _sceneToLoad.Value; _sceneToLoad = null; LoadSceneNow(load.index, load.additive); }
             Time._time += Time.deltaTime; Time._realtime += deltaTime;
             Time.frameCount++;
             Input.EndFrame();
@@ -136,26 +138,40 @@ namespace UnityEngine
 
         internal static int SceneIndex(string name) => _scenes.FindIndex(s => s.name == name || s.name.EndsWith("/" + name));
 
-        internal static void LoadScene(int index)
+        internal static void LoadScene(int index, bool additive = false)
         {
             if (index < 0 || index >= _scenes.Count) { Debug.LogError("Scene with build index " + index + " couldn't be loaded"); return; }
-            if (_stepping) _sceneToLoad = index; else LoadSceneNow(index);
+            if (_stepping) _sceneToLoad = (index, additive); else LoadSceneNow(index, additive);
+        }
+
+        /// <summary>Destroys the root objects of a loaded scene (not the DontDestroyOnLoad ones); false if it isn't loaded.</summary>
+        internal static bool UnloadScene(int index)
+        {
+            if (!_loadedScenes.Remove(index)) return false;
+            foreach (var go in Objects.Where(g => g._transform._parent == null && !g._dontDestroy && g._scene == index).ToArray()) DestroyNow(go);
+            return true;
         }
 
         private static bool _stepping;
 
-        private static void LoadSceneNow(int index)
+        private static void LoadSceneNow(int index, bool additive)
         {
-            foreach (var go in Objects.Where(g => g._transform._parent == null && !g._dontDestroy).ToArray()) DestroyNow(go);
-            _activeScene = index;
-            Defer(_scenes[index].build);
+            if (!additive)
+            {
+                foreach (var go in Objects.Where(g => g._transform._parent == null && !g._dontDestroy).ToArray()) DestroyNow(go);
+                _loadedScenes.Clear();
+                _activeScene = index;
+            }
+            _loadedScenes.Add(index);
+            _newObjectsScene = index;
+            try { Defer(_scenes[index].build); } finally { _newObjectsScene = _activeScene; }
         }
 
         #endregion
 
         #region Lifecycle
 
-        internal static void Register(GameObject go) { if (_buildingAsset) go._isAsset = true; else Objects.Add(go); }
+        internal static void Register(GameObject go) { if (_buildingAsset) go._isAsset = true; else { go._scene = _newObjectsScene; Objects.Add(go); } }
 
         /// <summary>Runs build with Awake/OnEnable of the objects it creates held back until it returns, then run in creation order.</summary>
         internal static void Defer(Action build)

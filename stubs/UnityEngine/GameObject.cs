@@ -10,6 +10,7 @@ namespace UnityEngine
         internal string _name;
         internal bool _activeSelf = true;
         internal bool _dontDestroy;
+        internal int _scene;
         internal bool _isAsset;
         internal readonly List<Component> _components = new List<Component>();
         internal Transform _transform;

@@ -1,7 +1,5 @@
 using zaltanix.core.model.character;
-using Zaltanix.Core.Settings;
 using Zaltanix.ZombiesWar.Controllers.Battle;
-using Zaltanix.ZombiesWar.Controllers.Battle.ai;
 using Zaltanix.ZombiesWar.Model;
 using Zaltanix.ZombiesWar.Model.Factions;
 using Zaltanix.ZombiesWar.Settings;

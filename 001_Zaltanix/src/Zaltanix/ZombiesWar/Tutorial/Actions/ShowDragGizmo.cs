@@ -135,7 +135,7 @@ namespace Zaltanix.ZombiesWar.Tutorial.Actions
             {
                 if(card == null)
                     continue;
-                if (card.Type != EUnitType.CHARACTER)
+                if (card.Type != Model.ECardType.Character)
                     continue;
 
                 if (_battleController.Resources.HasWater(card.WaterCost) == false)
@@ -164,7 +164,7 @@ namespace Zaltanix.ZombiesWar.Tutorial.Actions
             }
             else
             {
-                Debug.LogError("Unable to find element named " + randomCardWidget);
+                Debug.LogError("Unable to find element named " + randomCard.id);
                 Finish();
                 return;
             }
