@@ -1,4 +1,5 @@
 using System.Collections;
+using zaltanix.corebase;
 using zaltanix.taskmanager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,7 +28,7 @@ namespace zaltanix.kernel
       /// <summary>
       /// Shows the given loading screen, then enters the scene.
       /// </summary>
-      public void EnterScene(int sceneId, MonoBehaviour loadingScreen)
+      public void EnterScene(int sceneId, LoadingScreen loadingScreen)
       {
           if (loadingScreen != null)
           {
