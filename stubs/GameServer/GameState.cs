@@ -79,6 +79,7 @@ namespace GameServer
                 reply["user"] = JObject.FromObject(user);
                 reply["dynamic"] = new JObject
                 {
+                    ["main_player"] = JObject.FromObject(user.main_player),
                     ["characters"] = JObject.FromObject(user.characters),
                     ["progress"] = JObject.FromObject(user.progress),
                     ["quests"] = JObject.FromObject(user.quests)
@@ -101,6 +102,7 @@ namespace GameServer
                     resources = new Dictionary<string, int>(_settings.startingResources),
                 };
                 user.nick = "Player" + user.id_user.Substring(0, 6);
+                user.main_player = new Character { id = Guid.NewGuid().ToString("N"), templateId = _settings.mainPlayerTemplate, level = 1 };
                 foreach (var template in _settings.startingCharacters)
                 {
                     var character = new Character { id = Guid.NewGuid().ToString("N"), templateId = template, level = 1 };
@@ -269,10 +271,10 @@ namespace GameServer
         {
             var resource = (string)p["resource"];
             int amount = (int?)p["amount"] ?? 0;
-            double rate;
-            if (resource == null || amount <= 0 || !_settings.premiumPerUnit.TryGetValue(resource, out rate))
+            var rate = _static["resources"]?[resource ?? ""]?["premium_per_unit"];
+            if (rate == null || amount <= 0)
                 return ErrorCodes.BadParameters;
-            int cost = (int)Math.Ceiling(amount * rate);
+            int cost = (int)Math.Ceiling(amount * (double)rate);
             if (!Spend(user, _settings.premiumResource, cost))
                 return ErrorCodes.NotEnoughResources;
             Grant(user, resource, amount);

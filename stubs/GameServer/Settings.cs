@@ -7,10 +7,10 @@ namespace GameServer
     {
         public int port = 8080;
         public int startingElo = 1200;
+        public string mainPlayerTemplate;
         public Dictionary<string, int> startingResources = new Dictionary<string, int>();
         public List<string> startingCharacters = new List<string>();
         public string premiumResource = "gems";
-        public Dictionary<string, double> premiumPerUnit = new Dictionary<string, double>();
         public int eloK = 32;
         public int winGold;
         public int drawGold;

@@ -4,7 +4,10 @@ using UnityEngine;
 using Xunit;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
+using Zaltanix.Core.Analytics;
 using Zaltanix.Test.TestSales;
+using Zaltanix.ZombieWar.Gameplay;
+using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.User;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
@@ -14,6 +17,7 @@ using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
+using ZombiesWar.Systems;
 
 [Collection("Engine")]
 public class ServerCallTests : IDisposable
@@ -22,18 +26,21 @@ public class ServerCallTests : IDisposable
     private readonly CoreServerSettings _settings;
     private readonly ZombiesWarUserModel _player = new ZombiesWarUserModel();
     private readonly MessageBus _messageBus = new MessageBus();
+    private readonly BattleData _battleData = new BattleData();
+    private readonly DiContainer _container = new DiContainer();
     private readonly CallFactory _callFactory;
 
     public ServerCallTests()
     {
         Engine.Reset();
         _settings = new CoreServerSettings { url = _server.Url };
-        var container = new DiContainer();
+        var container = _container;
         container.Bind<CoreServerSettings>().FromInstance(_settings);
         container.Bind<ServerTimeController>().AsSingle();
         container.Bind<CallFactory>().AsSingle();
         container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
         container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(new CustomGameDynamicModel());
+        container.Bind<BattleData>().FromInstance(_battleData);
         container.Bind<IMessageBusGlobalSubscriber>().FromInstance(_messageBus);
         _callFactory = container.Resolve<CallFactory>();
     }
@@ -55,23 +62,31 @@ public class ServerCallTests : IDisposable
     }
 
     [Fact]
-    public void RegisteredPlayerLogsInAndStartsASoloBattle()
+    public void RegisteredPlayerEndsASoloBattleWithTheTokenItsStartGot()
     {
         bool loggedIn = false;
         _messageBus.Subscribe<LoginOkEvent>(e => loggedIn = true);
         var register = _callFactory.Create<CallUserRegister>();
         register.device = "test-device";
         Assert.True(Send(register));
-        Assert.NotNull(_settings.session);
         Assert.True(loggedIn);
-        Assert.NotNull(_player.id_user);
         Assert.Equal(1200, _player.elo.Value);
-        Assert.Equal(1000, _player.resources["gold"].Value);
+        int gold = _player.resources["gold"].Value;
 
-        var start = _callFactory.Create<CallBattleStartSolo>();
-        start.Elo = 1200;
-        Assert.True(Send(start));
-        Assert.False(string.IsNullOrEmpty(start.lastBattleToken));
+        var userController = Engine.CreateSceneObject<UserController>();
+        _container.Inject(userController);
+        var battles = new BattleSystem(_battleData, null, _callFactory, userController, new GameAnalyticsProvider());
+        _battleData.Bot = new BotData { Id = "BOT_EASY", Elo = 1200 };
+        battles.SendArenaBotMatchStartCall(_battleData);
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return _battleData.LastBattleToken != null; }, 10000));
+
+        CallBattleEnd end = null;
+        _battleData.Result = BattleData.ResultType.Win;
+        battles.FinishArenaBotBattle(reply => end = reply);
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return end != null; }, 10000));
+        Assert.Equal(16, end.eloDelta);
+        Assert.Equal(1216, _player.elo.Value);
+        Assert.Equal(gold + end.battleEndGacha[0].value, _player.resources["gold"].Value);
     }
 
     [Fact]
