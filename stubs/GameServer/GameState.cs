@@ -43,6 +43,7 @@ namespace GameServer
                 { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
             };
             AddEconomyCommands();
+            AddFriendCommands();
         }
 
         /// <summary>Answers one call: {errorCode, time, data, user}.</summary>
@@ -85,6 +86,7 @@ namespace GameServer
                     ["quests"] = JObject.FromObject(user.quests)
                 };
                 AddEconomyDynamic(user, (JObject)reply["dynamic"]);
+                AddFriendsDynamic(user, (JObject)reply["dynamic"]);
             }
             return reply;
         }
