@@ -94,10 +94,11 @@ public static class Program
         foreach (var component in target.GetComponents<MonoBehaviour>())
         {
             var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(m => m.Name == handler[0] && m.GetParameters().Length == handler.Length - 1);
+                .FirstOrDefault(m => m.Name == handler[0] && m.GetParameters().Length >= handler.Length - 1
+                    && m.GetParameters().Count(p => !p.IsOptional) <= handler.Length - 1);
             if (method == null) continue;
-            var values = method.GetParameters().Select((p, k) => p.ParameterType.IsEnum
-                ? Enum.Parse(p.ParameterType, handler[k + 1])
+            var values = method.GetParameters().Select((p, k) => k + 1 >= handler.Length ? p.DefaultValue
+                : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, handler[k + 1])
                 : Convert.ChangeType(handler[k + 1], p.ParameterType)).ToArray();
             method.Invoke(component, values);
             return;
