@@ -79,6 +79,7 @@ namespace GameServer
                 reply["user"] = JObject.FromObject(user);
                 reply["dynamic"] = new JObject
                 {
+                    ["main_player"] = JObject.FromObject(user.main_player),
                     ["characters"] = JObject.FromObject(user.characters),
                     ["progress"] = JObject.FromObject(user.progress),
                     ["quests"] = JObject.FromObject(user.quests)
@@ -101,6 +102,7 @@ namespace GameServer
                     resources = new Dictionary<string, int>(_settings.startingResources),
                 };
                 user.nick = "Player" + user.id_user.Substring(0, 6);
+                user.main_player = new Character { id = "MAIN_PLAYER", templateId = "MAIN_PLAYER", level = 1 };
                 foreach (var template in _settings.startingCharacters)
                 {
                     var character = new Character { id = Guid.NewGuid().ToString("N"), templateId = template, level = 1 };

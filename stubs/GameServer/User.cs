@@ -12,6 +12,7 @@ namespace GameServer
         public Dictionary<string, int> resources = new Dictionary<string, int>();
         public string[][] squads = new string[3][];
 
+        [JsonIgnore] public Character main_player;
         [JsonIgnore] public Dictionary<string, Character> characters = new Dictionary<string, Character>();
         [JsonIgnore] public Dictionary<string, Progress> progress = new Dictionary<string, Progress>();
         [JsonIgnore] public Dictionary<string, Quest> quests = new Dictionary<string, Quest>();
