@@ -36,7 +36,7 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine((e.InnerException ?? e).Message);
+                Console.WriteLine((e.InnerException ?? e));
             }
         }
     }

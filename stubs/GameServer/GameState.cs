@@ -1,6 +1,7 @@
 // Stand-in for the game's own server: the users it keeps in memory and the work each call asks.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using zaltanix.coreserver.calls;
 
@@ -102,6 +103,7 @@ namespace GameServer
                     resources = new Dictionary<string, int>(_settings.startingResources),
                 };
                 user.nick = "Player" + user.id_user.Substring(0, 6);
+                user.arena_rank = ((JObject)_static["arenas"]).Properties().First().Name;
                 user.main_player = new Character { id = "MAIN_PLAYER", templateId = "MAIN_PLAYER", level = 1 };
                 foreach (var template in _settings.startingCharacters)
                 {

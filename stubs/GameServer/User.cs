@@ -9,6 +9,7 @@ namespace GameServer
         public string id_user;
         public string nick;
         public int elo;
+        public string arena_rank;
         public Dictionary<string, int> resources = new Dictionary<string, int>();
         public string[][] squads = new string[3][];
 
