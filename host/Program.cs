@@ -12,6 +12,7 @@ public static class Program
 {
     private const string Help =
         "press <object> [handler [args...]]  touch an object: its Button, or the handler the scene wires to it\n" +
+        "                                    (<object> is a name, or Parent/name where several share it)\n" +
         "wait [frames]                       let frames run (default 30)\n" +
         "show <object>                       what the object and its children show\n" +
         "menus                               the menus and whether they are showing\n" +
@@ -36,7 +37,8 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine((e.InnerException ?? e));
+                e = e.InnerException ?? e;
+                Console.WriteLine(e.GetType().Name + " in " + e.TargetSite?.DeclaringType?.Name + "." + e.TargetSite?.Name + ": " + e.Message);
             }
         }
     }
@@ -78,10 +80,22 @@ public static class Program
         }
     }
 
-    private static GameObject Find(string name)
+    /// <summary>An object by name, or by "Parent/child" where several share a name.</summary>
+    private static GameObject Find(string path)
     {
-        return Resources.FindObjectsOfTypeAll<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name)
-            ?? throw new ArgumentException("No object " + name);
+        var names = path.Split('/');
+        return Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => t.name == names[^1]
+                && (names.Length == 1 || IsUnder(t, names[0])))?.gameObject
+            ?? throw new ArgumentException("No object " + path);
+    }
+
+    private static bool IsUnder(Transform t, string parent)
+    {
+        for (var p = t.parent; p != null; p = p.parent)
+        {
+            if (p.name == parent) return true;
+        }
+        return false;
     }
 
     private static void Press(GameObject target, string[] handler)
