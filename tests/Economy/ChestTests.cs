@@ -7,11 +7,15 @@ using Xunit;
 using Zaltanix.Game;
 using Zaltanix.ZombiesWar.Chests;
 using Zaltanix.ZombiesWar.User;
+using Zaltanix.ZombieWar.Game.Model;
+using Zaltanix.Frameworks.Statistics;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
+using zaltanix.coreserver.calls.inapp;
+using zaltanix.inapp;
 using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
@@ -24,18 +28,26 @@ public class ChestTests : IDisposable
     private readonly GameDynamicModel _dynamicModel = new GameDynamicModel();
     private readonly ChestWarehouse _chests = new ChestWarehouse();
     private readonly ZombiesWarChestSystem _chestSystem;
+    private readonly DiContainer _container = new DiContainer();
     private ChestModel _chest;
 
     public ChestTests()
     {
         Engine.Reset();
-        var container = new DiContainer();
+        var container = _container;
+        container.Bind<InGameSystem>().AsSingle();
         container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = _server.Url });
         container.Bind<ServerTimeController>().AsSingle();
         container.Bind<CallFactory>().AsSingle();
         container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
         container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(_dynamicModel);
         container.Bind<ChestWarehouse>().FromInstance(_chests);
+        container.Bind<ZombieWarGameStaticModel>().FromInstance(
+            JsonConvert.DeserializeObject<ZombieWarGameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text));
+        container.Bind<StatisticsSystem>().AsSingle();
+        var userController = Engine.CreateSceneObject<ZombiesWarUserController>();
+        container.Bind<ZombiesWarUserController>().FromInstance(userController);
+        container.Inject(userController);
         container.Bind<ZombiesWarChestSystem>().AsSingle();
         _chestSystem = container.Resolve<ZombiesWarChestSystem>();
 
@@ -43,7 +55,7 @@ public class ChestTests : IDisposable
         // model's chest refresh does.
         var register = container.Resolve<CallFactory>().Create<CallUserRegister>();
         Wait(done => register.Call(r => done(), r => done()));
-        var staticModel = JsonConvert.DeserializeObject<GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
+        var staticModel = container.Resolve<ZombieWarGameStaticModel>();
         var data = _dynamicModel.playerChests.Values.Single();
         _chest = new ChestModel();
         _chest.Init(data, staticModel.GetChest(data.templateId));
@@ -77,6 +89,18 @@ public class ChestTests : IDisposable
         Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
         Assert.Null(_chests.Find(_chest.Id));
         Assert.Empty(_dynamicModel.playerChests);
+    }
+
+    [Fact]
+    public void AShopGachaOfferGivesItsGachasPrizesForGems()
+    {
+        CallInGame purchase = null;
+        var offer = _container.Resolve<ZombieWarGameStaticModel>().GetInGame("chest_1");
+
+        Wait(done => _container.Resolve<InGameSystem>().Purchase(offer, "SHOP", c => { purchase = c; done(); }));
+
+        Assert.Equal(new[] { "gold:50", "gems:2" }, purchase.prizes.Select(p => p.json + ":" + p.value));
+        Assert.Equal(50 - 50 + 2, _player.resources["gems"].Value);
     }
 
     [Fact]
