@@ -124,6 +124,7 @@ public class CharacterAIController : MonoBehaviour, ITickable, IDisposable, IUnd
         FieldOfView.Radius = Model.SightRange;
         // 360 degrees makes sight omnidirectional, limited only by SightRange.
         FieldOfView.Angle = 360;
+        FieldOfView.Initialize();
 
         _attackPerformer = GetComponentInParent<IAttackPerformer>();
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using UnityEngine;
 
 namespace Zenject
 {
@@ -196,6 +197,17 @@ namespace Zenject
             var instance = Construct(type, args);
             InjectMembers(instance, args);
             return instance;
+        }
+
+        /// <summary>A copy of the prefab, as Object.Instantiate makes it, with every behaviour in it injected.</summary>
+        public GameObject InstantiatePrefab(UnityEngine.Object prefab, Transform parentTransform)
+        {
+            var copy = (GameObject)UnityEngine.Object.Instantiate(prefab, parentTransform);
+            foreach (var behaviour in copy.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                Inject(behaviour);
+            }
+            return copy;
         }
 
         public void Inject(object injectable)

@@ -117,9 +117,9 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // PhotonTargets.All includes the sender, so the local client also runs Ready with the
-            // view's owner actor number.
-            MultiplayerMachine.instance.photonView.RPC("Ready", PhotonTargets.All, MultiplayerMachine.instance.photonView.OwnerActorNr);
+            // PhotonTargets.All includes the sender, so the local client also runs Ready with its
+            // own player ID, as SendReady does.
+            MultiplayerMachine.instance.photonView.RPC("Ready", PhotonTargets.All, PhotonNetwork.player.ID);
             Finish();
         }
 

@@ -1170,7 +1170,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
 
         /// <summary>
         /// Ticks run only while IsPlaying. Spawn areas and the scene plane keep ticking during a
-        /// pause so input areas stay responsive, while deck, characters, resources, spells, phases,
+        /// pause so input areas stay responsive, while deck, characters, domination areas, resources, spells, phases,
         /// explosions, spawn areas and the bot freeze and ElapsedTime stops growing.
         /// </summary>
         private void Update()
@@ -1187,6 +1187,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
                     this.ElapsedTime += deltaTime;
                     this.Deck.Tick(networkTime, deltaTime);
                     this.Characters.Tick(networkTime, deltaTime);
+                    this.Areas.Tick(networkTime, deltaTime);
                     this.Resources.Tick(networkTime, deltaTime);
                     this.Spells.Tick(networkTime, deltaTime);
                     this.Phases.Tick(networkTime, deltaTime);

@@ -176,7 +176,8 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             this.StartCoroutine(WaitToAction(time, () => { this._battleController.MakeCharacterHideUnderground(characterId); }));
         }
 
-        public void RPCStunCharacter(float time, int sourceId, int targetId, float duration)
+        [PunRPC]
+        public void RPCStunCharacter(double time, int sourceId, int targetId, float duration)
         {
             this.StartCoroutine(WaitToAction(time, () =>
             {
@@ -197,7 +198,8 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             }));
         }
 
-        public void RPCPushCharacter(float time, int sourceId, int targetId, Vector3 initialPosition, Vector3 direction, float distance, float speed)
+        [PunRPC]
+        public void RPCPushCharacter(double time, int sourceId, int targetId, Vector3 initialPosition, Vector3 direction, float distance, float speed)
         {
             this.StartCoroutine(WaitToAction(time, () =>
             {

@@ -164,7 +164,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Health
         {
             // NextSafeTime is sent with the GUIDs so all clients can apply the death at the same
             // scheduled time.
-            _battleController.Network.photonView.RPC("RPCCharacterDead", PhotonTargets.All,
+            _battleController.Network.photonView.RPC("RPCCharacterDeath", PhotonTargets.All,
                  self.GUID, attacker.GUID, _battleController.Network.NextSafeTime);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Zenject;
 
 namespace Zaltanix.ZombiesWar.Utils.Data
 {
@@ -17,6 +18,7 @@ namespace Zaltanix.ZombiesWar.Utils.Data
         }
 
         [SerializeField] private PrefabByType[] _prefabs;
+        [Inject] private DiContainer _container;
 
         private Dictionary<string, GameObject> _prefabsByType;
         private Dictionary<string, Stack<GameObject>> _free;
@@ -47,7 +49,7 @@ namespace Zaltanix.ZombiesWar.Utils.Data
             if (!_prefabsByType.TryGetValue(type, out prefab)) return null;
 
             Stack<GameObject> free = _free[type];
-            GameObject pooled = free.Count > 0 ? free.Pop() : Instantiate(prefab, transform);
+            GameObject pooled = free.Count > 0 ? free.Pop() : _container.InstantiatePrefab(prefab, transform);
 
             _used[pooled] = type;
             pooled.SetActive(active);

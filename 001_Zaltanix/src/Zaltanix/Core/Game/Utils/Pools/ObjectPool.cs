@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Zenject;
 
 namespace Zaltanix.Core.Game.Utils.Pools
 {
@@ -13,6 +14,8 @@ namespace Zaltanix.Core.Game.Utils.Pools
         [SerializeField] private int _initialSize;
 
         public Transform pooledParent;
+
+        [Inject(Optional = true)] private DiContainer _container;
 
         private List<GameObject> _free;
         private List<GameObject> _used;
@@ -98,9 +101,12 @@ namespace Zaltanix.Core.Game.Utils.Pools
             get { return pooledParent != null ? pooledParent : transform; }
         }
 
+        /// <summary>
+        /// A pool in a scene makes its copies through the scene's container, so they are injected.
+        /// </summary>
         private GameObject Create()
         {
-            return Instantiate(_prefab, Parent);
+            return _container != null ? _container.InstantiatePrefab(_prefab, Parent) : Instantiate(_prefab, Parent);
         }
 
         private void CheckLists()
