@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Game.Audio;
-using Zaltanix.Core.Patterns.Modular;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Messaging;
-using Zaltanix.Zombies.UI.Widgets.Gacha;
 using Zaltanix.ZombiesWar.Model.Gachas.Prizes;
 using Zaltanix.ZombiesWar.Systems.Gacha;
-using Zaltanix.ZombiesWar.Ui.MainMenu;
 using Zaltanix.ZombiesWar.Ui.Widgets.Gacha;
 using Zaltanix.ZombiesWar.Utils;
 using Zaltanix.ZombiesWar.Utils.Data;
@@ -97,7 +94,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
         /// Adds one batch to the existing queue, keeping any batches still waiting; id, box,
         /// context and callback are overwritten and apply to all queued batches.
         /// </summary>
-        public void SetupGacha(string id, GachaPrizeModel[] prizes, string visualBox, string context, Action onFinishAction)
+        public void SetupGacha(string id, GachaPrizeModel[] prizes, string visualBox, string context, Action onFinishAction = null)
         {
             _gachaId = id;
             prizesQueue.Enqueue(prizes);

@@ -3,7 +3,6 @@ using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Messaging;
 using Zaltanix.ZombiesWar.Controllers.User;
-using Zaltanix.ZombiesWar.Controllers.User.Commands;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using System.Collections;
 using System.Collections.Generic;
@@ -157,8 +156,8 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
         {
             MenuProvider.TransitionTo(
                 ZombiesWarMenuProvider.MenuType.SquadMenu,
-                show: true,
-                hideCurrent: false);
+                shouldAddToStack: true,
+                shouldCleanStack: false);
         }
 
         /// <summary>
@@ -275,10 +274,10 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
             // selection.
             _resourcesController.CheckResource("lives", requiredAmount,
 
-                onEnough: () =>
+                successCallback: () =>
                 {
                     PlayLevel(_selectedLevel);
-                }, onNotEnough: () =>
+                }, errorCallback: () =>
                 {
                     // Do nothing user should continue in the same.
                 });

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zaltanix.Kernel;
+using Zaltanix.Messaging;
+using Zaltanix.ZombiesWar.User;
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.user;
+using zaltanix.coreserver.controllers;
+using Zenject;
+
+public static class EconomyScene
+{
+    /// <summary>
+    /// Plays the project context's part for the economy scenes: the server's settings, the local
+    /// player's account and, when asked, the shipped static data.
+    /// </summary>
+    public static void BindProject(string serverUrl, bool staticModel)
+    {
+        var container = ProjectContext.Instance.Container;
+        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = serverUrl }).AsSingle();
+        container.Bind<ServerTimeController>().AsSingle();
+        container.Bind<CallFactory>().AsSingle();
+        container.Bind<IMessageBusGlobalSubscriber>().FromInstance(new MessageBus()).AsSingle();
+        container.Bind<UserModel>().WithId("localplayer").FromInstance(new ZombiesWarUserModel()).AsSingle();
+        if (staticModel)
+        {
+            var model = JsonConvert.DeserializeObject<Zaltanix.Game.GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
+            container.Bind<IGameStaticModel>().FromInstance(model).AsSingle();
+            container.Bind<Zaltanix.Game.GameStaticModel>().FromInstance(model).AsSingle();
+        }
+    }
+
+    /// <summary>
+    /// Loads a scene holding a SceneContext with these installers and the given objects, and runs
+    /// frames until each DynamicTest among them has reported (or the frames run out). Returns the container.
+    /// </summary>
+    public static DiContainer Run(Type[] installers, Type[] objects, int maxFrames = 600)
+    {
+        IntegrationTest.Results.Clear();
+        int tests = objects.Count(t => t.IsDefined(typeof(IntegrationTest.DynamicTestAttribute), false));
+        SceneContext context = null;
+        Engine.RegisterScene("EconomyTest", () =>
+        {
+            context = Engine.CreateSceneObject<SceneContext>();
+            foreach (var type in objects) Engine.CreateSceneObject(type);
+            context.Installers = installers.Select(i => (MonoInstaller)Engine.CreateSceneObject(i)).ToArray();
+        });
+        SceneManager.LoadScene("EconomyTest");
+        Engine.RunUntil(() => { Thread.Sleep(1); return IntegrationTest.Results.Select(r => r.Test).Distinct().Count() >= tests; }, maxFrames);
+        return context.Container;
+    }
+
+    public static Dictionary<string, bool> Results()
+    {
+        return IntegrationTest.Results.GroupBy(r => r.Test).ToDictionary(g => g.Key, g => g.All(r => r.Passed));
+    }
+}
