@@ -44,6 +44,7 @@ namespace GameServer
                 { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
             };
             AddEconomyCommands();
+            AddFriendCommands();
         }
 
         /// <summary>Answers one call: {errorCode, time, data, user}.</summary>
@@ -86,6 +87,7 @@ namespace GameServer
                     ["quests"] = JObject.FromObject(user.quests)
                 };
                 AddEconomyDynamic(user, (JObject)reply["dynamic"]);
+                AddFriendsDynamic(user, (JObject)reply["dynamic"]);
             }
             return reply;
         }
@@ -104,7 +106,7 @@ namespace GameServer
                 };
                 user.nick = "Player" + user.id_user.Substring(0, 6);
                 user.arena_rank = ((JObject)_static["arenas"]).Properties().First().Name;
-                user.main_player = new Character { id = "MAIN_PLAYER", templateId = "MAIN_PLAYER", level = 1 };
+                user.main_player = new Character { id = Guid.NewGuid().ToString("N"), templateId = _settings.mainPlayerTemplate, level = 1 };
                 foreach (var template in _settings.startingCharacters)
                 {
                     var character = new Character { id = Guid.NewGuid().ToString("N"), templateId = template, level = 1 };
@@ -273,10 +275,10 @@ namespace GameServer
         {
             var resource = (string)p["resource"];
             int amount = (int?)p["amount"] ?? 0;
-            double rate;
-            if (resource == null || amount <= 0 || !_settings.premiumPerUnit.TryGetValue(resource, out rate))
+            var rate = _static["resources"]?[resource ?? ""]?["premium_per_unit"];
+            if (rate == null || amount <= 0)
                 return ErrorCodes.BadParameters;
-            int cost = (int)Math.Ceiling(amount * rate);
+            int cost = (int)Math.Ceiling(amount * (double)rate);
             if (!Spend(user, _settings.premiumResource, cost))
                 return ErrorCodes.NotEnoughResources;
             Grant(user, resource, amount);
