@@ -1,0 +1,31 @@
+using Zaltanix.ZombiesWar.Gameplay;
+using Zaltanix.ZombiesWar.Multiplayer;
+using Zaltanix.ZombiesWar.Systems;
+using Zaltanix.ZombiesWar.Systems.Gacha;
+using ZombiesWar.Systems.Tutorial;
+using UnityEngine;
+using Zenject;
+
+namespace ZombiesWar.Systems
+{
+    /// <summary>
+    /// The game's systems, shared by the menus and the battle scene. BattleData is the one battle
+    /// setup they all read and write.
+    /// </summary>
+    public class DISystemsInstaller : MonoInstaller
+    {
+        [SerializeField] private TutorialSystem.Settings _tutorialSettings;
+
+        public override void InstallBindings()
+        {
+            Container.Bind<BattleData>().AsSingle();
+            Container.Bind<BotGenerator>().AsSingle();
+            Container.Bind<BattleSystem>().AsSingle();
+            Container.Bind<ChaptersSystem>().AsSingle();
+            Container.Bind<TutorialSystem.Settings>().FromInstance(_tutorialSettings);
+            Container.Bind<TutorialSystem>().AsSingle();
+            Container.Bind<GachaSystem>().AsSingle();
+            Container.Bind<ZombiesWarCharacterSystem>().AsSingle();
+        }
+    }
+}
