@@ -12,6 +12,7 @@ public static class Program
 {
     private const string Help =
         "press <object> [handler [args...]]  touch an object: its Button, or the handler the scene wires to it\n" +
+        "                                    (<object> is a name, or Parent/name where several share it)\n" +
         "wait [frames]                       let frames run (default 30)\n" +
         "show <object>                       what the object and its children show\n" +
         "menus                               the menus and whether they are showing\n" +
@@ -36,7 +37,8 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine((e.InnerException ?? e).Message);
+                e = e.InnerException ?? e;
+                Console.WriteLine(e.GetType().Name + " in " + e.TargetSite?.DeclaringType?.Name + "." + e.TargetSite?.Name + ": " + e.Message);
             }
         }
     }
@@ -78,10 +80,22 @@ public static class Program
         }
     }
 
-    private static GameObject Find(string name)
+    /// <summary>An object by name, or by "Parent/child" where several share a name.</summary>
+    private static GameObject Find(string path)
     {
-        return Resources.FindObjectsOfTypeAll<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name)
-            ?? throw new ArgumentException("No object " + name);
+        var names = path.Split('/');
+        return Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => t.name == names[^1]
+                && (names.Length == 1 || IsUnder(t, names[0])))?.gameObject
+            ?? throw new ArgumentException("No object " + path);
+    }
+
+    private static bool IsUnder(Transform t, string parent)
+    {
+        for (var p = t.parent; p != null; p = p.parent)
+        {
+            if (p.name == parent) return true;
+        }
+        return false;
     }
 
     private static void Press(GameObject target, string[] handler)
@@ -94,10 +108,11 @@ public static class Program
         foreach (var component in target.GetComponents<MonoBehaviour>())
         {
             var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(m => m.Name == handler[0] && m.GetParameters().Length == handler.Length - 1);
+                .FirstOrDefault(m => m.Name == handler[0] && m.GetParameters().Length >= handler.Length - 1
+                    && m.GetParameters().Count(p => !p.IsOptional) <= handler.Length - 1);
             if (method == null) continue;
-            var values = method.GetParameters().Select((p, k) => p.ParameterType.IsEnum
-                ? Enum.Parse(p.ParameterType, handler[k + 1])
+            var values = method.GetParameters().Select((p, k) => k + 1 >= handler.Length ? p.DefaultValue
+                : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, handler[k + 1])
                 : Convert.ChangeType(handler[k + 1], p.ParameterType)).ToArray();
             method.Invoke(component, values);
             return;

@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zaltanix.Core.Game.Authentication;
+using Zaltanix.ZombiesWar.Base;
+using zaltanix.coreserver;
+using zaltanix.taskmanager;
+using Zenject;
+
+[Collection("Engine")]
+public class HostBootTests : IDisposable
+{
+    private readonly GameServerProcess _server = new GameServerProcess();
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        _server.Dispose();
+    }
+
+    [Fact]
+    public void TheFirstSceneBootsThroughSignInRegisterAndWarehousesIntoTheMenu()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+
+        GameScenes.Start(_server.Url);
+        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return tasks.bootCompleted; }, 3000));
+
+        Assert.Equal(GameScenes.Menu, SceneManager.GetActiveScene().name);
+        var container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+        Assert.False(container.Resolve<IAuthenticationSystem>().IsAuthenticated());
+        Assert.NotEmpty(container.Resolve<CoreServerSettings>().session);
+        var player = container.Resolve<ZombiesWarGameDynamicModel>("localplayer");
+        Assert.NotNull(player.ChestWarehouse.Find(player.playerChests.Keys.Single()));
+    }
+}
