@@ -112,6 +112,7 @@ namespace GameServer
                     var character = new Character { id = Guid.NewGuid().ToString("N"), templateId = template, level = 1 };
                     user.characters[character.id] = character;
                 }
+                user.squads[0] = user.characters.Keys.ToArray();
                 _usersById[user.id_user] = user;
                 _usersByDevice[device] = user;
             }

@@ -1,7 +1,8 @@
 // Stands in for PlayMaker's PlayMakerFSM component: it runs its Fsm from Start and every frame, and takes events
-// sent to it or broadcast to every enabled FSM.
+// sent to it or broadcast to every enabled FSM. Load builds the Fsm from a saved one (JSON, actions by "$type").
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
+using Newtonsoft.Json;
 using UnityEngine;
 
 public class PlayMakerFSM : MonoBehaviour
@@ -34,6 +35,11 @@ public class PlayMakerFSM : MonoBehaviour
     private void OnDisable()
     {
         _fsmList.Remove(this);
+    }
+
+    public void Load(string json)
+    {
+        Fsm = JsonConvert.DeserializeObject<Fsm>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
     }
 
     public void SendEvent(string eventName)

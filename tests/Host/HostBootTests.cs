@@ -6,6 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Zaltanix.Core.Game.Authentication;
 using Zaltanix.ZombiesWar.Base;
+using Zaltanix.ZombiesWar.Gameplay;
+using Zaltanix.ZombiesWar.Ui.Menus;
 using zaltanix.coreserver;
 using zaltanix.taskmanager;
 using Zenject;
@@ -37,5 +39,15 @@ public class HostBootTests : IDisposable
         Assert.NotEmpty(container.Resolve<CoreServerSettings>().session);
         var player = container.Resolve<ZombiesWarGameDynamicModel>("localplayer");
         Assert.NotNull(player.ChestWarehouse.Find(player.playerChests.Keys.Single()));
+
+        // The menu opens on the main menu; its battle button starts the matchmaking FSM, which takes a new player
+        // (no streak) to a bot and enters the battle scene as the match's creator.
+        var mainMenu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+        Assert.True(Engine.RunUntil(() => mainMenu.isVisible, 10));
+        mainMenu.GoFightNetwork();
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == GameScenes.Battle, 300));
+        var battle = ProjectContext.Instance.Container.Resolve<BattleData>();
+        Assert.True(battle.IsBot);
+        Assert.Equal(0, battle.MySide);
     }
 }

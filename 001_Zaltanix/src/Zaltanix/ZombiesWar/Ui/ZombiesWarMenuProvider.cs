@@ -1,6 +1,8 @@
 using zaltanix.ui;
 using UnityEngine;
 using System;
+using System.Collections;
+using zaltanix.taskmanager;
 using Zaltanix.ZombiesWar.Ui.Menus;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using Zaltanix.ZombiesWar.Model;
@@ -28,6 +30,23 @@ namespace Zaltanix.ZombiesWar.Ui
 				return _instance;
 			}
 			
+		}
+
+		/// <summary>
+		/// The menu scene opens on the main menu it holds active, once the scene's tasks have booted the player.
+		/// </summary>
+		private IEnumerator Start()
+		{
+			var tasks = FindObjectOfType<TaskManager>();
+			while (tasks != null && !tasks.bootCompleted)
+			{
+				yield return null;
+			}
+
+			if (FindObjectOfType<MainMenu>() != null)
+			{
+				TransitionTo(MenuType.Main);
+			}
 		}
 
 		public enum MenuType
