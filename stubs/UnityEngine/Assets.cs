@@ -35,6 +35,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            if (path == null) return null;
             if (_loaded.TryGetValue((path, type), out var found) && found != null) return found;
             var file = FindFile(path);
             Object asset;
@@ -47,7 +48,11 @@ namespace UnityEngine
                 asset = so;
             }
             else if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
                 asset = Engine.Prefab(Path.GetFileName(path), type);
+                // A prefab saved as a PlayMaker FSM (its states as JSON) holds that FSM.
+                if (file != null) ((GameObject)asset).AddComponent<PlayMakerFSM>().Load(File.ReadAllText(file));
+            }
             else asset = (Object)Activator.CreateInstance(type, true);
             asset.name = Path.GetFileName(path);
             return _loaded[(path, type)] = asset;

@@ -477,13 +477,13 @@ namespace UnityEngine
                 if (c.GetType().Assembly == typeof(Object).Assembly) continue;
                 foreach (var f in AllFields(c.GetType()).Where(IsSerialized))
                     if (f.GetValue(c) == null)
-                        f.SetValue(c, typeof(Object).IsAssignableFrom(f.FieldType) ? Placeholder(f.FieldType, f.Name, c, depth) : Blank(f.FieldType, 0));
+                        f.SetValue(c, typeof(Object).IsAssignableFrom(f.FieldType) ? Placeholder(f.FieldType, f.Name, c, depth) : Blank(f.FieldType, 0, c));
             }
             foreach (Transform child in go._transform) Fill(child.gameObject, depth);
         }
 
         /// <summary>What Unity's serializer gives a field it holds no value for: "", an empty array or list, a new serializable object.</summary>
-        private static object Blank(Type type, int depth)
+        private static object Blank(Type type, int depth, Component owner = null)
         {
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
@@ -492,7 +492,10 @@ namespace UnityEngine
             if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
             var o = Activator.CreateInstance(type, true);
             foreach (var f in AllFields(type).Where(IsSerialized))
-                if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, Blank(f.FieldType, depth + 1));
+                if (f.GetValue(o) == null)
+                    // Scene parts a serializable object holds (a slider, a label) hang on the component that holds it.
+                    f.SetValue(o, !typeof(Object).IsAssignableFrom(f.FieldType) ? Blank(f.FieldType, depth + 1, owner)
+                        : owner != null ? Placeholder(f.FieldType, f.Name, owner, 0) : null);
             return o;
         }
 
