@@ -1,4 +1,4 @@
-// Stands in for PlayMaker's PlayMakerFSM component: it runs its Fsm from Start and every frame, and takes events
+// Stands in for PlayMaker's PlayMakerFSM component: it runs its Fsm from when it is enabled and every frame, and takes events
 // sent to it or broadcast to every enabled FSM. Load builds the Fsm from a saved one (JSON, actions by "$type").
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
@@ -19,6 +19,7 @@ public class PlayMakerFSM : MonoBehaviour
     private void OnEnable()
     {
         _fsmList.Add(this);
+        Fsm.Start();
     }
 
     private void Start()

@@ -476,11 +476,15 @@ namespace UnityEngine
             {
                 if (c.GetType().Assembly == typeof(Object).Assembly) continue;
                 foreach (var f in AllFields(c.GetType()).Where(IsSerialized))
-                    if (f.GetValue(c) == null)
+                    if (f.GetValue(c) == null || (SerializableStruct(f.FieldType) && f.GetValue(c).Equals(Activator.CreateInstance(f.FieldType))))
                         f.SetValue(c, typeof(Object).IsAssignableFrom(f.FieldType) ? Placeholder(f.FieldType, f.Name, c, depth) : Blank(f.FieldType, 0, c));
             }
             foreach (Transform child in go._transform) Fill(child.gameObject, depth);
         }
+
+        // A game's own [Serializable] struct, which Unity's serializer fills as it fills a serializable class.
+        private static bool SerializableStruct(Type type) => type.IsValueType && !type.IsPrimitive && !type.IsEnum
+            && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(Object).Assembly && type.Assembly != typeof(object).Assembly;
 
         /// <summary>What Unity's serializer gives a field it holds no value for: "", an empty array or list, a new serializable object.</summary>
         private static object Blank(Type type, int depth, Component owner = null)
@@ -488,8 +492,8 @@ namespace UnityEngine
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (depth > 7 || !type.IsClass || type.IsAbstract || !type.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(type) || type.Assembly == typeof(object).Assembly) return null;
-            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            if (depth > 7 || (!type.IsClass && !SerializableStruct(type)) || type.IsAbstract || !type.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(type) || type.Assembly == typeof(object).Assembly) return null;
+            if (type.IsClass && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
             var o = Activator.CreateInstance(type, true);
             foreach (var f in AllFields(type).Where(IsSerialized))
                 if (f.GetValue(o) == null)

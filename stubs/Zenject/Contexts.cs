@@ -90,7 +90,7 @@ namespace Zenject
         /// <summary>The scene's behaviours, inactive ones too, leaving out those kept across scenes and other contexts.</summary>
         protected override IEnumerable<MonoBehaviour> ObjectsToInject()
         {
-            return Engine.FindObjects(typeof(MonoBehaviour), true).Cast<MonoBehaviour>().Where(b => !b.gameObject._dontDestroy && !(b is Context));
+            return Engine.FindObjects(typeof(MonoBehaviour), true).Cast<MonoBehaviour>().Where(b => !b.transform.root.gameObject._dontDestroy && !(b is Context));
         }
     }
 
@@ -104,9 +104,9 @@ namespace Zenject
             {
                 if (_instance == null)
                 {
-                    var gameObject = new GameObject("ProjectContext");
-                    DontDestroyOnLoad(gameObject);
-                    _instance = gameObject.AddComponent<ProjectContext>();
+                    // The ProjectContext prefab the game placed, with its installers; else an empty one.
+                    _instance = FindObjectOfType<ProjectContext>() ?? new GameObject("ProjectContext").AddComponent<ProjectContext>();
+                    DontDestroyOnLoad(_instance.gameObject);
                     _instance.Install(null);
                     _instance.Initialize();
                 }

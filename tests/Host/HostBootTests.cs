@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Zaltanix.Core.Game.Authentication;
 using Zaltanix.ZombiesWar.Base;
+using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Ui.Menus;
 using zaltanix.coreserver;
@@ -49,5 +50,10 @@ public class HostBootTests : IDisposable
         var battle = ProjectContext.Instance.Container.Resolve<BattleData>();
         Assert.True(battle.IsBot);
         Assert.Equal(0, battle.MySide);
+
+        // The player's models are the project's, filled once by the menu's boot: the battle controller initializes
+        // on them and the level's INIT creates both factions.
+        var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
+        Assert.True(Engine.RunUntil(() => controller.IsReady, 60));
     }
 }
