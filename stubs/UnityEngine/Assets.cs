@@ -35,6 +35,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            if (path == null) return null;
             if (_loaded.TryGetValue((path, type), out var found) && found != null) return found;
             var file = FindFile(path);
             Object asset;
