@@ -1,5 +1,5 @@
 // Stands in for Behavior Designer's tasks (BehaviorDesigner.Runtime.Tasks): the base of the actions and conditionals
-// a behaviour tree runs, and the status they answer with.
+// a behaviour tree runs, the status they answer with, and the sequence and selector that join them into branches.
 using BehaviorDesigner.Runtime;
 
 namespace BehaviorDesigner.Runtime.Tasks
@@ -28,6 +28,47 @@ namespace BehaviorDesigner.Runtime.Tasks
     public abstract class Action : Task { }
 
     public abstract class Conditional : Task { }
+
+    /// <summary>
+    /// A task that runs its children: a tree's branches. Its children are asked again from the first at each of its
+    /// updates, as when each of them aborts the ones after it.
+    /// </summary>
+    public abstract class ParentTask : Task
+    {
+        public System.Collections.Generic.List<Task> Children = new System.Collections.Generic.List<Task>();
+
+        public override void OnAwake()
+        {
+            foreach (var child in Children)
+            {
+                child.Owner = Owner;
+                child.OnAwake();
+            }
+        }
+
+        // The first child's status that is not the one this task goes on through; that one once all have given it.
+        protected TaskStatus Run(TaskStatus goOnThrough)
+        {
+            foreach (var child in Children)
+            {
+                var status = child.OnUpdate();
+                if (status != goOnThrough) return status;
+            }
+            return goOnThrough;
+        }
+    }
+
+    /// <summary>Runs its children until one fails or runs.</summary>
+    public class Sequence : ParentTask
+    {
+        public override TaskStatus OnUpdate() => Run(TaskStatus.Success);
+    }
+
+    /// <summary>Runs its children until one succeeds or runs.</summary>
+    public class Selector : ParentTask
+    {
+        public override TaskStatus OnUpdate() => Run(TaskStatus.Failure);
+    }
 
     public class TaskCategoryAttribute : System.Attribute
     {

@@ -107,9 +107,10 @@ namespace GameServer
                 user.nick = "Player" + user.id_user.Substring(0, 6);
                 user.arena_rank = ((JObject)_static["arenas"]).Properties().First().Name;
                 user.main_player = new Character { id = Guid.NewGuid().ToString("N"), templateId = _settings.mainPlayerTemplate, level = 1 };
+                // A player holds one character of each template, under the template's id: squads and decks name them by it.
                 foreach (var template in _settings.startingCharacters)
                 {
-                    var character = new Character { id = Guid.NewGuid().ToString("N"), templateId = template, level = 1 };
+                    var character = new Character { id = template, templateId = template, level = 1 };
                     user.characters[character.id] = character;
                 }
                 user.squads[0] = user.characters.Keys.ToArray();

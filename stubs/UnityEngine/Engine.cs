@@ -36,6 +36,7 @@ namespace UnityEngine
             Time._time = Time._realtime = 0;
             Time.frameCount = 0; Time.deltaTime = 0; Time.timeScale = 1;
             Input.ResetAll();
+            Physics.Forget();
         }
 
         /// <summary>Runs one frame of deltaTime seconds: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines, the frame's Destroys; then time advances.</summary>

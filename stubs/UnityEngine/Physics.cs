@@ -61,8 +61,21 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
-        private static IEnumerable<Collider> Colliders(int layerMask) =>
-            Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
+        // The scene's colliders, found once a frame (and again when objects are created): queries run many times a frame.
+        private static Collider[] _colliders;
+        private static (int frame, int objects) _collidersAt = (-1, -1);
+
+        internal static void Forget() => _collidersAt = (-1, -1);
+
+        private static IEnumerable<Collider> Colliders(int layerMask)
+        {
+            if (_collidersAt != (Time.frameCount, Engine.Objects.Count))
+            {
+                _colliders = Engine.FindObjects(typeof(Collider), true).Cast<Collider>().ToArray();
+                _collidersAt = (Time.frameCount, Engine.Objects.Count);
+            }
+            return _colliders.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && !c._destroyed && c.enabled && c.gameObject.activeInHierarchy);
+        }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
             => Colliders(layerMask).Where(c => (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();

@@ -2,15 +2,12 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using BehaviorDesigner.Runtime;
 using Game.Scripts.Installers;
 using HutongGames.PlayMaker;
 using Zaltanix.ZombiesWar.PlayMaker.Actions;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using TMPro;
 using Xunit;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
@@ -24,29 +21,16 @@ using Zaltanix.Game;
 using Zaltanix.Game.Installers;
 using Zaltanix.Messaging;
 using Zaltanix.ZombieWar.Settings;
-using Zaltanix.ZombiesWar.Ai.Conditionals;
 using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Controllers;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Model;
-using Zaltanix.ZombiesWar.Gameplay.Attack;
-using Zaltanix.ZombiesWar.Gameplay.Movement;
-using Zaltanix.ZombiesWar.Gameplay.Sight;
 using Zaltanix.ZombiesWar.Multiplayer;
-using Zaltanix.ZombiesWar.Settings.Battle;
 using Zaltanix.ZombiesWar.User;
-using Zaltanix.ZombiesWar.Utils.Data;
-using Zaltanix.ZombiesWar.Ui.Widgets;
-using Zaltanix.ZombiesWar.Ui.Notifications;
-using ZombiesWar.Ui.Notifications;
-using Zaltanix.ZombiesWar.Ui.Widgets.Cards;
-using Zaltanix.Core.Game.Utils.Pools;
-using Zaltanix.ZombiesWar.Utils.Input;
 using Zenject;
 using ZombiesWar.Systems;
 using Object = UnityEngine.Object;
-using Plane = Zaltanix.ZombiesWar.Utils.Input.Plane;
 
 namespace Zaltanix.Tests.Battle
 {
@@ -96,78 +80,6 @@ namespace Zaltanix.Tests.Battle
             Engine.Reset();
         }
 
-        private static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info == null) continue;
-                info.SetValue(target, value);
-                return;
-            }
-            throw new ArgumentException(field);
-        }
-
-        /// <summary>A unit prefab as the game's would be: controller, view, body, attack and, for units that think, sight and a tree.</summary>
-        private static GameObject Unit(string type, bool thinks)
-        {
-            var go = new GameObject(type);
-            go.SetActive(false);
-            var body = go.AddComponent<Rigidbody>();
-            var collider = go.AddComponent<SphereCollider>();
-            collider.radius = 0.5f;
-            var view = go.AddComponent<CharacterGameplayView>();
-            Set(view, "_body", body);
-            Set(view, "_collider", collider);
-            go.AddComponent<Movable>();
-            var attack = go.AddComponent<ContinuosAttackPerformer>();
-            attack.TicksPerSecond = 4;
-            attack.TimeToMaxDamage = 1;
-            Set(attack, "_fireParticles", new ParticleSystem[0]);
-            var controller = go.AddComponent<CharacterGameplayController>();
-            controller.View = view;
-            if (thinks)
-            {
-                var sight = go.AddComponent<FieldOfView>();
-                sight.MaxTargets = 32;
-                Set(sight, "_targetsMask", (LayerMask)(-1));
-                var tree = go.AddComponent<BehaviorTree>();
-                foreach (var operation in new[] { TargetOperation.TYPE_OPERATION.SEARCH_NEW_TARGET, TargetOperation.TYPE_OPERATION.CHASE,
-                    TargetOperation.TYPE_OPERATION.CHECK_CURRENT_TARGET_ON_RANGE, TargetOperation.TYPE_OPERATION.ATTACK })
-                {
-                    tree.RootTasks.Add(new TargetOperation { operation = operation });
-                }
-                var ai = go.AddComponent<CharacterAIController>();
-                Set(ai, "Tree", tree);
-                Set(ai, "FieldOfView", sight);
-                controller.AI = ai;
-            }
-            else
-            {
-                // A unit that does not think has no AI: a destroyed one reads as none, and no placeholder fills it.
-                controller.AI = go.AddComponent<CharacterAIController>();
-                Object.Destroy(controller.AI);
-            }
-            return go;
-        }
-
-        private static SceneSettings.PlayerSettings Side(float x)
-        {
-            var plane = Engine.CreateSceneObject<Plane>();
-            plane.transform.position = new Vector3(x / 2, 0, 0);
-            plane.Width = 4;
-            var area = plane.gameObject.AddComponent<MouseOnPlane>();
-            Set(area, "_plane", plane);
-            var vehicle = new GameObject("Vehicle").transform;
-            vehicle.position = new Vector3(x, 0, 0);
-            return new SceneSettings.PlayerSettings
-            {
-                SpawnArea = area, Camera = Engine.CreateSceneObject<Camera>(), VehicleSpawnPoint = vehicle, VehicleFinalPoint = vehicle,
-                TurretMounts = new Zaltanix.ZombiesWar.Gameplay.Turrets.TurretMount[0],
-                FixedSpawnPoints = new Zaltanix.ZombiesWar.Gameplay.Spawn.SpawnPoint[0]
-            };
-        }
-
         private static void BuildScene()
         {
             Engine.RegisterScene("Battle", () =>
@@ -175,57 +87,16 @@ namespace Zaltanix.Tests.Battle
                 Engine.CreateSceneObject<zaltanix.kernel.Kernel>();
                 Engine.CreateSceneObject<AudioSystem>();
                 var user = Engine.CreateSceneObject<ZombiesWarUserController>();
-                Set(user, "_initialView", user.gameObject.AddComponent<UserView>());
+                GameScenes.Set(user, "_initialView", user.gameObject.AddComponent<UserView>());
                 var userInstaller = Engine.CreateSceneObject<DIZombiesWarUserControllerInstaller>();
                 userInstaller.userController = user;
                 var machine = Engine.CreateSceneObject<MultiplayerMachine>();
                 machine.eventReceiver = DispatchProxy.Create<IMultiplayerEvents, MultiplayerEvents>();
 
-                var scene = Engine.CreateSceneObject<SceneSettings>();
-                scene.PlayerA = Side(-6);
-                scene.PlayerB = Side(6);
-                scene.ScenePlane = scene.PlayerA.SpawnArea;
+                GameScenes.BattleField();
                 var battle = Engine.CreateSceneObject<BattleController>();
-                var pool = Engine.CreateSceneObject<PoolByType>();
-                Set(pool, "_prefabs", new[]
-                {
-                    new PoolByType.PrefabByType { type = "TRUCK", prefab = Unit("TRUCK", false) },
-                    new PoolByType.PrefabByType { type = "SOLDIER", prefab = Unit("SOLDIER", true) },
-                    new PoolByType.PrefabByType { type = "ZOMBIE", prefab = Unit("ZOMBIE", true) },
-                });
-                var characters = Engine.CreateSceneObject<CharactersController>();
-                Set(characters, "_charactersPool", pool);
-                var bar = new GameObject("HealthBar");
-                bar.SetActive(false);
-                bar.AddComponent<HealthBar>();
-                var bars = Engine.CreateSceneObject<ObjectPool>();
-                Set(bars, "_prefab", bar);
-                Set(characters, "_healthBarPool", bars);
-                var factions = Engine.CreateSceneObject<FactionsController>();
-                factions.PlayerFactionSettings.HealthBar = Engine.CreateSceneObject<HealthBar>();
-                factions.EnemyFactionSettings.HealthBar = Engine.CreateSceneObject<HealthBar>();
-                var resources = Engine.CreateSceneObject<BattleResourcesController>();
-                resources.Water = new BattleResourcesController.Resource
-                {
-                    AmountLabel = Engine.CreateSceneObject<TextMeshProUGUI>(), PreciseAmountSlider = Engine.CreateSceneObject<Slider>(),
-                    RoundedAmountSlider = Engine.CreateSceneObject<Slider>(), HighlightSlider = Engine.CreateSceneObject<Slider>()
-                };
-                var deck = Engine.CreateSceneObject<DeckController>();
-                var card = Engine.CreateSceneObject<CardWidget>();
-                card.gameObject.SetActive(false);
-                var cards = Engine.CreateSceneObject<ObjectPool>();
-                Set(cards, "_prefab", card.gameObject);
-                Set(deck, "_cardWidgetsPool", cards);
-                var hand = new DeckController.CardContainer[4];
-                for (int i = 0; i < hand.Length; i++) hand[i] = new DeckController.CardContainer { Parent = Engine.CreateSceneObject<RectTransform>() };
-                Set(deck, "_cardsInHandContainers", hand);
-                Set(deck, "_nextCardContainer", new DeckController.CardContainer { Parent = Engine.CreateSceneObject<RectTransform>() });
-                // The phase notifications are UI: they sit on RectTransforms.
-                Engine.CreateSceneObject<RectTransform>().gameObject.AddComponent<TimeRunningOutNotification>();
-                Engine.CreateSceneObject<RectTransform>().gameObject.AddComponent<zaltanix.ui.Notifications.DoubleResourcesPhaseNotification>();
-                Engine.CreateSceneObject<RectTransform>().gameObject.AddComponent<OvertimePhaseNotification>();
                 var battleInstaller = Engine.CreateSceneObject<DIBattleInstaller>();
-                Set(battleInstaller, "_battleController", battle);
+                GameScenes.Set(battleInstaller, "_battleController", battle);
 
                 var context = Engine.CreateSceneObject<SceneContext>();
                 context.Installers = new MonoInstaller[]
@@ -259,6 +130,8 @@ namespace Zaltanix.Tests.Battle
         [Fact]
         public void ABotArenaBattleIsPlayedToItsResultAndReportedToTheServer()
         {
+            // One seed for the bot's and the deck's draws, so the battle plays the same way each run.
+            UnityEngine.Random.InitState(1);
             BuildScene();
             SceneManager.LoadScene("Battle");
             var container = Object.FindObjectOfType<SceneContext>().Container;
@@ -319,9 +192,9 @@ namespace Zaltanix.Tests.Battle
 
             Assert.True(Engine.RunUntil(() => battle.Characters.Any(c => c.Model.Faction == battle.EnemyFaction && c.Model.Template.Type == ECardType.Character), 600));
             Assert.True(Engine.RunUntil(() => soldier.transform.position.x > startX + 1, 600));
-            // Units fight until a vehicle falls; the battle then finishes with a result and reports it to the server.
+            // Units fight until a vehicle falls or the time runs out; the battle then finishes with a result and reports it to the server.
             int elo = player.elo.Value, gold = player.resources["gold"].Value;
-            Assert.True(Engine.RunUntil(() => data.BattleFinished, 30 * 90));
+            Assert.True(Engine.RunUntil(() => data.BattleFinished, 30 * 250));
             Assert.True(battle.IsEnemyDead || battle.IsPlayerDead);
             Assert.Equal(battle.IsEnemyDead ? (battle.IsPlayerDead ? BattleData.ResultType.Draw : BattleData.ResultType.Win) : BattleData.ResultType.Lose, data.Result);
             Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return player.elo.Value != elo || player.resources["gold"].Value != gold; }));
