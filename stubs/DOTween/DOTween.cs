@@ -45,7 +45,9 @@ namespace DG.Tweening
             {
                 // A tween whose target was destroyed is dropped, as the target's setter can no longer run.
                 if (t.target is Object o && o == null) { t.Kill(); continue; }
-                t.Advance(dt);
+                // As in safe mode: a tween whose callback throws is logged and killed, and the other tweens play on.
+                try { t.Advance(dt); }
+                catch (System.Exception e) { Debug.LogException(e); t.Kill(); }
             }
         }
 

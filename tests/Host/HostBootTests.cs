@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,6 +11,9 @@ using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Ui.Menus;
+using Zaltanix.ZombiesWar.User;
+using Zaltanix.ZombiesWar.Utils.Localization;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using zaltanix.coreserver;
 using zaltanix.taskmanager;
 using Zenject;
@@ -55,5 +60,25 @@ public class HostBootTests : IDisposable
         // on them and the level's INIT creates both factions.
         var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
         Assert.True(Engine.RunUntil(() => controller.IsReady, 60));
+
+        // The bot plays until a truck falls or the arena's time runs out; the end menu shows the result, and its exit
+        // takes the player back to the menu scene, whose main bar shows the gold the server's end call gave.
+        var user = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
+        int gold = user.resources["gold"].Value;
+        var endMenu = Resources.FindObjectsOfTypeAll<EndBattleMenu>().Single();
+        Assert.True(Engine.RunUntil(() => { if (battle.BattleFinished) Thread.Sleep(1); return endMenu.isVisible; }, 30 * 250));
+        var results = new Dictionary<BattleData.ResultType, (string label, int gold)>
+        {
+            [BattleData.ResultType.Win] = ("VICTORY", 100), [BattleData.ResultType.Draw] = ("DRAW", 25), [BattleData.ResultType.Lose] = ("DEFEAT", 0)
+        };
+        Assert.Equal(LocalizationSystem.Localize(results[battle.Result].label, LocalizationSystem.ECategory.UI), Label(endMenu, "_localResultLabel"));
+        endMenu.OnExitButtonClick();
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return SceneManager.GetActiveScene().name == GameScenes.Menu; }, 300));
+        var mainBar = UnityEngine.Object.FindObjectOfType<MainBar>();
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return mainBar.isVisible; }, 300));
+        Assert.Equal((gold + results[battle.Result].gold).ToDotSeparated(), Label(mainBar, "_goldLabel"));
     }
+
+    private static string Label(object menu, string field) =>
+        ((TMPro.TMP_Text)menu.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu)).text;
 }
