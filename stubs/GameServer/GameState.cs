@@ -67,6 +67,7 @@ namespace GameServer
             }
             else
             {
+                ProduceLives(user);
                 error = _commands[command](user, parameters, data);
             }
 
@@ -84,7 +85,8 @@ namespace GameServer
                     ["main_player"] = JObject.FromObject(user.main_player),
                     ["characters"] = JObject.FromObject(user.characters),
                     ["progress"] = JObject.FromObject(user.progress),
-                    ["quests"] = JObject.FromObject(user.quests)
+                    ["quests"] = JObject.FromObject(user.quests),
+                    ["buildings"] = JObject.FromObject(user.buildings)
                 };
                 AddEconomyDynamic(user, (JObject)reply["dynamic"]);
                 AddFriendsDynamic(user, (JObject)reply["dynamic"]);
@@ -114,6 +116,7 @@ namespace GameServer
                     user.characters[character.id] = character;
                 }
                 user.squads[0] = user.characters.Keys.ToArray();
+                user.buildings[LifeMine] = new Building { id = LifeMine, templateId = LifeMine, level = 1, lastProductionTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
                 _usersById[user.id_user] = user;
                 _usersByDevice[device] = user;
             }
@@ -323,6 +326,29 @@ namespace GameServer
             int have;
             user.resources.TryGetValue(resource, out have);
             user.resources[resource] = have + amount;
+        }
+
+        private const string LifeMine = "LIFE_MINE";
+
+        /// <summary>
+        /// The life mine makes lives at its static hourly rate up to its storage; its last production time moves on by
+        /// the lives made, or to now while the store is full.
+        /// </summary>
+        private void ProduceLives(User user)
+        {
+            var mine = user.buildings[LifeMine];
+            var template = _static["buildings"][LifeMine];
+            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(), storage = (int)template["resource_storage"][0];
+            int period = 3600 / (int)template["resource_production"][0];
+            user.resources.TryGetValue("lives", out int lives);
+            if (lives >= storage)
+            {
+                mine.lastProductionTime = now;
+                return;
+            }
+            int made = Math.Min((now - mine.lastProductionTime) / period, storage - lives);
+            user.resources["lives"] = lives + made;
+            mine.lastProductionTime = lives + made >= storage ? now : mine.lastProductionTime + made * period;
         }
 
         private static bool Spend(User user, string resource, int amount)

@@ -17,6 +17,7 @@ namespace GameServer
         [JsonIgnore] public Dictionary<string, Character> characters = new Dictionary<string, Character>();
         [JsonIgnore] public Dictionary<string, Progress> progress = new Dictionary<string, Progress>();
         [JsonIgnore] public Dictionary<string, Quest> quests = new Dictionary<string, Quest>();
+        [JsonIgnore] public Dictionary<string, Building> buildings = new Dictionary<string, Building>();
         [JsonIgnore] public string device;
         [JsonIgnore] public Battle battle;
     }
@@ -26,6 +27,14 @@ namespace GameServer
         public string id;
         public string templateId;
         public int level;
+    }
+
+    public class Building
+    {
+        public string id;
+        public string templateId;
+        public int level;
+        public int lastProductionTime;
     }
 
     public class Progress
