@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Starts the game from its first scene and runs its frames; the player's touches come as typed commands.
@@ -13,6 +14,7 @@ public static class Program
     private const string Help =
         "press <object> [handler [args...]]  touch an object: its Button, or the handler the scene wires to it\n" +
         "                                    (<object> is a name, or Parent/name where several share it)\n" +
+        "drag <object> <x> <y>               touch the object and drag it to the screen point (x, y), then let go\n" +
         "wait [frames]                       let frames run (default 30)\n" +
         "show <object>                       what the object and its children show\n" +
         "menus                               the menus and whether they are showing\n" +
@@ -71,6 +73,9 @@ public static class Program
                     .Select(c => (c, p: c.GetType().GetProperty("text", typeof(string))))
                     .Where(x => x.p != null && !string.IsNullOrEmpty((string)x.p.GetValue(x.c)))
                     .Select(x => x.c.name + ": " + x.p.GetValue(x.c)));
+            case "drag":
+                Drag(Find(words[1]), new Vector2(float.Parse(words[2]), float.Parse(words[3])));
+                return "";
             case "press":
                 Press(Find(words[1]), words.Skip(2).ToArray());
                 Engine.Run(2);
@@ -96,6 +101,27 @@ public static class Program
             if (p.name == parent) return true;
         }
         return false;
+    }
+
+    /// <summary>A finger that grabs the object where it is, moves over a few frames to the point and lifts.</summary>
+    private static void Drag(GameObject target, Vector2 to)
+    {
+        Vector2 from = target.transform.position;
+        PointerEventData At(Vector2 point)
+        {
+            Engine.SetMousePosition(point);
+            return new PointerEventData(EventSystem.current) { position = point };
+        }
+        Engine.SetMouseButton(0, true);
+        foreach (var handler in target.GetComponents<IBeginDragHandler>()) handler.OnBeginDrag(At(from));
+        for (int step = 1; step <= 10; step++)
+        {
+            foreach (var handler in target.GetComponents<IDragHandler>()) handler.OnDrag(At(Vector2.Lerp(from, to, step / 10f)));
+            Engine.Step();
+        }
+        Engine.SetMouseButton(0, false);
+        foreach (var handler in target.GetComponents<IEndDragHandler>()) handler.OnEndDrag(At(to));
+        Engine.Run(2);
     }
 
     private static void Press(GameObject target, string[] handler)

@@ -21,6 +21,8 @@ namespace BehaviorDesigner.Runtime
             if (!_awake)
             {
                 _awake = true;
+                // Each tree runs its own tasks, as each loads its own from its serialized data: a copied object shares none.
+                RootTasks = RootTasks.ConvertAll(task => task.Copy());
                 foreach (var task in RootTasks)
                 {
                     task.Owner = this;

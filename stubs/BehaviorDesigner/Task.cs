@@ -23,6 +23,9 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             return TaskStatus.Success;
         }
+
+        /// <summary>This task as a tree of its own holds it: a copy, with copies of its children.</summary>
+        internal virtual Task Copy() => (Task)MemberwiseClone();
     }
 
     public abstract class Action : Task { }
@@ -36,6 +39,13 @@ namespace BehaviorDesigner.Runtime.Tasks
     public abstract class ParentTask : Task
     {
         public System.Collections.Generic.List<Task> Children = new System.Collections.Generic.List<Task>();
+
+        internal override Task Copy()
+        {
+            var copy = (ParentTask)base.Copy();
+            copy.Children = Children.ConvertAll(child => child.Copy());
+            return copy;
+        }
 
         public override void OnAwake()
         {

@@ -35,14 +35,13 @@ public class BehaviorTreeTests
         character.Model = new CharacterGameplayModel(template, new CharacterDynamicModel { level = 0, current_health = 10 });
         character.gameObject.AddComponent<CharacterAIController>().Controller = character;
         var tree = character.gameObject.AddComponent<BehaviorTree>();
-        var next = new CountRuns();
         tree.RootTasks.Add(new CheckCharacterStatus { checkType = CheckCharacterStatus.CHECK_TYPE.I_AM_ALIVE });
-        tree.RootTasks.Add(next);
+        tree.RootTasks.Add(new CountRuns());
 
         BehaviorManager.instance.Tick(tree);
         character.Model.IsDead = true;
         BehaviorManager.instance.Tick(tree);
 
-        Assert.Equal(1, next.Runs);
+        Assert.Equal(1, ((CountRuns)tree.RootTasks[1]).Runs);
     }
 }

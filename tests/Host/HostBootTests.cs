@@ -34,6 +34,8 @@ public class HostBootTests : IDisposable
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        // One seed for the deck's and the bot's draws: the hand's first card is a unit.
+        UnityEngine.Random.InitState(1);
 
         GameScenes.Start(_server.Url);
         var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
@@ -61,12 +63,21 @@ public class HostBootTests : IDisposable
         var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
         Assert.True(Engine.RunUntil(() => controller.IsReady, 60));
 
+        // The player drags the first card of the hand onto their side of the field, as a finger would: it pays its water
+        // and its unit joins the battle.
+        // The hand is dealt, and its slots open once the last card is in.
+        Assert.True(Engine.RunUntil(() => controller.Deck.CardsInHand.Count(card => card != null) == 3, 150));
+        Engine.Run(60);
+        Program.Run("drag Card0/_draggableWidget 340 960".Split(' '));
+        Assert.True(Engine.RunUntil(() => controller.Characters.Any(c => c.Model.Faction == controller.PlayerFaction
+            && c.Model.Template.Type == Zaltanix.ZombiesWar.Model.ECardType.Character), 30));
+
         // The bot plays until a truck falls or the arena's time runs out; the end menu shows the result, and its exit
         // takes the player back to the menu scene, whose main bar shows the gold the server's end call gave.
         var user = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
         int gold = user.resources["gold"].Value;
         var endMenu = Resources.FindObjectsOfTypeAll<EndBattleMenu>().Single();
-        Assert.True(Engine.RunUntil(() => { if (battle.BattleFinished) Thread.Sleep(1); return endMenu.isVisible; }, 30 * 250));
+        Assert.True(Engine.RunUntil(() => { if (battle.BattleFinished) Thread.Sleep(1); return endMenu.isVisible; }, 30 * 300));
         var results = new Dictionary<BattleData.ResultType, (string label, int gold)>
         {
             [BattleData.ResultType.Win] = ("VICTORY", 100), [BattleData.ResultType.Draw] = ("DRAW", 25), [BattleData.ResultType.Lose] = ("DEFEAT", 0)
