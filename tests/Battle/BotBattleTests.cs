@@ -151,7 +151,7 @@ namespace Zaltanix.Tests.Battle
             machine.SetMachineStarted();
             machine.StartBot();
             machine.SendReady();
-            // The shipped data has too few cards for a hand of four; this bot plays zombies.
+            // This bot plays zombies only, so its units are soon on the field.
             data.Bot.Deck = new[] { "ZOMBIE", "ZOMBIE", "ZOMBIE", "ZOMBIE" };
 
             // The player signs in, and the bot match's start call gets its battle token, as the menus do.
