@@ -30,7 +30,7 @@ public class HostBootTests : IDisposable
     }
 
     [Fact]
-    public void TheFirstSceneBootsThroughSignInRegisterAndWarehousesIntoTheMenu()
+    public void TheGameBootsIntoTheMenuAndAnArenaMatchAgainstTheBotPlaysBackToTheMainBar()
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
