@@ -19,6 +19,7 @@ using zaltanix.inapp;
 using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
+using static EconomyScene;
 
 [Collection("Engine")]
 public class ChestTests : IDisposable
@@ -36,10 +37,7 @@ public class ChestTests : IDisposable
         Engine.Reset();
         var container = _container;
         container.Bind<InGameSystem>().AsSingle();
-        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = _server.Url });
-        container.Bind<ServerTimeController>().AsSingle();
-        container.Bind<CallFactory>().AsSingle();
-        container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
+        BindAccount(container, _server.Url, _player);
         container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(_dynamicModel);
         container.Bind<ChestWarehouse>().FromInstance(_chests);
         container.Bind<ZombieWarGameStaticModel>().FromInstance(
@@ -53,8 +51,7 @@ public class ChestTests : IDisposable
 
         // A new player starts with one chest; it is registered in the warehouse as the dynamic
         // model's chest refresh does.
-        var register = container.Resolve<CallFactory>().Create<CallUserRegister>();
-        Wait(done => register.Call(r => done(), r => done()));
+        Register(container);
         var staticModel = container.Resolve<ZombieWarGameStaticModel>();
         var data = _dynamicModel.playerChests.Values.Single();
         _chest = new ChestModel();
@@ -66,13 +63,6 @@ public class ChestTests : IDisposable
     {
         Engine.Reset();
         _server.Dispose();
-    }
-
-    private static void Wait(Action<Action> call)
-    {
-        bool done = false;
-        call(() => done = true);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return done; }, 10000));
     }
 
     [Fact]

@@ -25,17 +25,38 @@ public static class EconomyScene
     public static void BindProject(string serverUrl, bool staticModel)
     {
         var container = ProjectContext.Instance.Container;
-        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = serverUrl }).AsSingle();
-        container.Bind<ServerTimeController>().AsSingle();
-        container.Bind<CallFactory>().AsSingle();
+        BindAccount(container, serverUrl, new ZombiesWarUserModel());
         container.Bind<IMessageBusGlobalSubscriber>().FromInstance(new MessageBus()).AsSingle();
-        container.Bind<UserModel>().WithId("localplayer").FromInstance(new ZombiesWarUserModel()).AsSingle();
         if (staticModel)
         {
             var model = JsonConvert.DeserializeObject<Zaltanix.Game.GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
             container.Bind<IGameStaticModel>().FromInstance(model).AsSingle();
             container.Bind<Zaltanix.Game.GameStaticModel>().FromInstance(model).AsSingle();
         }
+    }
+
+    /// <summary>A player's account on the server: the server's settings and time, the server calls and the local player.</summary>
+    public static void BindAccount(DiContainer container, string serverUrl, UserModel player)
+    {
+        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = serverUrl }).AsSingle();
+        container.Bind<ServerTimeController>().AsSingle();
+        container.Bind<CallFactory>().AsSingle();
+        container.Bind<UserModel>().WithId("localplayer").FromInstance(player).AsSingle();
+    }
+
+    /// <summary>Registers the local player on the server, as the boot's register task does.</summary>
+    public static void Register(DiContainer container)
+    {
+        var register = container.Resolve<CallFactory>().Create<CallUserRegister>();
+        Wait(done => register.Call(r => done(), r => done()));
+    }
+
+    /// <summary>Starts a call and runs frames until it reports back.</summary>
+    public static void Wait(Action<Action> call)
+    {
+        bool done = false;
+        call(() => done = true);
+        Xunit.Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return done; }, 10000));
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ using zaltanix.coreserver.calls.quests;
 using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
+using static EconomyScene;
 
 [Collection("Engine")]
 public class QuestClaimTests : IDisposable
@@ -31,31 +32,20 @@ public class QuestClaimTests : IDisposable
         _server.Dispose();
     }
 
-    private static void Wait(Action<Action> call)
-    {
-        bool done = false;
-        call(() => done = true);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return done; }, 10000));
-    }
-
     [Fact]
     public void AQuestIsClaimedOnceForItsRewardsWhenTheProgressReportedReachesItsGoal()
     {
         Engine.Reset();
         var player = new ZombiesWarUserModel();
         var container = new DiContainer();
-        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = _server.Url });
-        container.Bind<ServerTimeController>().AsSingle();
-        container.Bind<CallFactory>().AsSingle();
-        container.Bind<UserModel>().WithId("localplayer").FromInstance(player);
+        BindAccount(container, _server.Url, player);
         container.Bind<IGameDynamicModel>().WithId("localplayer").To<GameDynamicModel>().AsSingle();
         container.Bind<IStatisticsProvider>().To<StatisticsSystem>().AsSingle();
         container.Bind<IWarehouse<Quest>>().To<QuestsWarehouse>().AsSingle();
         container.Bind<IWarehouse<QuestGroup>>().To<QuestsGroupsWarehouse>().AsSingle();
         container.Bind<QuestsSystem>().AsSingle();
         var model = container.Resolve<IGameDynamicModel>("localplayer");
-        var register = container.Resolve<CallFactory>().Create<CallUserRegister>();
-        Wait(done => register.Call(r => done(), r => done()));
+        Register(container);
 
         // The player's quests are registered as the dynamic model's quest refresh does.
         var staticModel = JsonConvert.DeserializeObject<GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
