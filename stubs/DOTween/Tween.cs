@@ -23,9 +23,9 @@ namespace DG.Tweening
         internal Ease ease;
         internal float overshoot = 1.70158f, period;
         internal AnimationCurve curve;
-        internal bool autoKill = true, playing = true, active = true, started, complete;
+        internal bool playing = true, active = true, started, complete;
         internal float elapsed, delayElapsed;
-        internal TweenCallback onComplete, onUpdate, onKill;
+        internal TweenCallback onComplete, onUpdate;
 
         protected abstract Ease DefaultEase { get; }
         protected abstract void Startup();
@@ -66,7 +66,7 @@ namespace DG.Tweening
         {
             if (sequence == null) playing = false;
             onComplete?.Invoke();
-            if (autoKill && sequence == null) Kill();
+            if (sequence == null) Kill();
         }
 
         internal float Eased(float t)
@@ -121,7 +121,6 @@ namespace DG.Tweening
             if (!active) return;
             active = playing = false;
             DOTween.Remove(this);
-            onKill?.Invoke();
         }
 
         /// <summary>Puts the tween at its end (an endless one at the end of a forward loop), running the callbacks it passes, and calls OnComplete.</summary>

@@ -28,13 +28,9 @@ namespace DG.Tweening
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
 
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
 
         public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
 
@@ -45,8 +41,6 @@ namespace DG.Tweening
         public static Sequence Join(this Sequence s, Tween t) => s.Add(s.LastAppend, t);
 
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s.Add(atPosition, t, false);
-
-        public static Sequence Prepend(this Sequence s, Tween t) => s.Shift(t.NestedSpan).Add(0, t);
 
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s.Add(s.duration, callback);
 

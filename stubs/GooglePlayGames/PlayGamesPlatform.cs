@@ -34,7 +34,6 @@ namespace GooglePlayGames
         public string userName => "";
         public string id => "";
         public bool authenticated => false;
-        public bool underage => false;
 
         public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
 

@@ -14,8 +14,6 @@ public class PunRPC : Attribute
 
 public class PhotonView : UnityEngine.MonoBehaviour
 {
-    public int OwnerActorNr => PhotonNetwork.player.ID;
-
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (target == PhotonTargets.Others) return;

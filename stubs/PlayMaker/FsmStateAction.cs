@@ -1,5 +1,4 @@
 // Stands in for PlayMaker's FsmStateAction (HutongGames.PlayMaker): the base of the actions a state runs.
-using System.Collections;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -23,11 +22,6 @@ namespace HutongGames.PlayMaker
         public void Finish()
         {
             Finished = true;
-        }
-
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return Fsm.Owner.StartCoroutine(routine);
         }
     }
 }

@@ -504,6 +504,8 @@ namespace UnityEngine
             return o;
         }
 
+        private static bool Holds(Component owner, Object part) => AllFields(owner.GetType()).Any(f => ReferenceEquals(f.GetValue(owner), part));
+
         private static Object Placeholder(Type type, string name, Component owner, int depth)
         {
             var holder = owner.gameObject;
@@ -514,8 +516,9 @@ namespace UnityEngine
                 bool part = type.Assembly == typeof(Object).Assembly && type != typeof(Camera) && type != typeof(Canvas) && type != typeof(EventSystems.EventSystem);
                 if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type))
                 {
-                    var own = part ? holder.GetComponents(type).FirstOrDefault(o => o != owner)
-                        : InChildren(holder, type, true).FirstOrDefault(o => o != owner) ?? FindObjects(type, false).FirstOrDefault(o => o != owner);
+                    // A part that another of the owner's fields already holds is not given twice.
+                    var own = part ? holder.GetComponents(type).FirstOrDefault(o => o != owner && !Holds(owner, o))
+                        : InChildren(holder, type, true).FirstOrDefault(o => o != owner && !Holds(owner, o)) ?? FindObjects(type, false).FirstOrDefault(o => o != owner);
                     if (own != null) return own;
                 }
                 if (type.IsAbstract || type.IsInterface) return null;

@@ -1,5 +1,5 @@
 // Stands in for Zenject's contexts: SceneContext (a scene's container, filled by its installers, injecting the scene's
-// objects) and ProjectContext (the container every scene's container inherits from); each runs its bound
+// objects and binding what its ZenjectBindings list) and ProjectContext (the container every scene's container inherits from); each runs its bound
 // IInitializable, ITickable and IDisposable instances.
 using System;
 using System.Collections.Generic;
@@ -30,6 +30,15 @@ namespace Zenject
             Container.Bind<Context>().FromInstance(this);
             if (this is SceneContext sceneContext) Container.Bind<SceneContext>().FromInstance(sceneContext);
             var injected = new HashSet<object> { this };
+            foreach (var binding in ObjectsToInject().OfType<ZenjectBinding>())
+            {
+                foreach (var component in binding.Components)
+                {
+                    var info = Container.AddBinding(component.GetType(), component.GetType());
+                    info.Source = BindSource.Instance;
+                    info.Instance = component;
+                }
+            }
             foreach (var installer in _monoInstallers.Where(i => i != null))
             {
                 Container.Inject(installer);

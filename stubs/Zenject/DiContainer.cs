@@ -75,7 +75,7 @@ namespace Zenject
             return binder;
         }
 
-        private BindInfo AddBinding(Type contract, Type concrete)
+        internal BindInfo AddBinding(Type contract, Type concrete)
         {
             var info = new BindInfo { Concrete = concrete };
             info.Contracts.Add(contract);

@@ -31,8 +31,6 @@ public class PooledControllerTests
             test.CatAmount = 1;
         });
         SceneManager.LoadScene("TestMVC");
-        // The scene fill gives both texts of the cat view the same text object.
-        ((CatView)cats.prefab).ExtraText = new GameObject("ExtraText").AddComponent<TextMesh>();
         Engine.Step();
 
         test.DoTest();

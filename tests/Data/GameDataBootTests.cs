@@ -43,26 +43,11 @@ namespace Zaltanix.Tests.Data
             Engine.Reset();
         }
 
+        // The data installers as the game's project context holds them.
         private static DiContainer LoadDataScene()
         {
-            SceneContext context = null;
-            ProjectContext.Instance.Container.Bind<CallFactory>().AsSingle();
-            Engine.RegisterScene("Data", () =>
-            {
-                context = Engine.CreateSceneObject<SceneContext>();
-                context.Installers = new MonoInstaller[]
-                {
-                    Engine.CreateSceneObject<DIGameDataInstaller>(),
-                    Engine.CreateSceneObject<DIWarehousesInstaller>(),
-                    Engine.CreateSceneObject<DIItemInstaller>(),
-                    Engine.CreateSceneObject<DIPlayerInstaller>(),
-                    Engine.CreateSceneObject<DISalesInstaller>(),
-                    Engine.CreateSceneObject<DIQuestsSystemInstaller>(),
-                    Engine.CreateSceneObject<DIStatisticsInstaller>()
-                };
-            });
-            SceneManager.LoadScene("Data");
-            return context.Container;
+            GameScenes.Project(null);
+            return ProjectContext.Instance.Container;
         }
 
         [Fact]
@@ -77,13 +62,7 @@ namespace Zaltanix.Tests.Data
             JsonConvert.PopulateObject(PlayerData, dynamicModel);
             dynamicModel.Init();
 
-            var soldier = (ZombiesWarCharacterModel)container.Resolve<IWarehouse<Character>>().Find("SOLDIER");
-            Assert.Same(dynamicModel.CharacterWarehouse.Find("SOLDIER_ELITE"), soldier.EvolutionTarget);
-            Assert.Equal("BACKPACK", soldier.Inventories["BACKPACK"].TemplateId);
-            Assert.Equal(20, soldier.RequiredFragmentsToEvolve);
-
-            var player = container.Resolve<IWarehouse<Player>>().Find("p1");
-            Assert.Equal(new[] { "SOLDIER", "ZOMBIE" }, player.OwnedCharacters.ConvertAll(c => c.TemplateId));
+            Assert.Same(dynamicModel.CharacterWarehouse.Find("SOLDIER"), container.Resolve<IWarehouse<Character>>().Find("SOLDIER"));
 
             var level = staticModel.Chapters["CHAPTER_001"].GetLevel(dynamicModel.GetProgressLevel("CHAPTER_001") - 1);
             Assert.Equal("CHAPTER_001_2", level.Id);

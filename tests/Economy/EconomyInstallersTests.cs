@@ -29,11 +29,7 @@ public class EconomyInstallersTests : IDisposable
     public void TheGamesEconomyInstallersBindSystemsThatWorkTogether()
     {
         Engine.Reset();
-        EconomyScene.BindProject(null, true);
-        ProjectContext.Instance.Container.Bind<IGameDynamicModel>().WithId("localplayer").To<GameDynamicModel>().AsSingle();
-        var container = EconomyScene.Run(new[] { typeof(DIWarehousesInstaller), typeof(DIItemInstaller), typeof(DIStatisticsInstaller),
-            typeof(DIQuestsSystemInstaller), typeof(DISalesInstaller), typeof(DISeasonsInstaller), typeof(DIInboxSystemInstaller),
-            typeof(FriendsSystem).Assembly.GetType("Zaltanix.Assets.Game.Scripts.Installers.DIFriendSystemInstaller"), typeof(DIRankingInstaller), typeof(DIFactoriesInstaller), typeof(DIChestsInstaller) }, new Type[0], 1);
+        var container = EconomyScene.Run(null, new Type[0], new Type[0], 1);
 
         var data = new QuestDynamicModel { id = "q-001", goal_start_amount = new[] { 1 } };
         var quest = container.Resolve<Quest.Factory>().Create(new QuestStaticModel { id = "q", goal_check = new[] { QuestsSystem.CHECK_STATISTIC },

@@ -18,23 +18,6 @@ using Zenject;
 
 public static class EconomyScene
 {
-    /// <summary>
-    /// Plays the project context's part for the economy scenes: the server's settings, the local
-    /// player's account and, when asked, the shipped static data.
-    /// </summary>
-    public static void BindProject(string serverUrl, bool staticModel)
-    {
-        var container = ProjectContext.Instance.Container;
-        BindAccount(container, serverUrl, new ZombiesWarUserModel());
-        container.Bind<IMessageBusGlobalSubscriber>().FromInstance(new MessageBus()).AsSingle();
-        if (staticModel)
-        {
-            var model = JsonConvert.DeserializeObject<Zaltanix.Game.GameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text);
-            container.Bind<IGameStaticModel>().FromInstance(model).AsSingle();
-            container.Bind<Zaltanix.Game.GameStaticModel>().FromInstance(model).AsSingle();
-        }
-    }
-
     /// <summary>A player's account on the server: the server's settings and time, the server calls and the local player.</summary>
     public static void BindAccount(DiContainer container, string serverUrl, UserModel player)
     {
@@ -60,11 +43,13 @@ public static class EconomyScene
     }
 
     /// <summary>
-    /// Loads a scene holding a SceneContext with these installers and the given objects, and runs
+    /// Loads a scene holding a SceneContext with these installers and the given objects under the game's project
+    /// context (its settings pointing at serverUrl), and runs
     /// frames until each DynamicTest among them has reported (or the frames run out). Returns the container.
     /// </summary>
-    public static DiContainer Run(Type[] installers, Type[] objects, int maxFrames = 600)
+    public static DiContainer Run(string serverUrl, Type[] installers, Type[] objects, int maxFrames = 600)
     {
+        GameScenes.Project(serverUrl);
         IntegrationTest.Results.Clear();
         int tests = objects.Count(t => t.IsDefined(typeof(IntegrationTest.DynamicTestAttribute), false));
         SceneContext context = null;

@@ -13,7 +13,6 @@ public class SalesTests : IDisposable
     public SalesTests()
     {
         Engine.Reset();
-        EconomyScene.BindProject(_server.Url, true);
     }
 
     public void Dispose()
@@ -29,7 +28,7 @@ public class SalesTests : IDisposable
     public void TheFirstCommitsSalesTestsPassAgainstTheServer()
     {
         BillingStore.AcceptPayments(true);
-        EconomyScene.Run(Installers, new[] { typeof(TestPurchaseSale), typeof(TestSequencePurchaseSale) });
+        EconomyScene.Run(_server.Url, Installers, new[] { typeof(TestPurchaseSale), typeof(TestSequencePurchaseSale) });
 
         var results = EconomyScene.Results();
         Assert.Equal(2, results.Count);
@@ -39,7 +38,7 @@ public class SalesTests : IDisposable
     [Fact]
     public void ASaleTheStoreLeavesUnpaidIsNotGranted()
     {
-        var container = EconomyScene.Run(Installers, new[] { typeof(TestPurchaseSale) });
+        var container = EconomyScene.Run(_server.Url, Installers, new[] { typeof(TestPurchaseSale) });
 
         Assert.False(EconomyScene.Results()["TestPurchaseSale"]);
         Assert.Equal(50, container.Resolve<UserModel>("localplayer").resources["gems"].Value);

@@ -11,7 +11,6 @@ public class StatisticsAndQuestsTests : IDisposable
     public StatisticsAndQuestsTests()
     {
         Engine.Reset();
-        EconomyScene.BindProject(null, false);
     }
 
     public void Dispose()
@@ -22,7 +21,7 @@ public class StatisticsAndQuestsTests : IDisposable
     [Fact]
     public void TheFirstCommitsStatisticTestsPass()
     {
-        EconomyScene.Run(new[] { typeof(DIStatisticsInstaller), typeof(DITestStatisticsInstaller) },
+        EconomyScene.Run(null, new[] { typeof(DIStatisticsInstaller), typeof(DITestStatisticsInstaller) },
             new[] { typeof(TestBasicStatistic), typeof(TestComplexStatistic), typeof(TestNegativeStatistic) });
 
         var results = EconomyScene.Results();
@@ -33,7 +32,7 @@ public class StatisticsAndQuestsTests : IDisposable
     [Fact]
     public void TestLoadQuestsPasses()
     {
-        EconomyScene.Run(new[] { typeof(DIStatisticsInstaller), typeof(DIQuestsTestInstaller) },
+        EconomyScene.Run(null, new[] { typeof(DIStatisticsInstaller), typeof(DIQuestsTestInstaller) },
             new[] { typeof(QuestsGroupController), typeof(QuestController), typeof(QuestsMenu), typeof(TestLoadQuests) });
 
         Assert.True(EconomyScene.Results()["TestLoadQuests"]);

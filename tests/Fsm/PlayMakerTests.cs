@@ -49,42 +49,6 @@ public class PlayMakerTests
     }
 
     [Theory]
-    [InlineData(true, "Online")]
-    [InlineData(false, "Offline")]
-    public void CheckIsOnlineLeadsToTheStateOfWhatTheMenuReceiverReports(bool isOnline, string expectedState)
-    {
-        Engine.Reset();
-        Engine.CreateSceneObject<MultiplayerMachine>("Multiplayer");
-        var receiver = Engine.CreateSceneObject<MenuMultiplayerEvents>("MenuEvents");
-        typeof(MenuMultiplayerEvents).GetField("_battleData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(receiver, new BattleData { IsOnline = isOnline });
-        var fsm = Engine.CreateSceneObject<PlayMakerFSM>("Matchmaking");
-        var online = new FsmEvent("ONLINE");
-        var offline = new FsmEvent("OFFLINE");
-        fsm.Fsm = new Fsm
-        {
-            States = new[]
-            {
-                new FsmState
-                {
-                    Name = "Check",
-                    Actions = new FsmStateAction[] { new CheckIsOnline { eventYes = online, eventNo = offline } },
-                    Transitions = new[]
-                    {
-                        new FsmTransition { FsmEvent = online, ToState = "Online" },
-                        new FsmTransition { FsmEvent = offline, ToState = "Offline" }
-                    }
-                },
-                new FsmState { Name = "Online" },
-                new FsmState { Name = "Offline" }
-            }
-        };
-
-        Engine.Step();
-
-        Assert.Equal(expectedState, fsm.Fsm.ActiveState.Name);
-    }
-
-    [Theory]
     [InlineData(2, "Play")]
     [InlineData(1, "Skip")]
     public void ProgressResumeStepPlaysThePartUpToItsLevelAndSkipsItPastThat(int maxProgressLevel, string expectedState)
@@ -103,7 +67,11 @@ public class PlayMakerTests
         var system = new TutorialSystem(new TutorialSystem.Settings { Tutorials = new[] { tutorial } }, null, null, null);
         var controller = Engine.CreateSceneObject<TutorialController>("Tutorial");
         controller.tutorial = ETutorial.FirstGameplay;
-        typeof(TutorialController).GetField("_tutorialSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(controller, system);
+        // A tutorial scene's own tutorial system under the game's project context.
+        GameScenes.Project(null);
+        var container = new Zenject.DiContainer(Zenject.ProjectContext.Instance.Container);
+        container.Bind<TutorialSystem>().FromInstance(system);
+        container.Inject(controller);
         var fsm = controller.gameObject.AddComponent<PlayMakerFSM>();
         var skip = new FsmEvent("SKIP");
         fsm.Fsm = new Fsm

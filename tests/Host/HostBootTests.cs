@@ -21,28 +21,25 @@ using Zenject;
 [Collection("Engine")]
 public class HostBootTests : IDisposable
 {
-    private readonly GameServerProcess _server = new GameServerProcess();
+    private GameBoot _game;
 
     public void Dispose()
     {
-        Engine.Reset();
-        _server.Dispose();
+        _game.Dispose();
     }
 
     [Fact]
     public void TheGameBootsIntoTheMenuAndAnArenaMatchAgainstTheBotPlaysBackToTheMainBar()
     {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
         // One seed for the deck's and the bot's draws: the hand's first card is a unit.
         UnityEngine.Random.InitState(1);
+        _game = new GameBoot();
 
-        GameScenes.Start(_server.Url);
-        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return tasks.bootCompleted; }, 3000));
-
+        // On the first run the sign-in is tried once and answers not signed in; the boot goes on.
         Assert.Equal(GameScenes.Menu, SceneManager.GetActiveScene().name);
         var container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+        Assert.True(PlayerPrefsX.GetBool("HasTriedAuthentication", false));
+        Assert.IsType<EditorAuthenticationSystem>(container.Resolve<IAuthenticationSystem>());
         Assert.False(container.Resolve<IAuthenticationSystem>().IsAuthenticated());
         Assert.NotEmpty(container.Resolve<CoreServerSettings>().session);
         var player = container.Resolve<ZombiesWarGameDynamicModel>("localplayer");

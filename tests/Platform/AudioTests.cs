@@ -18,7 +18,7 @@ namespace Zaltanix.Tests.Platform
                 PlayerPrefs.DeleteAll();
             }
             var audio = Engine.CreateSceneObject<ZombiesWarAudioSystem>();
-            var music = new AudioMixer();
+            var music = Mixer(audio, "music");
             audio.categoriesSetup = new[]
             {
                 new AudioSystem.CategorySetup { category = AudioSystem.ECategory.ARENA_MUSIC, maxSimultaneousSounds = 1, Volume = 1f },
@@ -33,15 +33,17 @@ namespace Zaltanix.Tests.Platform
             {
                 new AudioSystem.AudioLibrary { category = AudioSystem.ECategory.ARENA_MUSIC, clips = new[] { Resources.Load<AudioClip>("TestMusic") } }
             };
-            typeof(ZombiesWarAudioSystem).GetField("music", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(audio, music);
             return audio;
         }
 
+        // The mixer the scene gives the audio system's field.
+        private static AudioMixer Mixer(ZombiesWarAudioSystem audio, string mixerField) =>
+            (AudioMixer)typeof(ZombiesWarAudioSystem).GetField(mixerField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(audio);
+
         private static float Volume(ZombiesWarAudioSystem audio, string mixerField)
         {
-            var mixer = (AudioMixer)typeof(ZombiesWarAudioSystem).GetField(mixerField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(audio);
             float value;
-            Assert.True(mixer.GetFloat("Volume", out value));
+            Assert.True(Mixer(audio, mixerField).GetFloat("Volume", out value));
             return value;
         }
 

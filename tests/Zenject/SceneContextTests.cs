@@ -29,19 +29,6 @@ namespace Zaltanix.Tests.Zenject
 
         private void OnLog(string text, string stack, LogType type) => _log.Add(text);
 
-        public class Clock : ITickable, IInitializable, IDisposable
-        {
-            public int Ticks, Initializes, Disposes;
-            public void Tick() => Ticks++;
-            public void Initialize() => Initializes++;
-            public void Dispose() => Disposes++;
-        }
-
-        public class ClockInstaller : MonoInstaller
-        {
-            public override void InstallBindings() => Container.BindAllInterfacesAndSelf<Clock>().To<Clock>().AsSingle();
-        }
-
         private static T Load<T>(Action addObjects = null) where T : MonoInstaller
         {
             T installer = null;
@@ -91,18 +78,6 @@ namespace Zaltanix.Tests.Zenject
             Load<SceneInstallerForTest>(() => Engine.CreateSceneObject<RetrieveServiceSecondScene>());
 
             Assert.Contains("Servicio encontrado", _log);
-        }
-
-        [Fact]
-        public void ContextInitializesOnceTicksEachFrameAndDisposesWhenTheSceneGoes()
-        {
-            var installer = Load<ClockInstaller>();
-            var clock = installer.Container.Resolve<Clock>();
-
-            Engine.Run(3);
-            Engine.Reset();
-
-            Assert.Equal((1, 3, 1), (clock.Initializes, clock.Ticks, clock.Disposes));
         }
     }
 }

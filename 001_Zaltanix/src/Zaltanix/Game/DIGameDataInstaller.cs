@@ -15,6 +15,8 @@ using zaltanix.coreserver.friends;
 using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Characters;
 using Zaltanix.ZombieWar.Game.Model;
+using Zaltanix.ZombieWar.Settings;
+using Zaltanix.Core.Game.Utils;
 using Newtonsoft.Json;
 using UnityEngine;
 using Zenject;
@@ -23,11 +25,20 @@ namespace Zaltanix.Game
 {
 	public class DIGameDataInstaller : MonoInstaller
 	{
+		[SerializeField]
+		private ZombieWarGameSettings _gameSettings;
+		[SerializeField]
+		private ColorLibrary _colorLibrary;
+
 		public override void InstallBindings ()
 		{
+			Container.Bind<GameSettings> ().FromInstance (_gameSettings);
+			Container.Bind<IColorLibrary> ().FromInstance (_colorLibrary);
+
 			// FromResolve points the interface at the single static model below, so both types
 			// give the same instance. The static data ships in Resources/GameStaticModel.json.
 			Container.Bind<IGameStaticModel> ().To<ZombieWarGameStaticModel> ().FromResolve ();
+			Container.Bind<GameStaticModel> ().AsSingle ().NonLazy ();
 			Container.Bind<ZombieWarGameStaticModel> ().FromInstance (JsonConvert.DeserializeObject<ZombieWarGameStaticModel> (Resources.Load<TextAsset> ("GameStaticModel").text)).AsSingle ().NonLazy ();
 
 			// The "localplayer" id keeps the local player's model apart from the unnamed binding,
@@ -44,6 +55,8 @@ namespace Zaltanix.Game
 			// What the dynamic model builds its characters and chests with.
 			Container.Bind<ZombiesWarCharacterFactory> ().AsSingle ();
 			Container.BindFactory<ChestModel, ChestFactory> ();
+			Container.Bind<Building> ();
+			Container.Bind<BuildingsController> ().AsSingle ();
 		}
 	}
 }

@@ -3,6 +3,8 @@ using Zaltanix.ZombiesWar.Multiplayer;
 using Zaltanix.ZombiesWar.Systems;
 using Zaltanix.ZombiesWar.Systems.Gacha;
 using ZombiesWar.Systems.Tutorial;
+using zaltanix.coreserver.calls.gachas;
+using Zaltanix.ZombiesWar.Model.Gachas.Prizes;
 using UnityEngine;
 using Zenject;
 
@@ -25,6 +27,10 @@ namespace ZombiesWar.Systems
             Container.Bind<TutorialSystem.Settings>().FromInstance(_tutorialSettings);
             Container.Bind<TutorialSystem>().AsSingle();
             Container.Bind<GachaSystem>().AsSingle();
+            Container.Bind<IInitializable>().To<GachaSystem>().AsSingle();
+            Container.BindFactory<GachaPrizesModel, GachaPrizeModel, GachaPrizeModel.Factory>().FromFactory<GachaPrizeFactory>();
+            Container.BindFactory<GachaPrizeModel, GachaPrizeModel, GachaPrizeModel.CopyFactory>().FromFactory<GachaPrizeFactory>();
+            Container.BindFactory<GachaPrizeModel, int, GachaPrizeModel, GachaPrizeModel.OverrideFactory>().FromFactory<GachaPrizeFactory>();
             Container.Bind<ZombiesWarCharacterSystem>().AsSingle();
         }
     }

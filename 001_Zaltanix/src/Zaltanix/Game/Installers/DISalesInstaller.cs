@@ -1,6 +1,7 @@
 using zaltanix.corebase;
 using zaltanix.inapp;
 using Zaltanix.Assets.Game.Scripts.Warehouses;
+using Zaltanix.Assets.Zaltanix.ZombiesWar.Calls.Sales;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zenject;
@@ -19,6 +20,8 @@ namespace Zaltanix.Game.Installers
 			Container.BindFactory<ISale, SaleFactory>().To<Sale>();
 			Container.BindAllInterfacesAndSelf<IncrementalSalesWarehouse>().To<IncrementalSalesWarehouse>().AsSingle();
 			Container.BindFactory<IIncrementalSale, IncrementalSaleFactory>().To<IncrementalSale>();
+			// Buying what the player lacks with the premium resource.
+			Container.BindFactory<CallUserConvertResourceWithoutLimit, CallUserConvertResourceWithoutLimit.Factory>();
 		}
 	}
 }

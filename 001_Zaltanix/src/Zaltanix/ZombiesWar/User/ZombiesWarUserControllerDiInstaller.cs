@@ -26,6 +26,7 @@ namespace Zaltanix.ZombiesWar.User
       // The local user's model, which the controller's view shows and the server calls fill.
       Container.Bind<ZombiesWarUserModel>().WithId("localplayer").AsSingle();
       Container.Bind<UserModel>().WithId("localplayer").To<ZombiesWarUserModel>().AsSingle();
+      Container.Bind<UserModel>().To<ZombiesWarUserModel>().AsSingle();
 
       Container.BindAllInterfacesAndSelf<UserController>()
         .To<ZombiesWarUserController>()
