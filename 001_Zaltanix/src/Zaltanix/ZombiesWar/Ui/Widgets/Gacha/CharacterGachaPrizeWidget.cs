@@ -37,7 +37,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets.Gacha
 
         protected override void Show(GachaPrizeModel model)
         {
-            _nameLabel.text = LocalizationSystem.Localize(Model.TemplateId, LocalizationSystem.ECategory.Characters);
+            _nameLabel.text = LocalizationSystem.Localize("CH_" + Model.TemplateId, LocalizationSystem.ECategory.Characters);
             _amountLabel.text = "+" + Model.AmountDelta.ToDotSeparated();
             _newMarker.SetActive(Model.IsNew);
             Hide();
