@@ -15,7 +15,8 @@ namespace zaltanix.ui
         public bool isVisible { get; private set; }
 
         /// <summary>
-        /// Runs DoInitialize on every call; Show runs it once on its own if nothing did before.
+        /// Runs DoInitialize on every call; Show runs it once on its own if nothing did before, once the
+        /// menu's parts are awake.
         /// </summary>
         public void Initialize()
         {
@@ -25,12 +26,12 @@ namespace zaltanix.ui
 
         public void Show()
         {
+            gameObject.SetActive(true);
             if (!_isInitialized)
             {
                 Initialize();
             }
 
-            gameObject.SetActive(true);
             isVisible = true;
             DoShow();
         }
@@ -64,7 +65,7 @@ namespace zaltanix.ui
 
         public void GoToLastMainMenu()
         {
-            _menuController.ShowLastMainMenu();
+            _menuController.ShowLastMainMenu(this);
         }
 
         protected virtual void DoInitialize()

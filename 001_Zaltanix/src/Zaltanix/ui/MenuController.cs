@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace zaltanix.ui
@@ -12,6 +13,11 @@ namespace zaltanix.ui
         private readonly Stack<BasicMenu> _mainMenus = new Stack<BasicMenu>();
         private readonly List<PopupMenu> _popups = new List<PopupMenu>();
         private BasicMenu _currentMenu;
+
+        public BasicMenu CurrentMenu
+        {
+            get { return _currentMenu; }
+        }
 
         /// <summary>
         /// Hides the main menu on screen and shows menu in its place; with addToStack it is also
@@ -41,10 +47,23 @@ namespace zaltanix.ui
 
         /// <summary>
         /// Leaves the main menu on screen for the one below it in the stack. The first menu of the
-        /// stack stays: there is nothing to go back to.
+        /// stack stays: there is nothing to go back to. A menu that already gave the screen to one
+        /// opened from it only leaves the stack.
         /// </summary>
-        public void ShowLastMainMenu()
+        public void ShowLastMainMenu(BasicMenu closingMenu)
         {
+            if (closingMenu != _currentMenu)
+            {
+                BasicMenu[] others = _mainMenus.Where(menu => menu != closingMenu).Reverse().ToArray();
+                _mainMenus.Clear();
+                foreach (BasicMenu menu in others)
+                {
+                    _mainMenus.Push(menu);
+                }
+
+                return;
+            }
+
             if (_mainMenus.Count > 0 && _mainMenus.Peek() == _currentMenu)
             {
                 if (_mainMenus.Count == 1)

@@ -34,12 +34,13 @@ namespace Zaltanix.Frameworks.MVC
         }
 
         /// <summary>
-        /// Returns null for a type with no controller.
+        /// Returns null for a type with no controller. A controller not initialized yet initializes first.
         /// </summary>
         public IView Show(string type, IModel model)
         {
             GenericPooledController controller;
 
+            Initialize();
             if (!_controllersByType.TryGetValue(type, out controller)) return null;
 
             return controller.Show(model);
@@ -47,6 +48,7 @@ namespace Zaltanix.Frameworks.MVC
 
         public void FreeAll()
         {
+            Initialize();
             foreach (GenericPooledController controller in _controllersByType.Values)
             {
                 controller.FreeAll();

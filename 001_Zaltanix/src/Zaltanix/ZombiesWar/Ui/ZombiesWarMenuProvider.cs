@@ -33,7 +33,8 @@ namespace Zaltanix.ZombiesWar.Ui
 		}
 
 		/// <summary>
-		/// The menu scene opens on the main menu it holds active, once the scene's tasks have booted the player.
+		/// The menu scene opens on the main menu it holds active, once the scene's tasks have booted the player;
+		/// a menu the boot opened over it (the daily offer) stays on top of it.
 		/// </summary>
 		private IEnumerator Start()
 		{
@@ -45,7 +46,12 @@ namespace Zaltanix.ZombiesWar.Ui
 
 			if (FindObjectOfType<MainMenu>() != null)
 			{
-				TransitionTo(MenuType.Main);
+				BasicMenu opened = _menuController.CurrentMenu;
+				TransitionTo(MenuType.Main, true, opened != null);
+				if (opened != null)
+				{
+					_menuController.ShowMainMenu(opened, true);
+				}
 			}
 		}
 
