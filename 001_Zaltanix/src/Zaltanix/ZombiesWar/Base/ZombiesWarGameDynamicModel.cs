@@ -36,6 +36,7 @@ namespace Zaltanix.ZombiesWar.Base
         [Inject] IncrementalSaleFactory _incrementalSaleFactory;
         [Inject] protected ZombiesWarCharacterFactory CharacterFactory;
         [Inject] IWarehouse<ISale> _salesWarehouse;
+        [Inject] SaleFactory _saleFactory;
 
         /// <summary>
         /// Set to a fresh random number on every Init.
@@ -95,6 +96,7 @@ namespace Zaltanix.ZombiesWar.Base
             _chestWarehouse.Clear();
             _arenasWarehouse.Clear();
             _incrementalSalesWarehouse.Clear();
+            _salesWarehouse.Clear();
             _questsWarehouse.Clear();
             _questGroupWarehouse.Clear();
             ProgressWarehouse.Clear();
@@ -137,6 +139,24 @@ namespace Zaltanix.ZombiesWar.Base
             RefreshQuestGroups();
             RefreshQuests();
             RefreshChests();
+            RefreshSales();
+        }
+
+        /// <summary>
+        /// The player's sales, each linked to the in-app entry it sells.
+        /// </summary>
+        protected void RefreshSales()
+        {
+            foreach (var saleId in Sales)
+            {
+                if (_salesWarehouse.Find(saleId) == null)
+                {
+                    ISale model = _saleFactory.Create();
+                    model.AssociateWith(GetSale(saleId));
+                    _salesWarehouse.Register(saleId, model);
+                }
+            }
+            _salesWarehouse.ResolveAllReferences();
         }
 
         protected void RefreshChests()
