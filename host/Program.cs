@@ -16,7 +16,7 @@ public static class Program
         "                                    (<object> is a name, or Parent/name where several share it)\n" +
         "drag <object> <x> <y>               touch the object and drag it to the screen point (x, y), then let go\n" +
         "wait [frames]                       let frames run (default 30)\n" +
-        "show <object>                       what the object and its children show\n" +
+        "show <object>                       what the object and its children on screen show\n" +
         "menus                               the menus and whether they are showing\n" +
         "tasks                               the scene's tasks and how far they got\n" +
         "quit";
@@ -69,7 +69,7 @@ public static class Program
                 return string.Join("\n", Resources.FindObjectsOfTypeAll<zaltanix.taskmanager.Task>()
                     .Select(t => t.name + (t.completed ? "  done" : t.started ? "  running" : "")));
             case "show":
-                return string.Join("\n", Find(words[1]).GetComponentsInChildren<Component>(true)
+                return string.Join("\n", Find(words[1]).GetComponentsInChildren<Component>()
                     .Select(c => (c, p: c.GetType().GetProperty("text", typeof(string))))
                     .Where(x => x.p != null && !string.IsNullOrEmpty((string)x.p.GetValue(x.c)))
                     .Select(x => x.c.name + ": " + x.p.GetValue(x.c)));
