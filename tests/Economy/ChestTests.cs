@@ -14,8 +14,6 @@ using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
-using zaltanix.coreserver.calls.inapp;
-using zaltanix.inapp;
 using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using Zenject;
@@ -29,14 +27,12 @@ public class ChestTests : IDisposable
     private readonly GameDynamicModel _dynamicModel = new GameDynamicModel();
     private readonly ChestWarehouse _chests = new ChestWarehouse();
     private readonly ZombiesWarChestSystem _chestSystem;
-    private readonly DiContainer _container = new DiContainer();
     private ChestModel _chest;
 
     public ChestTests()
     {
         Engine.Reset();
-        var container = _container;
-        container.Bind<InGameSystem>().AsSingle();
+        var container = new DiContainer();
         BindAccount(container, _server.Url, _player);
         container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(_dynamicModel);
         container.Bind<ChestWarehouse>().FromInstance(_chests);
@@ -49,11 +45,10 @@ public class ChestTests : IDisposable
         container.Bind<ZombiesWarChestSystem>().AsSingle();
         _chestSystem = container.Resolve<ZombiesWarChestSystem>();
 
-        // A new player starts with one chest; it is registered in the warehouse as the dynamic
-        // model's chest refresh does.
+        // A new player's BASIC_BOX, registered in the warehouse as the dynamic model's chest refresh does.
         Register(container);
         var staticModel = container.Resolve<ZombieWarGameStaticModel>();
-        var data = _dynamicModel.playerChests.Values.Single();
+        var data = _dynamicModel.playerChests.Values.Single(c => c.templateId == "BASIC_BOX");
         _chest = new ChestModel();
         _chest.Init(data, staticModel.GetChest(data.templateId));
         _chests.Register(data.id, _chest);
@@ -78,19 +73,7 @@ public class ChestTests : IDisposable
         Assert.Equal(1000 + 50, _player.resources["gold"].Value);
         Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
         Assert.Null(_chests.Find(_chest.Id));
-        Assert.Empty(_dynamicModel.playerChests);
-    }
-
-    [Fact]
-    public void AShopGachaOfferGivesItsGachasPrizesForGems()
-    {
-        CallInGame purchase = null;
-        var offer = _container.Resolve<ZombieWarGameStaticModel>().GetInGame("chest_1");
-
-        Wait(done => _container.Resolve<InGameSystem>().Purchase(offer, "SHOP", c => { purchase = c; done(); }));
-
-        Assert.Equal(new[] { "gold:50", "gems:2" }, purchase.prizes.Select(p => p.json + ":" + p.value));
-        Assert.Equal(50 - 50 + 2, _player.resources["gems"].Value);
+        Assert.DoesNotContain(_chest.Id, _dynamicModel.playerChests.Keys);
     }
 
     [Fact]

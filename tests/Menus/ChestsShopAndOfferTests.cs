@@ -1,0 +1,157 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.progress;
+using zaltanix.coreserver.calls.user;
+using zaltanix.taskmanager;
+using zaltanix.ui;
+using Zaltanix.ZombiesWar.Base;
+using Zaltanix.ZombiesWar.Ui.Menus;
+using Zaltanix.ZombiesWar.Ui.Widgets.Gacha;
+using Zaltanix.ZombiesWar.User;
+using Zaltanix.ZombiesWar.Utils.Localization;
+using Zenject;
+
+/// <summary>The menu scene's chests, shop and offers, played from the host's scene as a player touches them.</summary>
+[Collection("Engine")]
+public class ChestsShopAndOfferTests : IDisposable
+{
+    private readonly GameServerProcess _server = new GameServerProcess();
+
+    public ChestsShopAndOfferTests()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        _server.Dispose();
+    }
+
+    [Fact]
+    public void TheBasicBoxOfTheFirstSlotOpensByVideoAndTheGachaRevealsItsPrizesBeforeTheMainMenuComesBack()
+    {
+        var main = Boot<MainMenu>();
+        Press("Chest0/_chestButton");
+        var popup = Menu<InfoChestPopup>();
+        Assert.Equal(LocalizationSystem.Localize("UI_WATCH_VIDEO", LocalizationSystem.ECategory.UI), Label(popup, "_basicButtonLabel"));
+
+        Press("InfoChestPopup/_basicButton");
+        var gacha = Menu<GachaOpeningMenu>();
+        Until(() => gacha.GetComponentsInChildren<ResourceGachaPrizeWidget>().Length == 2);
+        var prizes = gacha.GetComponentsInChildren<ResourceGachaPrizeWidget>();
+        Assert.Equal(new[] { "gold:50", "gems:2" }, prizes.Select(p => p.Model.ResourceId + ":" + p.Model.AmountDelta));
+        Assert.DoesNotContain(prizes, p => p.IsRevealed);
+        Reveal(gacha);
+
+        // The popup that opened the gacha menu closed behind it: its exit goes back to the main menu.
+        Assert.True(main.isVisible);
+        Assert.False(popup.isVisible || gacha.isVisible);
+        Assert.Equal((1000 + 50, 50 + 2), GoldAndGems());
+        Assert.Equal(2, ProjectContext.Instance.Container.Resolve<ZombiesWarGameDynamicModel>("localplayer").ChestWarehouse.Count());
+    }
+
+    [Fact]
+    public void TheShopSellsGoldAndAChestForGemsRefusesTheNextChestAndLeavesAnUnpaidGemsPackUnpaid()
+    {
+        Boot<MainMenu>();
+        Press("MainBar/_shopButton");
+        var shop = Menu<ShopMenu>();
+        var gacha = Menu<GachaOpeningMenu>();
+        Press("ShopItem0");
+        Until(() => gacha.isVisible);
+        Reveal(gacha);
+        Press("Tab2");
+        Press("ChestItem0");
+        Until(() => gacha.isVisible);
+        Reveal(gacha);
+        Assert.True(shop.isVisible);
+        Assert.Equal((1000 + 1000 + 50, 50 - 10 - 30 + 2), GoldAndGems());
+
+        Press("ChestItem0");
+        var premium = Menu<BuyPremiumPopup>();
+        Assert.True(premium.isVisible);
+        Assert.Equal((30 - 12).ToString(), Label(premium, "_amountLabel"));
+        Press("UI_BuyPremiumPopup/_cancelButton");
+
+        Press("Tab1");
+        Press("ShopItem0");
+        Assert.False(Menu<LoadingPopup>().isVisible);
+        Assert.True(shop.isVisible);
+        Assert.Equal((2050, 12), GoldAndGems());
+    }
+
+    [Fact]
+    public void APlayerPastTheArenaTutorialGetsTheDailyOfferOverTheMainMenuAndItsBuyComesBackUnpaid()
+    {
+        // The player's server account is past the arena tutorial's sixth step, which the offer waits for.
+        var account = new DiContainer();
+        EconomyScene.BindAccount(account, _server.Url, new ZombiesWarUserModel());
+        var register = account.Resolve<CallFactory>().Create<CallUserRegister>();
+        register.device = SystemInfo.deviceUniqueIdentifier;
+        EconomyScene.Wait(done => register.Call(r => done(), r => done()));
+        var progress = account.Resolve<CallFactory>().Create<CallProgressSet>();
+        progress.chapter = "Arena";
+        progress.currentLevel = 6;
+        EconomyScene.Wait(done => progress.Call(r => done(), r => done()));
+
+        var offer = Boot<OfferPopup>();
+        var main = Menu<MainMenu>();
+        Engine.Run(10);
+        Assert.True(offer.isVisible);
+        Assert.False(main.isVisible);
+
+        Press("OfferPopup/_buyButton");
+        Assert.True(main.isVisible);
+        Press("OfferButton/_button");
+        Assert.True(offer.isVisible);
+        Assert.Equal((1000, 50), GoldAndGems());
+    }
+
+    private T Boot<T>() where T : BasicMenu
+    {
+        GameScenes.Start(_server.Url);
+        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
+        Until(() => tasks.bootCompleted);
+        var menu = Menu<T>();
+        Until(() => menu.isVisible);
+        return menu;
+    }
+
+    private static void Press(string target)
+    {
+        Program.Run(("press " + target).Split(' '));
+        Engine.Run(20);
+    }
+
+    /// <summary>Taps the gacha menu until every prize is face up and its exit shows, then leaves.</summary>
+    private static void Reveal(GachaOpeningMenu gacha)
+    {
+        var exit = Field<UnityEngine.UI.Button>(gacha, "_exitButton");
+        for (int i = 0; i < 10 && !exit.gameObject.activeSelf; i++) Press("GachaOpeningMenu/_backgroundButton");
+        Press("GachaOpeningMenu/_exitButton");
+    }
+
+    private static (int gold, int gems) GoldAndGems()
+    {
+        var player = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
+        return (player.resources["gold"].Value, player.resources["gems"].Value);
+    }
+
+    private static T Menu<T>() where T : BasicMenu => UnityEngine.Resources.FindObjectsOfTypeAll<T>().Single();
+
+    private static void Until(Func<bool> condition) =>
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 3000));
+
+    private static T Field<T>(object owner, string field) =>
+        (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+
+    private static string Label(object owner, string field) => Field<TMP_Text>(owner, field).text;
+}
