@@ -141,7 +141,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gives the gacha's guaranteed resources and answers them as prizes.
+        /// Gives the gacha's guaranteed resources and characters and answers them as prizes.
         /// </summary>
         private JArray GrantGacha(User user, string gachaId)
         {
@@ -157,6 +157,7 @@ namespace GameServer
                 prize["items_created"] = new JArray();
                 prizes.Add(prize);
             }
+            GrantCharacterPrizes(user, gacha, prizes);
             return prizes;
         }
     }

@@ -108,13 +108,16 @@ namespace GameServer
                 };
                 user.nick = "Player" + user.id_user.Substring(0, 6);
                 user.arena_rank = ((JObject)_static["arenas"]).Properties().First().Name;
-                user.main_player = new Character { id = Guid.NewGuid().ToString("N"), templateId = _settings.mainPlayerTemplate, level = 1 };
+                user.main_player = new Character { id = Guid.NewGuid().ToString("N"), templateId = _settings.mainPlayerTemplate };
                 // A player holds one character of each template, under the template's id: squads and decks name them by it.
                 foreach (var template in _settings.startingCharacters)
                 {
-                    var character = new Character { id = template, templateId = template, level = 1 };
+                    var character = new Character { id = template, templateId = template };
                     user.characters[character.id] = character;
                 }
+                // Every preset the game offers, empty squads of its size but the first, which holds the starting characters.
+                var config = _static["config"]["config"];
+                user.squads = Enumerable.Range(0, (int)config["squad_presets"]).Select(i => new string[(int)config["squad_size"]]).ToArray();
                 user.squads[0] = user.characters.Keys.ToArray();
                 user.buildings[LifeMine] = new Building { id = LifeMine, templateId = LifeMine, level = 1, lastProductionTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
                 _usersById[user.id_user] = user;
@@ -299,14 +302,26 @@ namespace GameServer
             return ErrorCodes.None;
         }
 
+        /// <summary>
+        /// Levels count from 0 up to the template's max_level; reaching a level takes the fragments its
+        /// evolution_quantity names and levelUpGold for each level reached.
+        /// </summary>
         private int LevelUpCharacter(User user, JObject p, JObject data)
         {
             Character character;
             if (!user.characters.TryGetValue((string)p["character_id"] ?? "", out character))
                 return ErrorCodes.CharacterDoesNotExist;
-            if (!Spend(user, "gold", _settings.levelUpGold * character.level))
+            var template = _static["characters"][character.templateId];
+            int next = character.level + 1, gold = _settings.levelUpGold * next;
+            if (next > (int)template["max_level"])
+                return ErrorCodes.BadParameters;
+            int fragments = (int)template["evolution_quantity"][next];
+            user.resources.TryGetValue("gold", out int have);
+            if (character.fragments < fragments || have < gold)
                 return ErrorCodes.NotEnoughResources;
-            character.level++;
+            Spend(user, "gold", gold);
+            character.fragments -= fragments;
+            character.level = next;
             return ErrorCodes.None;
         }
 

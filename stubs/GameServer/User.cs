@@ -27,6 +27,7 @@ namespace GameServer
         public string id;
         public string templateId;
         public int level;
+        public int fragments;
     }
 
     public class Building

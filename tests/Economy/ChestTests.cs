@@ -74,7 +74,7 @@ public class ChestTests : IDisposable
 
         Wait(done => _chestSystem.OpenInstantly(_chest.Id, "0", p => { prizes = p; done(); }, e => done()));
 
-        Assert.Equal(new[] { "gold:50", "gems:2" }, prizes.Select(p => p.json + ":" + p.value));
+        Assert.Equal(new[] { "gold:50", "gems:2", "SOLDIER_FRAGMENT:10" }, prizes.Select(p => p.json + ":" + p.value));
         Assert.Equal(1000 + 50, _player.resources["gold"].Value);
         Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
         Assert.Null(_chests.Find(_chest.Id));
@@ -89,7 +89,7 @@ public class ChestTests : IDisposable
 
         Wait(done => _container.Resolve<InGameSystem>().Purchase(offer, "SHOP", c => { purchase = c; done(); }));
 
-        Assert.Equal(new[] { "gold:50", "gems:2" }, purchase.prizes.Select(p => p.json + ":" + p.value));
+        Assert.Equal(new[] { "gold:50", "gems:2", "SOLDIER_FRAGMENT:10" }, purchase.prizes.Select(p => p.json + ":" + p.value));
         Assert.Equal(50 - 50 + 2, _player.resources["gems"].Value);
     }
 
