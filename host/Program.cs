@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 public static class Program
 {
     private const string Help =
-        "press <object> [handler [args...]]  touch an object: its Button, or the handler the scene wires to it\n" +
+        "press <object> [handler [args...]]  touch an object: its Button or Toggle, or the handler the scene wires to it\n" +
         "                                    (<object> is a name, or Parent/name where several share it)\n" +
         "drag <object> <x> <y>               touch the object and drag it to the screen point (x, y), then let go\n" +
         "wait [frames]                       let frames run (default 30)\n" +
@@ -69,7 +69,7 @@ public static class Program
                 return string.Join("\n", Resources.FindObjectsOfTypeAll<zaltanix.taskmanager.Task>()
                     .Select(t => t.name + (t.completed ? "  done" : t.started ? "  running" : "")));
             case "show":
-                return string.Join("\n", Find(words[1]).GetComponentsInChildren<Component>(true)
+                return string.Join("\n", Find(words[1]).GetComponentsInChildren<Component>()
                     .Select(c => (c, p: c.GetType().GetProperty("text", typeof(string))))
                     .Where(x => x.p != null && !string.IsNullOrEmpty((string)x.p.GetValue(x.c)))
                     .Select(x => x.c.name + ": " + x.p.GetValue(x.c)));
@@ -128,7 +128,9 @@ public static class Program
     {
         if (handler.Length == 0)
         {
-            target.GetComponent<Button>().onClick.Invoke();
+            var button = target.GetComponent<Button>();
+            if (button != null) button.onClick.Invoke();
+            else target.GetComponent<Toggle>().OnPointerClick(new PointerEventData(EventSystem.current));
             return;
         }
         foreach (var component in target.GetComponents<MonoBehaviour>())

@@ -111,6 +111,7 @@ namespace UnityEngine
             try
             {
                 var go = new GameObject(name);
+                if (OnCanvas(type)) go.AddComponent<RectTransform>();
                 if (type != typeof(Object) && type != typeof(GameObject)) go.AddComponent(type);
                 Fill(go, 1);
                 return go;
