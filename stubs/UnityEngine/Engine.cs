@@ -387,6 +387,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src._name) { tag = src.tag, layer = src.layer };
             go._activeSelf = src._activeSelf;
+            go._sceneCopy = !src._isAsset;
             map[src] = go;
             foreach (var c in src._components)
             {
@@ -512,6 +513,8 @@ namespace UnityEngine
                 // A part of the holder (a label, an image, an animator...) is its own component of that type or a new child;
                 // a scene-wide object (a camera, the game's controllers) is the scene's own one where it has one.
                 bool part = type.Assembly == typeof(Object).Assembly && type != typeof(Camera) && type != typeof(Canvas) && type != typeof(EventSystems.EventSystem);
+                // A copy of a prefab the scene built holds the game's scripts its prefab holds: its own, else none.
+                if (holder._sceneCopy && type.Assembly != typeof(Object).Assembly) return InChildren(holder, type, true).FirstOrDefault(o => o != owner);
                 if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type))
                 {
                     var own = part ? holder.GetComponents(type).FirstOrDefault(o => o != owner)

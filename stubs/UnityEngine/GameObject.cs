@@ -12,6 +12,8 @@ namespace UnityEngine
         internal bool _dontDestroy;
         internal int _scene;
         internal bool _isAsset;
+        // A copy of an object the scene built (not an asset): its prefab is wired as the scene wires it.
+        internal bool _sceneCopy;
         internal readonly List<Component> _components = new List<Component>();
         internal Transform _transform;
 
