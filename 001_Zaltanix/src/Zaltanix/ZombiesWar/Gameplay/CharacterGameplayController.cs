@@ -612,7 +612,9 @@ namespace Zaltanix.ZombiesWar.Gameplay
             PreDispose();
 
             View.Dispose();
-            AI.Dispose();
+            if (AI != null) {
+                AI.Dispose();
+            }
             Model = null;
         }
 

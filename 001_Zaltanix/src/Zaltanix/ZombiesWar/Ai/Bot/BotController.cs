@@ -236,6 +236,13 @@ namespace Zaltanix.ZombiesWar.Ai.Bot
                     // Units are staggered 0.05 s apart from the next safe network time.
                     double creationTime = _battleController.Network.NextSafeTime + i * 0.05f;
                     Vector3 targetPosition = finalPosition + Vector3.right * Random.Range(-radius, radius) + Vector3.forward * Random.Range(-radius, radius);
+                    // A spell card is cast at the point, as the player's card casts it.
+                    if (_cardTemplate.Type == ECardType.Spell)
+                    {
+                        _battleController.Network.photonView.RPC("RPCCastSpell", PhotonTargets.All, _battleController.Characters.GenerateGUID(_battleController.Factions.FindFaction(1)),
+                            creationTime, card, _battleData.Bot.CardsLevels[card], Vector3.zero, targetPosition, 1, false, false);
+                        continue;
+                    }
                     // Every horde member is spawned through an RPC to all clients under faction 1.
                     _battleController.Network.photonView.RPC("RPCSpawnCharacter"
                         , PhotonTargets.All

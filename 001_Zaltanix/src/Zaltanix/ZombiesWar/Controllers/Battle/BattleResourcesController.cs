@@ -120,7 +120,10 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
 
         public void AddWater(float amount)
         {
+            // A card's reward is in the replay's water balance, which HasWaterSafeCheck adds to the water produced.
+            float produced = Water.TotalAmountProduced;
             Add(Water, amount, OnWaterChanged);
+            Water.TotalAmountProduced = produced;
         }
 
         public void SpendWater(float amount)

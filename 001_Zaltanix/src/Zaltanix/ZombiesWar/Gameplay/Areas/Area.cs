@@ -108,6 +108,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Areas
         [SerializeField]
         string _cycleStartSound;
 
+        [SerializeField]
         FieldOfView _fieldOfView;
 
         private double _startTime;
