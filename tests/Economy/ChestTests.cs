@@ -1,63 +1,33 @@
 using System;
 using System.Linq;
-using System.Threading;
-using Newtonsoft.Json;
-using UnityEngine;
 using Xunit;
-using Zaltanix.Game;
+using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Chests;
 using Zaltanix.ZombiesWar.User;
-using Zaltanix.ZombieWar.Game.Model;
-using Zaltanix.Frameworks.Statistics;
 using zaltanix.corebase;
-using zaltanix.corebase.user;
-using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
-using zaltanix.coreserver.calls.user;
-using zaltanix.coreserver.controllers;
 using Zenject;
 using static EconomyScene;
 
+/// <summary>The chest system's rules on a fresh player's starting chests, after the game's boot.</summary>
 [Collection("Engine")]
 public class ChestTests : IDisposable
 {
-    private readonly GameServerProcess _server = new GameServerProcess();
-    private readonly ZombiesWarUserModel _player = new ZombiesWarUserModel();
-    private readonly GameDynamicModel _dynamicModel = new GameDynamicModel();
-    private readonly ChestWarehouse _chests = new ChestWarehouse();
-    private readonly ZombiesWarChestSystem _chestSystem;
-    private ChestModel _chest;
+    private readonly GameBoot _game = new GameBoot();
+    private readonly ZombiesWarUserModel _player = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
+    private readonly ZombiesWarGameDynamicModel _dynamicModel = ProjectContext.Instance.Container.Resolve<ZombiesWarGameDynamicModel>("localplayer");
+    private readonly ZombiesWarChestSystem _chestSystem = ProjectContext.Instance.Container.Resolve<ZombiesWarChestSystem>();
+    private readonly ChestModel _chest;
 
     public ChestTests()
     {
-        Engine.Reset();
-        var container = new DiContainer();
-        BindAccount(container, _server.Url, _player);
-        container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(_dynamicModel);
-        container.Bind<ChestWarehouse>().FromInstance(_chests);
-        container.Bind<ZombieWarGameStaticModel>().FromInstance(
-            JsonConvert.DeserializeObject<ZombieWarGameStaticModel>(Resources.Load<TextAsset>("GameStaticModel").text));
-        container.Bind<StatisticsSystem>().AsSingle();
-        var userController = Engine.CreateSceneObject<ZombiesWarUserController>();
-        container.Bind<ZombiesWarUserController>().FromInstance(userController);
-        container.Inject(userController);
-        container.Bind<ZombiesWarChestSystem>().AsSingle();
-        _chestSystem = container.Resolve<ZombiesWarChestSystem>();
-
-        // A new player's BASIC_BOX, registered in the warehouse as the dynamic model's chest refresh does.
-        Register(container);
-        var staticModel = container.Resolve<ZombieWarGameStaticModel>();
-        var data = _dynamicModel.playerChests.Values.Single(c => c.templateId == "BASIC_BOX");
-        _chest = new ChestModel();
-        _chest.Init(data, staticModel.GetChest(data.templateId));
-        _chests.Register(data.id, _chest);
+        _chest = _dynamicModel.ChestWarehouse.Find(_dynamicModel.playerChests.Values.Single(c => c.templateId == "BASIC_BOX").id);
     }
 
     public void Dispose()
     {
-        Engine.Reset();
-        _server.Dispose();
+        _game.Dispose();
     }
 
     [Fact]
@@ -72,7 +42,7 @@ public class ChestTests : IDisposable
         Assert.Equal(new[] { "gold:50", "gems:2", "SOLDIER_FRAGMENT:10" }, prizes.Select(p => p.json + ":" + p.value));
         Assert.Equal(1000 + 50, _player.resources["gold"].Value);
         Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
-        Assert.Null(_chests.Find(_chest.Id));
+        Assert.Null(_dynamicModel.ChestWarehouse.Find(_chest.Id));
         Assert.DoesNotContain(_chest.Id, _dynamicModel.playerChests.Keys);
     }
 
@@ -87,6 +57,6 @@ public class ChestTests : IDisposable
         Assert.False(_chestSystem.IsReadyToBeOpened(_chest));
         Assert.Equal(5 - 1, _player.FreeTrucks.Value);
         Assert.Equal(ErrorCodes.ChestNotReady, error);
-        Assert.Same(_chest, _chests.Find(_chest.Id));
+        Assert.Same(_chest, _dynamicModel.ChestWarehouse.Find(_chest.Id));
     }
 }
