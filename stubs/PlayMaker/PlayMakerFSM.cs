@@ -1,5 +1,6 @@
 // Stands in for PlayMaker's PlayMakerFSM component: it runs its Fsm from when it is enabled and every frame, and takes events
-// sent to it or broadcast to every enabled FSM. Load builds the Fsm from a saved one (JSON, actions by "$type").
+// sent to it or broadcast to every enabled FSM. Load builds the Fsm from a saved one (JSON, actions by "$type"); a copy
+// (Instantiate) builds its own from the same, as PlayMaker deserializes each instance's states and actions.
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using Newtonsoft.Json;
@@ -11,8 +12,11 @@ public class PlayMakerFSM : MonoBehaviour
 
     public Fsm Fsm = new Fsm();
 
+    private string _saved;
+
     private void Awake()
     {
+        if (_saved != null) Load(_saved);
         Fsm.Init(this);
     }
 
@@ -40,6 +44,7 @@ public class PlayMakerFSM : MonoBehaviour
 
     public void Load(string json)
     {
+        _saved = json;
         Fsm = JsonConvert.DeserializeObject<Fsm>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
     }
 
