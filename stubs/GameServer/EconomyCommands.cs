@@ -28,7 +28,6 @@ namespace GameServer
             _commands["/Chest/Open"] = OpenChest;
             _commands["/InGame/Purchase"] = PurchaseGachaInGame;
             _commands["/Chest/Remove"] = (u, p, d) => ChestsOf(u).Remove((string)p["id"] ?? "") ? ErrorCodes.None : ErrorCodes.ChestDoesNotExist;
-            AddQuestCommands();
         }
 
         private void AddEconomyDynamic(User user, JObject dynamic)

@@ -129,7 +129,7 @@ namespace GameServer
 
         private int StartBattle(User user, JObject p, JObject data, string kind)
         {
-            var battle = new Battle { token = Guid.NewGuid().ToString("N"), kind = kind, enemyElo = _settings.startingElo };
+            var battle = new Battle { token = Guid.NewGuid().ToString("N"), kind = kind, enemyElo = _settings.startingElo, arena = (string)p["arena"] };
             if (kind == "ranked")
             {
                 User enemy;
@@ -171,6 +171,7 @@ namespace GameServer
             int gold = victory == "true" ? _settings.winGold : victory == "draw" ? _settings.drawGold : 0;
             int eloDelta = 0;
             var prizes = new JArray();
+            CountBattle(user, battle, score);
             if (kind == "campaign")
             {
                 var chapter = _static["chapters"][battle.chapter];
@@ -225,8 +226,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A completed, unclaimed quest of the player gives its rewards once. The shipped data
-        /// defines no quests, so players start with none.
+        /// A completed, unclaimed quest of the player gives its rewards once.
         /// </summary>
         private int ClaimQuest(User user, JObject p, JObject data)
         {

@@ -10,6 +10,7 @@ namespace GameServer
         public string nick;
         public int elo;
         public string arena_rank;
+        public int streak;
         public Dictionary<string, int> resources = new Dictionary<string, int>();
         public string[][] squads = new string[3][];
 
@@ -18,6 +19,7 @@ namespace GameServer
         [JsonIgnore] public Dictionary<string, Progress> progress = new Dictionary<string, Progress>();
         [JsonIgnore] public Dictionary<string, Quest> quests = new Dictionary<string, Quest>();
         [JsonIgnore] public Dictionary<string, Building> buildings = new Dictionary<string, Building>();
+        [JsonIgnore] public Dictionary<string, int> statistics = new Dictionary<string, int>();
         [JsonIgnore] public string device;
         [JsonIgnore] public Battle battle;
     }
@@ -49,6 +51,8 @@ namespace GameServer
         public string template_id;
         public bool completed;
         public bool claimed;
+        public int[] goal_start_amount;
+        public int[] goal_current_amount;
         [JsonIgnore] public string[] reward_resource;
         [JsonIgnore] public int[] reward_amount;
     }
@@ -59,6 +63,7 @@ namespace GameServer
         public string kind;
         public string enemyId;
         public int enemyElo;
+        public string arena;
         public string chapter;
         public int level;
     }
