@@ -7,13 +7,14 @@ using Zenject;
 namespace Zaltanix.ZombiesWar.Ui.Menus
 {
     /// <summary>
-    /// The menu scene's home screen: the player's chest slots, the mission widget and the way into
-    /// the arena.
+    /// The menu scene's home screen: the player's chest slots, the mission widget, the quest chest
+    /// and the way into the arena.
     /// </summary>
     public class MainMenu : ZombiesWarBasicMenu
     {
         [SerializeField] private ChestWidget[] _chestWidgets;
         [SerializeField] private GameObject _missionWidget;
+        [SerializeField] private TimeChest _timeChest;
 
         [Inject] private ChestWarehouse _chestWarehouse;
 
@@ -21,6 +22,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
         {
             base.DoShow();
             RefreshChestInventoryWidget();
+            _timeChest.Init();
         }
 
         /// <summary>

@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zaltanix.Core.Game.Base.Systems;
+using Zaltanix.Frameworks.Statistics;
+using Zaltanix.ZombiesWar.Controllers.Battle;
+using Zaltanix.ZombiesWar.Gameplay;
+using Zaltanix.ZombiesWar.Model.Battle;
+using Zaltanix.ZombiesWar.Ui.Menus;
+using Zaltanix.ZombiesWar.User;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.quests;
+using zaltanix.taskmanager;
+using Zenject;
+
+[Collection("Engine")]
+public class QuestChestTests : IDisposable
+{
+    private readonly GameServerProcess _server = new GameServerProcess();
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        _server.Dispose();
+    }
+
+    [Fact]
+    public void ThreeBotBattlesCompleteTheTimeChestsQuestWhichItClaimsForItsReward()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        GameScenes.Start(_server.Url);
+        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return tasks.bootCompleted; }, 3000));
+        var project = ProjectContext.Instance.Container;
+        var user = project.Resolve<ZombiesWarUserModel>("localplayer");
+        var quests = project.Resolve<QuestsSystem>();
+        var quest = quests.FindQuest("PLAY_BATTLES_3-001");
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>().isVisible, 10));
+        Assert.Contains("_goalText: 0/3", Program.Run("show TimeChest".Split(' ')));
+
+        // Before its three battles the server refuses the quest's claim.
+        CallQuestClaim early = null;
+        quests.Claim(quests.FindQuestGroup("PERIODIC_CHEST"), quest, c => { }, c => early = c);
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return early != null; }, 1000));
+        Assert.Equal(ErrorCodes.BadParameters, early.errorCode);
+
+        // Each battle is a bot match (the streak stays under the shipped threshold) that ends as the enemy's truck falls.
+        for (int battle = 1; battle <= 3; battle++)
+        {
+            Program.Run("press MainMenu GoFightNetwork".Split(' '));
+            Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return SceneManager.GetActiveScene().name == GameScenes.Battle; }, 1000));
+            Assert.True(project.Resolve<BattleData>().IsBot);
+            var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
+            Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return controller.IsPlaying; }, 1000));
+            controller.EnemyFaction.MainVehicle.ApplyDamage(null, float.MaxValue, EDamageType.None);
+            var endMenu = Resources.FindObjectsOfTypeAll<EndBattleMenu>().Single();
+            Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return endMenu.isVisible; }, 600));
+            Program.Run("press EndBattleMenu/_exitButton".Split(' '));
+            Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return SceneManager.GetActiveScene().name == GameScenes.Menu
+                && UnityEngine.Object.FindObjectOfType<MainMenu>().isVisible; }, 600));
+            Assert.Equal(battle, user.streak);
+        }
+        Assert.Equal(3, project.Resolve<IStatisticsProvider>().GetProgressValue("ARENA_1_WINS"));
+        Assert.Contains("_goalText: 3/3", Program.Run("show TimeChest".Split(' ')));
+
+        int gold = user.resources["gold"].Value;
+        Program.Run("press TimeChest".Split(' '));
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return quest.IsClaimed; }, 1000));
+        Assert.Equal(gold + 100, user.resources["gold"].Value);
+    }
+}
