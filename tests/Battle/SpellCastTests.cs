@@ -9,18 +9,11 @@ using zaltanix.taskmanager;
 [Collection("Engine")]
 public class SpellCastTests : IDisposable
 {
-    private readonly GameServerProcess _server = new GameServerProcess();
-
-    public SpellCastTests()
-    {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-    }
+    private GameBoot _game;
 
     public void Dispose()
     {
-        Engine.Reset();
-        _server.Dispose();
+        _game.Dispose();
     }
 
     [Fact]
@@ -28,9 +21,7 @@ public class SpellCastTests : IDisposable
     {
         // One seed for the draws: FIREBALL is dealt into the hand.
         UnityEngine.Random.InitState(1);
-        GameScenes.Start(_server.Url);
-        var boot = UnityEngine.Object.FindObjectOfType<TaskManager>();
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return boot.bootCompleted; }, 3000));
+        _game = new GameBoot();
         Engine.Run(10);
         Program.Run("press MainMenu GoFightNetwork".Split(' '));
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return BattleController.instance != null && BattleController.instance.IsReady; }, 600));

@@ -2,38 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Zaltanix.Kernel;
-using Zaltanix.Messaging;
-using Zaltanix.ZombiesWar.User;
-using zaltanix.corebase;
-using zaltanix.corebase.user;
-using zaltanix.coreserver;
-using zaltanix.coreserver.calls;
-using zaltanix.coreserver.calls.user;
-using zaltanix.coreserver.controllers;
 using Zenject;
 
 public static class EconomyScene
 {
-    /// <summary>A player's account on the server: the server's settings and time, the server calls and the local player.</summary>
-    public static void BindAccount(DiContainer container, string serverUrl, UserModel player)
-    {
-        container.Bind<CoreServerSettings>().FromInstance(new CoreServerSettings { url = serverUrl }).AsSingle();
-        container.Bind<ServerTimeController>().AsSingle();
-        container.Bind<CallFactory>().AsSingle();
-        container.Bind<UserModel>().WithId("localplayer").FromInstance(player).AsSingle();
-    }
-
-    /// <summary>Registers the local player on the server, as the boot's register task does.</summary>
-    public static void Register(DiContainer container)
-    {
-        var register = container.Resolve<CallFactory>().Create<CallUserRegister>();
-        Wait(done => register.Call(r => done(), r => done()));
-    }
-
     /// <summary>Starts a call and runs frames until it reports back.</summary>
     public static void Wait(Action<Action> call)
     {

@@ -19,22 +19,17 @@ using Zenject;
 [Collection("Engine")]
 public class QuestChestTests : IDisposable
 {
-    private readonly GameServerProcess _server = new GameServerProcess();
+    private GameBoot _game;
 
     public void Dispose()
     {
-        Engine.Reset();
-        _server.Dispose();
+        _game.Dispose();
     }
 
     [Fact]
     public void ThreeBotBattlesCompleteTheTimeChestsQuestWhichItClaimsForItsReward()
     {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-        GameScenes.Start(_server.Url);
-        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return tasks.bootCompleted; }, 3000));
+        _game = new GameBoot();
         var project = ProjectContext.Instance.Container;
         var user = project.Resolve<ZombiesWarUserModel>("localplayer");
         var quests = project.Resolve<QuestsSystem>();

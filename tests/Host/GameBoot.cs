@@ -3,6 +3,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 using zaltanix.taskmanager;
+using Zenject;
 
 /// <summary>
 /// The README's start for a test: a fresh player on a new server stand-in, the game started from its first scene and
@@ -12,10 +13,18 @@ public sealed class GameBoot : IDisposable
 {
     public readonly GameServerProcess Server = new GameServerProcess();
 
-    public GameBoot()
+    /// <param name="account">What the player's account holds on the server before this start, done through the game's
+    /// own project context and calls.</param>
+    public GameBoot(Action<DiContainer> account = null)
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        if (account != null)
+        {
+            GameScenes.Project(Server.Url);
+            account(ProjectContext.Instance.Container);
+            Engine.Reset();
+        }
         GameScenes.Start(Server.Url);
         var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return tasks.bootCompleted; }, 3000));

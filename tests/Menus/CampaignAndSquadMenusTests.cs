@@ -17,22 +17,16 @@ using Zenject;
 [Collection("Engine")]
 public class CampaignAndSquadMenusTests : IDisposable
 {
-    private readonly GameServerProcess _server = new GameServerProcess();
+    private readonly GameBoot _game = new GameBoot();
 
     public CampaignAndSquadMenusTests()
     {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-        GameScenes.Start(_server.Url);
-        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return tasks.bootCompleted; }, 3000));
         Engine.Run(2);
     }
 
     public void Dispose()
     {
-        Engine.Reset();
-        _server.Dispose();
+        _game.Dispose();
     }
 
     private static string Play(string line) => Program.Run(line.Split(' '));

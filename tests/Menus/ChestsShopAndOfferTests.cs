@@ -21,18 +21,11 @@ using Zenject;
 [Collection("Engine")]
 public class ChestsShopAndOfferTests : IDisposable
 {
-    private readonly GameServerProcess _server = new GameServerProcess();
-
-    public ChestsShopAndOfferTests()
-    {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-    }
+    private GameBoot _game;
 
     public void Dispose()
     {
-        Engine.Reset();
-        _server.Dispose();
+        _game.Dispose();
     }
 
     [Fact]
@@ -92,17 +85,16 @@ public class ChestsShopAndOfferTests : IDisposable
     public void APlayerPastTheArenaTutorialGetsTheDailyOfferOverTheMainMenuAndItsBuyComesBackUnpaid()
     {
         // The player's server account is past the arena tutorial's sixth step, which the offer waits for.
-        var account = new DiContainer();
-        EconomyScene.BindAccount(account, _server.Url, new ZombiesWarUserModel());
-        var register = account.Resolve<CallFactory>().Create<CallUserRegister>();
-        register.device = SystemInfo.deviceUniqueIdentifier;
-        EconomyScene.Wait(done => register.Call(r => done(), r => done()));
-        var progress = account.Resolve<CallFactory>().Create<CallProgressSet>();
-        progress.chapter = "Arena";
-        progress.currentLevel = 6;
-        EconomyScene.Wait(done => progress.Call(r => done(), r => done()));
-
-        var offer = Boot<OfferPopup>();
+        var offer = Boot<OfferPopup>(account =>
+        {
+            var register = account.Resolve<CallFactory>().Create<CallUserRegister>();
+            register.device = SystemInfo.deviceUniqueIdentifier;
+            EconomyScene.Wait(done => register.Call(r => done(), r => done()));
+            var progress = account.Resolve<CallFactory>().Create<CallProgressSet>();
+            progress.chapter = "Arena";
+            progress.currentLevel = 6;
+            EconomyScene.Wait(done => progress.Call(r => done(), r => done()));
+        });
         var main = Menu<MainMenu>();
         Engine.Run(10);
         Assert.True(offer.isVisible);
@@ -115,11 +107,9 @@ public class ChestsShopAndOfferTests : IDisposable
         Assert.Equal((1000, 50), GoldAndGems());
     }
 
-    private T Boot<T>() where T : BasicMenu
+    private T Boot<T>(Action<DiContainer> account = null) where T : BasicMenu
     {
-        GameScenes.Start(_server.Url);
-        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
-        Until(() => tasks.bootCompleted);
+        _game = new GameBoot(account);
         var menu = Menu<T>();
         Until(() => menu.isVisible);
         return menu;
