@@ -37,11 +37,9 @@ namespace GameServer
                 { "/User/ConvertResourceWithoutLimit", ConvertResource },
                 { "/Progress/Set", SetProgress },
                 { "/Character/LevelUp", LevelUpCharacter },
-                { "/InGame/Purchase", PurchaseInGame },
                 { "/Quests/Claim", ClaimQuest },
                 { "/Quests/Refresh", (u, p, d) => ErrorCodes.None },
                 { "/InApp/Purchase", (u, p, d) => ErrorCodes.PurchaseNotPaid },
-                { "/InApp/PurchaseSale", (u, p, d) => ErrorCodes.PurchaseNotPaid },
             };
             AddEconomyCommands();
             AddFriendCommands();
