@@ -1,6 +1,6 @@
 // Stands in for Behavior Designer's BehaviorTree component and BehaviorManager (BehaviorDesigner.Runtime). A tree is
 // a root task list that Tick runs in order as a sequence does: a task that answers Running is resumed at the next
-// Tick, a failure ends the pass, and a finished pass starts over at the next Tick. The project ticks its trees
+// Tick, a failure ends the pass, and a finished pass starts over at the next Tick. Each tree holds its own variables. The project ticks its trees
 // itself through BehaviorManager.instance.Tick; a disabled tree does not run.
 using System.Collections.Generic;
 using BehaviorDesigner.Runtime.Tasks;
@@ -21,8 +21,11 @@ namespace BehaviorDesigner.Runtime
             if (!_awake)
             {
                 _awake = true;
-                // Each tree runs its own tasks, as each loads its own from its serialized data: a copied object shares none.
-                RootTasks = RootTasks.ConvertAll(task => task.Copy());
+                // Each tree runs its own tasks and variables, as each loads its own from its serialized data: a copied object
+                // shares none.
+                var variables = new Dictionary<SharedVariable, SharedVariable>();
+                RootTasks = RootTasks.ConvertAll(task => task.Copy(shared =>
+                    variables.TryGetValue(shared, out var own) ? own : variables[shared] = shared.CopyFor(gameObject)));
                 foreach (var task in RootTasks)
                 {
                     task.Owner = this;

@@ -24,8 +24,20 @@ namespace BehaviorDesigner.Runtime.Tasks
             return TaskStatus.Success;
         }
 
-        /// <summary>This task as a tree of its own holds it: a copy, with copies of its children.</summary>
-        internal virtual Task Copy() => (Task)MemberwiseClone();
+        /// <summary>This task as a tree of its own holds it: a copy, with copies of its children and the tree's own variables.</summary>
+        internal virtual Task Copy(System.Func<SharedVariable, SharedVariable> variable)
+        {
+            var copy = (Task)MemberwiseClone();
+            for (var type = GetType(); type != typeof(Task); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (field.GetValue(this) is SharedVariable shared) field.SetValue(copy, variable(shared));
+                }
+            }
+            return copy;
+        }
     }
 
     public abstract class Action : Task { }
@@ -40,10 +52,10 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public System.Collections.Generic.List<Task> Children = new System.Collections.Generic.List<Task>();
 
-        internal override Task Copy()
+        internal override Task Copy(System.Func<SharedVariable, SharedVariable> variable)
         {
-            var copy = (ParentTask)base.Copy();
-            copy.Children = Children.ConvertAll(child => child.Copy());
+            var copy = (ParentTask)base.Copy(variable);
+            copy.Children = Children.ConvertAll(child => child.Copy(variable));
             return copy;
         }
 
