@@ -181,7 +181,6 @@ namespace GameServer
                     var resource = (string)chapter["first_time_reward_resource"][battle.level];
                     var amount = (int)chapter["first_time_reward_amount"][battle.level];
                     Grant(user, resource, amount);
-                    prizes.Add(ResourcePrize(resource, amount));
                 }
             }
             else
@@ -197,7 +196,9 @@ namespace GameServer
                 prizes.Insert(0, ResourcePrize("gold", gold));
             }
             data["eloDelta"] = eloDelta;
-            data["battleEndGacha"] = prizes;
+            // A campaign level's end menu shows the level's own rewards from the static data: its reply holds no prizes.
+            if (kind != "campaign")
+                data["battleEndGacha"] = prizes;
             return ErrorCodes.None;
         }
 

@@ -26,4 +26,8 @@ public sealed class GameBoot : IDisposable
         Engine.Reset();
         Server.Dispose();
     }
+
+    /// <summary>The text a menu's label field shows.</summary>
+    public static string Label(object menu, string field) =>
+        ((TMPro.TMP_Text)menu.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(menu)).text;
 }

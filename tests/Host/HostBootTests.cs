@@ -79,14 +79,11 @@ public class HostBootTests : IDisposable
         {
             [BattleData.ResultType.Win] = ("VICTORY", 100), [BattleData.ResultType.Draw] = ("DRAW", 25), [BattleData.ResultType.Lose] = ("DEFEAT", 0)
         };
-        Assert.Equal(LocalizationSystem.Localize(results[battle.Result].label, LocalizationSystem.ECategory.UI), Label(endMenu, "_localResultLabel"));
+        Assert.Equal(LocalizationSystem.Localize(results[battle.Result].label, LocalizationSystem.ECategory.UI), GameBoot.Label(endMenu, "_localResultLabel"));
         endMenu.OnExitButtonClick();
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return SceneManager.GetActiveScene().name == GameScenes.Menu; }, 300));
         var mainBar = UnityEngine.Object.FindObjectOfType<MainBar>();
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return mainBar.isVisible; }, 300));
-        Assert.Equal((gold + results[battle.Result].gold).ToDotSeparated(), Label(mainBar, "_goldLabel"));
+        Assert.Equal((gold + results[battle.Result].gold).ToDotSeparated(), GameBoot.Label(mainBar, "_goldLabel"));
     }
-
-    private static string Label(object menu, string field) =>
-        ((TMPro.TMP_Text)menu.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu)).text;
 }

@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zaltanix.ZombiesWar.Controllers.Battle;
+using Zaltanix.ZombiesWar.Gameplay;
+using Zaltanix.ZombiesWar.Ui.Menus;
+using Zaltanix.ZombiesWar.User;
+using Zaltanix.ZombiesWar.Utils.Localization;
+using ZombiesWar.Systems;
+using Zenject;
+
+[Collection("Engine")]
+public class CampaignTests : IDisposable
+{
+    private GameBoot _game;
+
+    public void Dispose()
+    {
+        _game.Dispose();
+    }
+
+    [Fact]
+    public void TheChaptersHordeLevelSendsItsWavesAndAWinUnlocksTheNextLevelWithTheLevelsRewards()
+    {
+        // One seed for the hand's and the waves' draws.
+        UnityEngine.Random.InitState(1);
+        _game = new GameBoot();
+        var user = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
+        var chapters = ProjectContext.Instance.Container.Resolve<ChaptersSystem>();
+        int gold = user.resources["gold"].Value, lives = user.resources["lives"].Value;
+
+        // The chapter's first level is a horde: its spawn areas send their waves of zombies at the player's truck.
+        Program.Run("press LevelSelectionMenu AssociateWith CHAPTER_001".Split(' '));
+        Program.Run("press LevelSelectionMenu OnPlayButtonClicked".Split(' '));
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == GameScenes.Battle, 300));
+        var battle = ProjectContext.Instance.Container.Resolve<BattleData>();
+        Assert.Equal(EGameMode.SurviveHorde, battle.GameMode);
+        var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
+        Assert.True(Engine.RunUntil(() => controller.Characters.Any(c => c.Model.TemplateId == "HORDE_MODE_ZOMBIE"), 300));
+
+        // The player holds the waves off with the hand's cards until they stop; the level's time then runs out with no
+        // zombie standing, a win.
+        for (int frame = 0; controller.ElapsedTime < 50; frame++)
+        {
+            if (frame % 45 == 0) Program.Run(("drag Card" + frame / 45 % 3 + "/_draggableWidget 340 960").Split(' '));
+            Engine.Step();
+        }
+        var endMenu = Resources.FindObjectsOfTypeAll<EndBattleMenu>().Single();
+        Assert.True(Engine.RunUntil(() => { if (battle.BattleFinished) Thread.Sleep(1); return endMenu.isVisible; }, 30 * 90));
+        Assert.Equal(BattleData.ResultType.Win, battle.Result);
+
+        // The end call gives the level's gold and, the first time, its first-time reward (gold too), which the end menu
+        // shows; the next level is unlocked.
+        Assert.Equal(LocalizationSystem.Localize("VICTORY", LocalizationSystem.ECategory.UI), GameBoot.Label(endMenu, "_localResultLabel"));
+        Assert.Equal("20", GameBoot.Label(endMenu, "goldLabel"));
+        Assert.Equal("50", GameBoot.Label(endMenu, "additionalRewardLabel"));
+        Assert.Equal(gold + 20 + 50, user.resources["gold"].Value);
+        Assert.Equal(lives - 1, user.resources["lives"].Value);
+        Assert.True(chapters.HasCompletedPreviousLevels("CHAPTER_001", 1));
+        Assert.False(chapters.HasCompletedPreviousLevels("CHAPTER_001", 2));
+    }
+}
