@@ -11,8 +11,15 @@ public class PlayMakerFSM : MonoBehaviour
 
     public Fsm Fsm = new Fsm();
 
+    // The saved FSM: a copy of the object builds its own Fsm from it, as each copy loads its own from its serialized data.
+    private string _saved;
+
     private void Awake()
     {
+        if (_saved != null)
+        {
+            Load(_saved);
+        }
         Fsm.Init(this);
     }
 
@@ -40,6 +47,7 @@ public class PlayMakerFSM : MonoBehaviour
 
     public void Load(string json)
     {
+        _saved = json;
         Fsm = JsonConvert.DeserializeObject<Fsm>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
     }
 

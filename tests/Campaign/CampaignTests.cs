@@ -7,6 +7,7 @@ using Xunit;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Ui.Menus;
+using Zaltanix.ZombiesWar.Ui.Widgets;
 using Zaltanix.ZombiesWar.User;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using ZombiesWar.Systems;
@@ -22,13 +23,18 @@ public class CampaignTests : IDisposable
         _game.Dispose();
     }
 
+    /// <summary>A new player's game, one seed for the hand's and the waves' draws.</summary>
+    private ZombiesWarUserModel Start()
+    {
+        UnityEngine.Random.InitState(1);
+        _game = new GameBoot();
+        return ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
+    }
+
     [Fact]
     public void TheChaptersHordeLevelSendsItsWavesAndAWinUnlocksTheNextLevelWithTheLevelsRewards()
     {
-        // One seed for the hand's and the waves' draws.
-        UnityEngine.Random.InitState(1);
-        _game = new GameBoot();
-        var user = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
+        var user = Start();
         var chapters = ProjectContext.Instance.Container.Resolve<ChaptersSystem>();
         int gold = user.resources["gold"].Value, lives = user.resources["lives"].Value;
 
@@ -61,5 +67,34 @@ public class CampaignTests : IDisposable
         Assert.Equal(lives - 1, user.resources["lives"].Value);
         Assert.True(chapters.HasCompletedPreviousLevels("CHAPTER_001", 1));
         Assert.False(chapters.HasCompletedPreviousLevels("CHAPTER_001", 2));
+    }
+
+    [Fact]
+    public void AnEventChestOnceReachedStartsItsHordeFromItsFightButtonAndTheEventsEndReachesTheServer()
+    {
+        var user = Start();
+        int elo = user.elo.Value;
+
+        // A new player holds a zombie event chest: its slot's button sends a truck to it (unlocking it), and once there
+        // the popup's button reads ATTACK and starts the event's battle.
+        var chest = Resources.FindObjectsOfTypeAll<ChestWidget>().Single(w => w.Model?.template.event_name == "zombie");
+        var slot = chest.name;
+        Program.Run(("press " + slot + "/_chestButton").Split(' '));
+        Program.Run("press InfoChestPopup/_basicButton".Split(' '));
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return chest.Model.data.isOpening; }, 300));
+        Program.Run(("press " + slot + "/_chestButton").Split(' '));
+        Assert.Equal(LocalizationSystem.Localize("ATTACK", LocalizationSystem.ECategory.UI), GameBoot.Label(
+            Resources.FindObjectsOfTypeAll<InfoChestPopup>().Single(), "_basicButtonLabel"));
+        Program.Run("press InfoChestPopup/_basicButton".Split(' '));
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == GameScenes.Battle, 300));
+        var battle = ProjectContext.Instance.Container.Resolve<BattleData>();
+        Assert.True(battle.IsMapEvent);
+        Assert.Equal(EGameMode.SurviveHorde, battle.GameMode);
+
+        // Left alone, the player's truck falls to the horde; the event's end call answers with the rating's change.
+        var endMenu = Resources.FindObjectsOfTypeAll<EndBattleMenu>().Single();
+        Assert.True(Engine.RunUntil(() => { if (battle.BattleFinished) Thread.Sleep(1); return endMenu.isVisible; }, 30 * 60));
+        Assert.Equal(BattleData.ResultType.Lose, battle.Result);
+        Assert.True(user.elo.Value < elo);
     }
 }

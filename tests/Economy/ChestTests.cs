@@ -49,11 +49,11 @@ public class ChestTests : IDisposable
         container.Bind<ZombiesWarChestSystem>().AsSingle();
         _chestSystem = container.Resolve<ZombiesWarChestSystem>();
 
-        // A new player starts with one chest; it is registered in the warehouse as the dynamic
-        // model's chest refresh does.
+        // A new player starts with a basic chest (and the event chests); it is registered in the warehouse as the
+        // dynamic model's chest refresh does.
         Register(container);
         var staticModel = container.Resolve<ZombieWarGameStaticModel>();
-        var data = _dynamicModel.playerChests.Values.Single();
+        var data = _dynamicModel.playerChests.Values.Single(c => c.templateId == "BASIC_BOX");
         _chest = new ChestModel();
         _chest.Init(data, staticModel.GetChest(data.templateId));
         _chests.Register(data.id, _chest);
@@ -78,7 +78,7 @@ public class ChestTests : IDisposable
         Assert.Equal(1000 + 50, _player.resources["gold"].Value);
         Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
         Assert.Null(_chests.Find(_chest.Id));
-        Assert.Empty(_dynamicModel.playerChests);
+        Assert.DoesNotContain(_chest.Id, _dynamicModel.playerChests.Keys);
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public class HostBootTests : IDisposable
         Assert.False(container.Resolve<IAuthenticationSystem>().IsAuthenticated());
         Assert.NotEmpty(container.Resolve<CoreServerSettings>().session);
         var player = container.Resolve<ZombiesWarGameDynamicModel>("localplayer");
-        Assert.NotNull(player.ChestWarehouse.Find(player.playerChests.Keys.Single()));
+        Assert.All(player.playerChests.Keys, id => Assert.NotNull(player.ChestWarehouse.Find(id)));
 
         // The menu opens on the main menu; its battle button starts the matchmaking FSM, which takes a new player
         // (no streak) to a bot and enters the battle scene as the match's creator.
