@@ -48,7 +48,7 @@ public class ChestsShopAndOfferTests : IDisposable
         Assert.True(main.isVisible);
         Assert.False(popup.isVisible || gacha.isVisible);
         Assert.Equal((1000 + 50, 50 + 2), GoldAndGems());
-        Assert.Equal(2, ProjectContext.Instance.Container.Resolve<ZombiesWarGameDynamicModel>("localplayer").ChestWarehouse.Count());
+        Assert.DoesNotContain(ProjectContext.Instance.Container.Resolve<ZombiesWarGameDynamicModel>("localplayer").ChestWarehouse, c => c.data.templateId == "BASIC_BOX");
     }
 
     [Fact]
