@@ -1,5 +1,5 @@
 // Stands in for Unity's animation parts: Animator (records its parameters; a trigger reads as a set bool), Animation (whether it
-// was played), AnimationCurve (evaluates its keys, set from data, as Hermite splines).
+// was played), AnimationCurve (evaluates the keys the scene sets, with flat tangents).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,8 +37,6 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public float value { get; set; }
-        public float inTangent { get; set; }
-        public float outTangent { get; set; }
     }
 
     [Serializable]
@@ -58,7 +56,8 @@ namespace UnityEngine
                 float dt = b.time - a.time;
                 if (dt <= 0) return b.value;
                 float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
-                return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * dt * a.outTangent + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+                // Flat tangents: the curve eases out of one key and into the next.
+                return (2 * t3 - 3 * t2 + 1) * a.value + (-2 * t3 + 3 * t2) * b.value;
             }
             return _keys[_keys.Count - 1].value;
         }
