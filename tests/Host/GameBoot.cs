@@ -36,6 +36,10 @@ public sealed class GameBoot : IDisposable
         Server.Dispose();
     }
 
+    /// <summary>Runs frames until the condition holds, at most frames of them.</summary>
+    public static void Until(Func<bool> condition, int frames = 3000) =>
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, frames));
+
     /// <summary>The text a menu's label field shows.</summary>
     public static string Label(object menu, string field) =>
         ((TMPro.TMP_Text)menu.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(menu)).text;

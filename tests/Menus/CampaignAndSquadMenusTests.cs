@@ -31,8 +31,6 @@ public class CampaignAndSquadMenusTests : IDisposable
 
     private static string Play(string line) => Program.Run(line.Split(' '));
 
-    private static void WaitFor(Func<bool> done) => Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return done(); }, 300));
-
     [Fact]
     public void ANewPlayerIsAtLevelOne()
     {
@@ -92,18 +90,18 @@ public class CampaignAndSquadMenusTests : IDisposable
         // The server refuses it too.
         bool? levelledUp = null;
         container.Resolve<ZombiesWarCharacterSystem>().LevelUp("SOLDIER", (call, ok) => levelledUp = ok);
-        WaitFor(() => levelledUp.HasValue);
+        GameBoot.Until(() => levelledUp.HasValue, 300);
         Assert.Equal((false, 0), (levelledUp.Value, soldier.level));
 
         // The starting chest's gacha gives 10 fragments of a common card: SOLDIER's, the one common card with a fragment item.
         bool opened = false;
         container.Resolve<ZombiesWarChestSystem>().OpenWithVideo(container.Resolve<ZombiesWarGameDynamicModel>("localplayer").playerChests.Values.Single(c => c.templateId == "BASIC_BOX").id, "0", p => opened = true, e => { });
-        WaitFor(() => opened);
+        GameBoot.Until(() => opened, 300);
         int gold = container.Resolve<ZombiesWarUserModel>("localplayer").resources["gold"].Value;
 
         Play("press CharacterInfoMenu/_improveButton");
         var popup = Resources.FindObjectsOfTypeAll<LevelUpPopup>().Single();
-        WaitFor(() => popup.isVisible);
+        GameBoot.Until(() => popup.isVisible, 300);
         Play("wait 100");
 
         Assert.Equal((1, 0), (soldier.level, soldier.fragments));

@@ -34,11 +34,11 @@ public class ChestsShopAndOfferTests : IDisposable
         var main = Boot<MainMenu>();
         Press("Chest0/_chestButton");
         var popup = Menu<InfoChestPopup>();
-        Assert.Equal(LocalizationSystem.Localize("UI_WATCH_VIDEO", LocalizationSystem.ECategory.UI), Label(popup, "_basicButtonLabel"));
+        Assert.Equal(LocalizationSystem.Localize("UI_WATCH_VIDEO", LocalizationSystem.ECategory.UI), GameBoot.Label(popup, "_basicButtonLabel"));
 
         Press("InfoChestPopup/_basicButton");
         var gacha = Menu<GachaOpeningMenu>();
-        Until(() => gacha.GetComponentsInChildren<ResourceGachaPrizeWidget>().Length == 2);
+        GameBoot.Until(() => gacha.GetComponentsInChildren<ResourceGachaPrizeWidget>().Length == 2);
         var prizes = gacha.GetComponentsInChildren<ResourceGachaPrizeWidget>();
         Assert.Equal(new[] { "gold:50", "gems:2" }, prizes.Select(p => p.Model.ResourceId + ":" + p.Model.AmountDelta));
         Assert.DoesNotContain(prizes, p => p.IsRevealed);
@@ -59,11 +59,11 @@ public class ChestsShopAndOfferTests : IDisposable
         var shop = Menu<ShopMenu>();
         var gacha = Menu<GachaOpeningMenu>();
         Press("ShopItem0");
-        Until(() => gacha.isVisible);
+        GameBoot.Until(() => gacha.isVisible);
         Reveal(gacha);
         Press("Tab2");
         Press("ChestItem0");
-        Until(() => gacha.isVisible);
+        GameBoot.Until(() => gacha.isVisible);
         Reveal(gacha);
         Assert.True(shop.isVisible);
         Assert.Equal((1000 + 1000 + 50, 50 - 10 - 30 + 2), GoldAndGems());
@@ -71,7 +71,7 @@ public class ChestsShopAndOfferTests : IDisposable
         Press("ChestItem0");
         var premium = Menu<BuyPremiumPopup>();
         Assert.True(premium.isVisible);
-        Assert.Equal((30 - 12).ToString(), Label(premium, "_amountLabel"));
+        Assert.Equal((30 - 12).ToString(), GameBoot.Label(premium, "_amountLabel"));
         Press("UI_BuyPremiumPopup/_cancelButton");
 
         Press("Tab1");
@@ -111,7 +111,7 @@ public class ChestsShopAndOfferTests : IDisposable
     {
         _game = new GameBoot(account);
         var menu = Menu<T>();
-        Until(() => menu.isVisible);
+        GameBoot.Until(() => menu.isVisible);
         return menu;
     }
 
@@ -137,11 +137,6 @@ public class ChestsShopAndOfferTests : IDisposable
 
     private static T Menu<T>() where T : BasicMenu => UnityEngine.Resources.FindObjectsOfTypeAll<T>().Single();
 
-    private static void Until(Func<bool> condition) =>
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 3000));
-
     private static T Field<T>(object owner, string field) =>
         (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-
-    private static string Label(object owner, string field) => Field<TMP_Text>(owner, field).text;
 }
