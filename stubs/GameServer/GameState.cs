@@ -315,10 +315,8 @@ namespace GameServer
             if (next > (int)template["max_level"])
                 return ErrorCodes.BadParameters;
             int fragments = (int)template["evolution_quantity"][next];
-            user.resources.TryGetValue("gold", out int have);
-            if (character.fragments < fragments || have < gold)
+            if (character.fragments < fragments || !Spend(user, "gold", gold))
                 return ErrorCodes.NotEnoughResources;
-            Spend(user, "gold", gold);
             character.fragments -= fragments;
             character.level = next;
             return ErrorCodes.None;
