@@ -54,6 +54,7 @@ namespace GameServer
             if (command == "/User/Register")
             {
                 error = Register(parameters, data, out user);
+                ProduceLives(user);
             }
             else if (!_commands.ContainsKey(command))
             {
@@ -113,10 +114,10 @@ namespace GameServer
                     var character = new Character { id = template, templateId = template };
                     user.characters[character.id] = character;
                 }
-                // Every preset the game offers, empty squads of its size but the first, which holds the starting characters.
+                // Every preset the game offers holds the first starting characters, as many as a squad takes.
                 var config = _static["config"]["config"];
-                user.squads = Enumerable.Range(0, (int)config["squad_presets"]).Select(i => new string[(int)config["squad_size"]]).ToArray();
-                user.squads[0] = user.characters.Keys.ToArray();
+                var squad = user.characters.Keys.Take((int)config["squad_size"]).ToArray();
+                user.squads = Enumerable.Range(0, (int)config["squad_presets"]).Select(i => (string[])squad.Clone()).ToArray();
                 user.buildings[LifeMine] = new Building { id = LifeMine, templateId = LifeMine, level = 1, lastProductionTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
                 _usersById[user.id_user] = user;
                 _usersByDevice[device] = user;

@@ -70,22 +70,30 @@ public class CampaignTests : IDisposable
     }
 
     [Fact]
-    public void AnEventChestOnceReachedStartsItsHordeFromItsFightButtonAndTheEventsEndReachesTheServer()
+    public void AnEventChestIsSentCountedDownAttackedAndTheEventsEndReachesTheServer()
     {
         var user = Start();
         int elo = user.elo.Value;
+        string Localized(string key) => LocalizationSystem.Localize(key, LocalizationSystem.ECategory.UI);
+        void Press(string path) => Program.Run(("press " + path).Split(' '));
 
-        // A new player holds a zombie event chest: its slot's button sends a truck to it (unlocking it), and once there
-        // the popup's button reads ATTACK and starts the event's battle.
+        // A new player holds a zombie event chest: its popup's button sends a truck to it.
         var chest = Resources.FindObjectsOfTypeAll<ChestWidget>().Single(w => w.Model?.template.event_name == "zombie");
-        var slot = chest.name;
-        Program.Run(("press " + slot + "/_chestButton").Split(' '));
-        Program.Run("press InfoChestPopup/_basicButton".Split(' '));
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return chest.Model.data.isOpening; }, 300));
-        Program.Run(("press " + slot + "/_chestButton").Split(' '));
-        Assert.Equal(LocalizationSystem.Localize("ATTACK", LocalizationSystem.ECategory.UI), GameBoot.Label(
-            Resources.FindObjectsOfTypeAll<InfoChestPopup>().Single(), "_basicButtonLabel"));
-        Program.Run("press InfoChestPopup/_basicButton".Split(' '));
+        var popup = Resources.FindObjectsOfTypeAll<InfoChestPopup>().Single();
+        Press(chest.name + "/_chestButton");
+        Assert.Equal(Localized("EXPLORE"), GameBoot.Label(popup, "_basicButtonLabel"));
+        Press("InfoChestPopup/_basicButton");
+
+        // The slot counts the truck's way down with the server's clock, and reads ATTACK once it is there.
+        GameBoot.Until(() => chest.Model.data.isOpening, 300);
+        string timeLeft = GameBoot.Label(chest, "_timerLabel");
+        GameBoot.Until(() => GameBoot.Label(chest, "_timerLabel") != timeLeft, 3000);
+        GameBoot.Until(() => GameBoot.Label(chest, "_readyMarkerLabel") == Localized("ATTACK"), 20000);
+
+        // The popup's button then starts the event's battle.
+        Press(chest.name + "/_chestButton");
+        Assert.Equal(Localized("ATTACK"), GameBoot.Label(popup, "_basicButtonLabel"));
+        Press("InfoChestPopup/_basicButton");
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == GameScenes.Battle, 300));
         var battle = ProjectContext.Instance.Container.Resolve<BattleData>();
         Assert.True(battle.IsMapEvent);

@@ -31,7 +31,7 @@ public class HostBootTests : IDisposable
     [Fact]
     public void TheGameBootsIntoTheMenuAndAnArenaMatchAgainstTheBotPlaysBackToTheMainBar()
     {
-        // One seed for the deck's and the bot's draws: the hand's first card is a unit.
+        // One seed for the deck's and the bot's draws.
         UnityEngine.Random.InitState(1);
         _game = new GameBoot();
 
@@ -60,12 +60,13 @@ public class HostBootTests : IDisposable
         var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
         Assert.True(Engine.RunUntil(() => controller.IsReady, 60));
 
-        // The player drags the first card of the hand onto their side of the field, as a finger would: it pays its water
+        // The player drags the hand's first unit card onto their side of the field, as a finger would: it pays its water
         // and its unit joins the battle.
         // The hand is dealt, and its slots open once the last card is in.
         Assert.True(Engine.RunUntil(() => controller.Deck.CardsInHand.Count(card => card != null) == 3, 150));
         Engine.Run(60);
-        Program.Run("drag Card0/_draggableWidget 340 960".Split(' '));
+        int unit = controller.Deck.CardsInHand.ToList().FindIndex(card => card.Type == Zaltanix.ZombiesWar.Model.ECardType.Character);
+        Program.Run(("drag Card" + unit + "/_draggableWidget 340 960").Split(' '));
         Assert.True(Engine.RunUntil(() => controller.Characters.Any(c => c.Model.Faction == controller.PlayerFaction
             && c.Model.Template.Type == Zaltanix.ZombiesWar.Model.ECardType.Character), 30));
 

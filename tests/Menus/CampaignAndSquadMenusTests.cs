@@ -7,6 +7,7 @@ using zaltanix.taskmanager;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Chests;
+using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Systems;
 using Zaltanix.ZombiesWar.Ui.Menus;
 using Zaltanix.ZombiesWar.User;
@@ -51,26 +52,32 @@ public class CampaignAndSquadMenusTests : IDisposable
     }
 
     [Fact]
-    public void TheSquadMenuSwitchesPresetsAndMovesACardIntoTheSquad()
+    public void ACardMovedIntoAnotherPresetIsDealtInThatPresetsBattle()
     {
         Play("press ZombiesWarMenuProvider TransitionTo ChapterSelectionMenu");
         Play("press CHAPTER_001 OnClickWidget");
         Play("press LevelSelectionMenu/_squadButton");
-        // The starting squad's water costs: SOLDIER 3, SOLDIER_ELITE 4, ZOMBIE 2, FIREBALL 5.
+
+        // Every preset starts as the first: SOLDIER 3, SOLDIER_ELITE 4, ZOMBIE 2, FIREBALL 5.
+        Play("press Squad1");
         Assert.Contains("_waterAverageCost: " + 3.5f.ToDotSeparated("N1"), Play("show SquadMenu"));
 
-        Play("press Squad1");
-        Assert.Contains("_waterAverageCost: -", Play("show SquadMenu"));
-
-        // The collection lists the cards out of the squad by level, then rarity: FIREBALL, the epic, first.
+        // The collection holds the card out of the squad, ZOMBIE_ELITE, which takes ZOMBIE's slot.
         Play("press _cardSlotPool/_button");
         Play("press _contextualEquipButton");
         Play("press SquadSlot_2/_slotButton");
         Play("wait 40");
+        Assert.Contains("_nameLabel: " + LocalizationSystem.Localize("CH_ZOMBIE_ELITE", LocalizationSystem.ECategory.Characters), Play("show _squadSlotPool"));
 
+        // The preset is saved as the menu closes, and the chapter's level deals its cards.
+        Play("press SquadMenu/_closeButton");
+        Play("press LevelSelectionMenu/_playButton");
         var player = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
-        Assert.Equal("FIREBALL", player.getSquadMember(1, 2));
-        Assert.Contains("_nameLabel: " + LocalizationSystem.Localize("CH_FIREBALL", LocalizationSystem.ECategory.Characters), Play("show _squadSlotPool"));
+        Assert.Equal(new[] { "SOLDIER", "SOLDIER_ELITE", "ZOMBIE_ELITE", "FIREBALL" }, player.CurrentSquad);
+        GameBoot.Until(() => UnityEngine.Object.FindObjectOfType<BattleController>()?.IsReady == true, 300);
+        var deck = UnityEngine.Object.FindObjectOfType<BattleController>().Deck;
+        GameBoot.Until(() => deck.CardsInHand.Count(card => card != null) == 3, 150);
+        Assert.Subset(player.CurrentSquad.ToHashSet(), deck.CardsInHand.Where(card => card != null).Select(card => card.id).ToHashSet());
     }
 
     [Fact]

@@ -25,7 +25,7 @@ namespace Zaltanix.Game.Installers
 			Container.BindAllInterfacesAndSelf<MessageBus>().To<MessageBus>().AsSingle();
 
 			Container.Bind<CoreServerSettings>().FromInstance(_serverSettings);
-			Container.Bind<ServerTimeController>().AsSingle();
+			Container.BindAllInterfacesAndSelf<ServerTimeController>().To<ServerTimeController>().AsSingle();
 			Container.Bind<CallFactory>().AsSingle();
 			Container.BindFactory<CallUserRegister, CallUserRegister.Factory>();
 
