@@ -384,6 +384,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             {
                 this._battleData.Result = this.CalculateResult(this._battleData.GameMode);
             }
+            this.SendAnalyticResultEvent(this._battleData.Result);
             // Characters are disposed before the end call is sent, so nothing that runs after this
             // point can rely on character controllers being alive.
             this.Characters.Dispose();
@@ -887,8 +888,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
         }
 
         /// <summary>
-        /// InFinishFlow and Result are set before the finish flow starts, so the analytics event
-        /// carries the forced outcome.
+        /// InFinishFlow and Result are set before the finish flow starts.
         /// </summary>
         public void ForceResult(bool win)
         {
@@ -905,13 +905,10 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
         }
 
         /// <summary>
-        /// The analytics result is sent before the FSM is told to finish. On paths that reach here
-        /// before the result is decided, such as timeout or destruction, it reports whatever Result
-        /// BattleData already holds. Without an FSM, FinishGame is called directly instead.
+        /// Without an FSM, FinishGame is called directly instead.
         /// </summary>
         private void FinishBattleFlow()
         {
-            this.SendAnalyticResultEvent(this._battleData.Result);
             if (this.PlayMakerFsm != null)
             {
                 this.PlayMakerFsm.SendEvent("ZOMBIEWAR / FINISH_BATTLE");
