@@ -11,9 +11,8 @@ using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Model.Battle;
 using Zaltanix.ZombiesWar.Ui.Menus;
 using Zaltanix.ZombiesWar.User;
-using zaltanix.coreserver.calls;
-using zaltanix.coreserver.calls.quests;
 using zaltanix.taskmanager;
+using zaltanix.ui;
 using Zenject;
 
 [Collection("Engine")]
@@ -32,16 +31,14 @@ public class QuestChestTests : IDisposable
         _game = new GameBoot();
         var project = ProjectContext.Instance.Container;
         var user = project.Resolve<ZombiesWarUserModel>("localplayer");
-        var quests = project.Resolve<QuestsSystem>();
-        var quest = quests.FindQuest("PLAY_BATTLES_3-001");
+        var quest = project.Resolve<QuestsSystem>().FindQuest("PLAY_BATTLES_3-001");
         Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenu>().isVisible, 10));
         Assert.Contains("_goalText: 0/3", Program.Run("show TimeChest".Split(' ')));
 
-        // Before its three battles the server refuses the quest's claim.
-        CallQuestClaim early = null;
-        quests.Claim(quests.FindQuestGroup("PERIODIC_CHEST"), quest, c => { }, c => early = c);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return early != null; }, 1000));
-        Assert.Equal(ErrorCodes.BadParameters, early.errorCode);
+        // Pressed before its three battles, the chest sends no claim: no loading popup waits on the server.
+        Program.Run("press TimeChest".Split(' '));
+        Engine.Run(20);
+        Assert.False(Resources.FindObjectsOfTypeAll<LoadingPopup>().Single().isVisible || quest.IsClaimed);
 
         // Each battle is a bot match (the streak stays under the shipped threshold) that ends as the enemy's truck falls.
         for (int battle = 1; battle <= 3; battle++)

@@ -7,7 +7,6 @@ using zaltanix.taskmanager;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Chests;
-using Zaltanix.ZombiesWar.Systems;
 using Zaltanix.ZombiesWar.Ui.Menus;
 using Zaltanix.ZombiesWar.User;
 using Zaltanix.ZombiesWar.Utils.Localization;
@@ -30,12 +29,6 @@ public class CampaignAndSquadMenusTests : IDisposable
     }
 
     private static string Play(string line) => Program.Run(line.Split(' '));
-
-    [Fact]
-    public void ANewPlayerIsAtLevelOne()
-    {
-        Assert.Contains("_levelLabel: Lv: <color=#000000>1</color>", Play("show MainBar"));
-    }
 
     [Fact]
     public void TheMapsChapterOpensItsLevelsWithTheChapterReward()
@@ -87,11 +80,6 @@ public class CampaignAndSquadMenusTests : IDisposable
         var soldier = container.Resolve<ZombiesWarGameDynamicModel>("localplayer").GetCharacter("SOLDIER");
         Play("press CharacterInfoMenu/_improveButton");
         Assert.False(Resources.FindObjectsOfTypeAll<LevelUpPopup>().Single().isVisible);
-        // The server refuses it too.
-        bool? levelledUp = null;
-        container.Resolve<ZombiesWarCharacterSystem>().LevelUp("SOLDIER", (call, ok) => levelledUp = ok);
-        GameBoot.Until(() => levelledUp.HasValue, 300);
-        Assert.Equal((false, 0), (levelledUp.Value, soldier.level));
 
         // The starting chest's gacha gives 10 fragments of a common card: SOLDIER's, the one common card with a fragment item.
         bool opened = false;

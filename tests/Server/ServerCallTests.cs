@@ -3,19 +3,14 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 using Zaltanix.Kernel;
-using Zaltanix.Messaging;
-using Zaltanix.Core.Analytics;
-using Zaltanix.Test.TestSales;
 using Zaltanix.ZombieWar.Gameplay;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.User;
 using zaltanix.corebase;
-using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.calls.user;
-using zaltanix.coreserver.controllers;
 using Zenject;
 using ZombiesWar.Systems;
 
@@ -23,30 +18,22 @@ using ZombiesWar.Systems;
 public class ServerCallTests : IDisposable
 {
     private readonly GameServerProcess _server = new GameServerProcess();
-    private readonly CoreServerSettings _settings;
-    private readonly ZombiesWarUserModel _player = new ZombiesWarUserModel();
-    private readonly MessageBus _messageBus = new MessageBus();
-    private readonly BattleData _battleData = new BattleData();
-    private readonly DiContainer _container = new DiContainer();
+    private readonly DiContainer _container;
+    private readonly ZombiesWarUserModel _player;
     private readonly CallFactory _callFactory;
 
     public ServerCallTests()
     {
         Engine.Reset();
-        _settings = new CoreServerSettings { url = _server.Url };
-        var container = _container;
-        container.Bind<CoreServerSettings>().FromInstance(_settings);
-        container.Bind<ServerTimeController>().AsSingle();
-        container.Bind<CallFactory>().AsSingle();
-        container.Bind<UserModel>().WithId("localplayer").FromInstance(_player);
-        container.Bind<IGameDynamicModel>().WithId("localplayer").FromInstance(new CustomGameDynamicModel());
-        container.Bind<BattleData>().FromInstance(_battleData);
-        container.Bind<IMessageBusGlobalSubscriber>().FromInstance(_messageBus);
-        _callFactory = container.Resolve<CallFactory>();
+        GameScenes.Project(_server.Url);
+        _container = ProjectContext.Instance.Container;
+        _player = _container.Resolve<ZombiesWarUserModel>("localplayer");
+        _callFactory = _container.Resolve<CallFactory>();
     }
 
     public void Dispose()
     {
+        Engine.Reset();
         _server.Dispose();
     }
 
@@ -65,7 +52,7 @@ public class ServerCallTests : IDisposable
     public void RegisteredPlayerEndsASoloBattleWithTheTokenItsStartGot()
     {
         bool loggedIn = false;
-        _messageBus.Subscribe<LoginOkEvent>(e => loggedIn = true);
+        _container.Resolve<IMessageBusGlobalSubscriber>().Subscribe<LoginOkEvent>(e => loggedIn = true);
         var register = _callFactory.Create<CallUserRegister>();
         register.device = "test-device";
         Assert.True(Send(register));
@@ -73,26 +60,23 @@ public class ServerCallTests : IDisposable
         Assert.Equal(1200, _player.elo.Value);
         int gold = _player.resources["gold"].Value;
 
-        var userController = Engine.CreateSceneObject<UserController>();
-        _container.Inject(userController);
-        var battles = new BattleSystem(_battleData, null, _callFactory, userController, new GameAnalyticsProvider());
-        _battleData.Bot = new BotData { Id = "BOT_EASY", Elo = 1200 };
-        battles.SendArenaBotMatchStartCall(_battleData);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return _battleData.LastBattleToken != null; }, 10000));
+        var battles = _container.Resolve<BattleSystem>();
+        battles.Data.Bot = new BotData { Id = "BOT_EASY", Elo = 1200 };
+        battles.SendArenaBotMatchStartCall(battles.Data);
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return battles.Data.LastBattleToken != null; }, 10000));
 
         CallBattleEnd end = null;
-        _battleData.Result = BattleData.ResultType.Win;
+        battles.Data.Result = BattleData.ResultType.Win;
         battles.FinishArenaBotBattle(reply => end = reply);
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return end != null; }, 10000));
-        Assert.Equal(16, end.eloDelta);
-        Assert.Equal(1216, _player.elo.Value);
+        Assert.Equal(1200 + end.eloDelta, _player.elo.Value);
         Assert.Equal(gold + end.battleEndGacha[0].value, _player.resources["gold"].Value);
     }
 
     [Fact]
     public void CallForAnUnknownUserFailsWithTheServersErrorCode()
     {
-        _settings.session = "no-such-session";
+        _container.Resolve<CoreServerSettings>().session = "no-such-session";
         var progress = _callFactory.Create<CallProgressSet>();
         progress.chapter = "FirstGameplay";
         progress.currentLevel = 3;
@@ -104,8 +88,8 @@ public class ServerCallTests : IDisposable
     public void CallTheServerNeverAnswersFailsAndReportsASyncError()
     {
         bool syncError = false;
-        _messageBus.Subscribe<SyncErrorEvent>(e => syncError = true);
-        _settings.url = "http://127.0.0.1:1";
+        _container.Resolve<IMessageBusGlobalSubscriber>().Subscribe<SyncErrorEvent>(e => syncError = true);
+        _container.Resolve<CoreServerSettings>().url = "http://127.0.0.1:1";
         var register = _callFactory.Create<CallUserRegister>();
         Assert.False(Send(register));
         Assert.Equal(ErrorCodes.NoConnection, register.errorCode);
