@@ -1,11 +1,8 @@
 using System;
-using Game.Scripts.Installers;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using zaltanix.corebase;
-using zaltanix.coreserver.calls;
 using zaltanix.game;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using TMPro;
 using UnityEngine;
@@ -124,8 +123,8 @@ public class ChestsShopAndOfferTests : IDisposable
     /// <summary>Taps the gacha menu until every prize is face up and its exit shows, then leaves.</summary>
     private static void Reveal(GachaOpeningMenu gacha)
     {
-        var exit = Field<UnityEngine.UI.Button>(gacha, "_exitButton");
-        for (int i = 0; i < 10 && !exit.gameObject.activeSelf; i++) Press("GachaOpeningMenu/_backgroundButton");
+        var exit = gacha.transform.Find("_exitButton").gameObject;
+        for (int i = 0; i < 10 && !exit.activeSelf; i++) Press("GachaOpeningMenu/_backgroundButton");
         Press("GachaOpeningMenu/_exitButton");
     }
 
@@ -136,7 +135,4 @@ public class ChestsShopAndOfferTests : IDisposable
     }
 
     private static T Menu<T>() where T : BasicMenu => UnityEngine.Resources.FindObjectsOfTypeAll<T>().Single();
-
-    private static T Field<T>(object owner, string field) =>
-        (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
 }

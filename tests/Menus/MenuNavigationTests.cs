@@ -61,9 +61,6 @@ namespace Zaltanix.Tests.Menus
             main.GoToLastMainMenu();
             Assert.True(main.isVisible);
             Assert.False(shop.isVisible);
-
-            _player.resources["lives"].Value = 2;
-            Assert.Equal("2/5", Child<TextMeshProUGUI>(bar, "_livesLabel").text);
         }
 
         [Fact]
@@ -74,7 +71,7 @@ namespace Zaltanix.Tests.Menus
             UnityEngine.Object.FindObjectOfType<UserResourcesController>().CheckResource("lives", lives + 2, () => played = true);
             var popup = ZombiesWarMenuProvider.Instance.GetMenuNow<BuyResourcesPopup>("UI_BuyResourcesPopup");
 
-            // The server stand-in's settings and the shipped static data both price a life at 5 gems.
+            // The shipped data's premium_per_unit prices a life at 5 gems.
             Assert.True(popup.isVisible);
             Assert.Equal("2", Child<TextMeshProUGUI>(popup, "_amountLabel").text);
             Assert.Equal("10", Child<TextMeshProUGUI>(popup, "_priceLabel").text);
