@@ -17,7 +17,8 @@ namespace GameServer
         private readonly Dictionary<string, string> _links = new Dictionary<string, string>();
         private readonly Dictionary<string, Func<User, JObject, JObject, int>> _commands;
 
-        /// <param name="staticData">The game's own definitions (GameStaticModel.json): chapters, in-game offers.</param>
+        /// <param name="staticData">The game's own definitions (GameStaticModel.json): config, arenas, chapters, characters, items,
+        /// resources, buildings, chests, gachas, quests and quest groups, in-app and in-game offers.</param>
         public GameState(Settings settings, JObject staticData)
         {
             _settings = settings;

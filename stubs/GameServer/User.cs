@@ -12,7 +12,7 @@ namespace GameServer
         public string arena_rank;
         public int streak;
         public Dictionary<string, int> resources = new Dictionary<string, int>();
-        public string[][] squads = new string[3][];
+        public string[][] squads;
 
         [JsonIgnore] public Character main_player;
         [JsonIgnore] public Dictionary<string, Character> characters = new Dictionary<string, Character>();

@@ -43,8 +43,6 @@ namespace Zenject
         /// <summary>One instance per concrete type, shared by every AsSingle binding to that type.</summary>
         public ConcreteIdBinder<TContract> AsSingle() { Info.Single = true; return this; }
 
-        public ConcreteIdBinder<TContract> AsTransient() { Info.Single = false; return this; }
-
         /// <summary>Created when the context finishes installing rather than when first asked for.</summary>
         public void NonLazy() { Info.NonLazy = true; }
     }
