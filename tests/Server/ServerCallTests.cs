@@ -1,4 +1,6 @@
+extern alias gameserver;
 using System;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -11,6 +13,8 @@ using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.calls.user;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Zenject;
 using ZombiesWar.Systems;
 
@@ -94,5 +98,21 @@ public class ServerCallTests : IDisposable
         Assert.False(Send(register));
         Assert.Equal(ErrorCodes.NoConnection, register.errorCode);
         Assert.True(syncError);
+    }
+
+    [Fact]
+    public void AReturningPlayerLogsInWithTheLivesTheMineMadeMeanwhile()
+    {
+        // Here the life mine makes a life a second.
+        string File(string name) => System.IO.File.ReadAllText(Path.Combine(AppContext.BaseDirectory, name));
+        var data = JObject.Parse(File("GameStaticModel.json"));
+        data["buildings"]["LIFE_MINE"]["resource_production"][0] = 3600;
+        var server = new gameserver::GameServer.GameState(JsonConvert.DeserializeObject<gameserver::GameServer.Settings>(File("GameServer.settings.json")), data);
+        JObject Register() => server.Handle("/User/Register", new JObject { ["device"] = "returning" });
+
+        var session = (string)Register()["data"]["session"];
+        server.Handle("/Battle/StartCampaign", new JObject { ["session"] = session, ["chapter"] = "CHAPTER_001", ["level"] = 0 });
+        Thread.Sleep(1100);
+        Assert.Equal(5, (int)Register()["user"]["resources"]["lives"]);
     }
 }
