@@ -77,9 +77,9 @@ public static class Program
                 Drag(Find(words[1]), new Vector2(float.Parse(words[2]), float.Parse(words[3])));
                 return "";
             case "press":
-                Press(Find(words[1]), words.Skip(2).ToArray());
+                var said = Press(Find(words[1]), words.Skip(2).ToArray());
                 Engine.Run(2);
-                return "";
+                return said;
             default:
                 return Help;
         }
@@ -124,14 +124,21 @@ public static class Program
         Engine.Run(2);
     }
 
-    private static void Press(GameObject target, string[] handler)
+    /// <summary>Touches the object as a player would: what is not shown, or a Button or Toggle not interactable, is refused.</summary>
+    private static string Press(GameObject target, string[] handler)
     {
+        var button = target.GetComponent<Button>();
+        var toggle = target.GetComponent<Toggle>();
+        if (!target.activeInHierarchy || !(button?.IsInteractable() ?? toggle?.IsInteractable() ?? true))
+        {
+            return target.name + " cannot be touched: it is " + (target.activeInHierarchy ? "not interactable" : "not shown");
+        }
         if (handler.Length == 0)
         {
-            var button = target.GetComponent<Button>();
             if (button != null) button.onClick.Invoke();
-            else target.GetComponent<Toggle>().OnPointerClick(new PointerEventData(EventSystem.current));
-            return;
+            else if (toggle != null) toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+            else return target.name + " has no Button or Toggle: name its handler";
+            return "";
         }
         foreach (var component in target.GetComponents<MonoBehaviour>())
         {
@@ -143,7 +150,7 @@ public static class Program
                 : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, handler[k + 1])
                 : Convert.ChangeType(handler[k + 1], p.ParameterType)).ToArray();
             method.Invoke(component, values);
-            return;
+            return "";
         }
         throw new ArgumentException(target.name + " has no handler " + handler[0]);
     }

@@ -4,6 +4,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Zaltanix.ZombiesWar.Chests;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Ui.Menus;
@@ -39,8 +40,9 @@ public class CampaignTests : IDisposable
         int gold = user.resources["gold"].Value, lives = user.resources["lives"].Value;
 
         // The chapter's first level is a horde: its spawn areas send their waves of zombies at the player's truck.
-        Program.Run("press LevelSelectionMenu AssociateWith CHAPTER_001".Split(' '));
-        Program.Run("press LevelSelectionMenu OnPlayButtonClicked".Split(' '));
+        Program.Run("press ZombiesWarMenuProvider TransitionTo ChapterSelectionMenu".Split(' '));
+        Program.Run("press CHAPTER_001".Split(' '));
+        Program.Run("press LevelSelectionMenu/_playButton".Split(' '));
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == GameScenes.Battle, 300));
         var battle = ProjectContext.Instance.Container.Resolve<BattleData>();
         Assert.Equal(EGameMode.SurviveHorde, battle.GameMode);
@@ -75,12 +77,12 @@ public class CampaignTests : IDisposable
         var user = Start();
         int elo = user.elo.Value;
 
-        // A new player holds a zombie event chest: its slot's button sends a truck to it (unlocking it), and once there
-        // the popup's button reads ATTACK and starts the event's battle.
+        // A new player holds a zombie event chest: a truck sent to it unlocks it (its time to open is 0, so its popup
+        // shows no button that sends one: the chest system sends it), and once there the popup's button reads ATTACK
+        // and starts the event's battle.
         var chest = Resources.FindObjectsOfTypeAll<ChestWidget>().Single(w => w.Model?.template.event_name == "zombie");
         var slot = chest.name;
-        Program.Run(("press " + slot + "/_chestButton").Split(' '));
-        Program.Run("press InfoChestPopup/_basicButton".Split(' '));
+        ProjectContext.Instance.Container.Resolve<ZombiesWarChestSystem>().StartOpen(chest.Model.Id, () => { }, e => { });
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return chest.Model.data.isOpening; }, 300));
         Program.Run(("press " + slot + "/_chestButton").Split(' '));
         Assert.Equal(LocalizationSystem.Localize("ATTACK", LocalizationSystem.ECategory.UI), GameBoot.Label(

@@ -43,7 +43,7 @@ public class CampaignAndSquadMenusTests : IDisposable
         Play("press ZombiesWarMenuProvider TransitionTo ChapterSelectionMenu");
         Assert.Equal("chapterText: " + string.Format(Language.Get("CHAPTER_TEXT", "UI"), 1), Play("show ChapterSelectionMenu"));
 
-        Play("press CHAPTER_001 OnClickWidget");
+        Play("press CHAPTER_001");
 
         Assert.True(Resources.FindObjectsOfTypeAll<LevelSelectionMenu>().Single().isVisible);
         Assert.Equal(new[] { "1", "2", "3" }, Play("show _levelPool").Split('\n').Where(l => l.StartsWith("_indexLabel")).Select(l => l.Split(' ')[1]));
@@ -54,7 +54,7 @@ public class CampaignAndSquadMenusTests : IDisposable
     public void TheSquadMenuSwitchesPresetsAndMovesACardIntoTheSquad()
     {
         Play("press ZombiesWarMenuProvider TransitionTo ChapterSelectionMenu");
-        Play("press CHAPTER_001 OnClickWidget");
+        Play("press CHAPTER_001");
         Play("press LevelSelectionMenu/_squadButton");
         // The starting squad's water costs: SOLDIER 3, SOLDIER_ELITE 4, ZOMBIE 2, FIREBALL 5.
         Assert.Contains("_waterAverageCost: " + 3.5f.ToDotSeparated("N1"), Play("show SquadMenu"));
@@ -97,6 +97,10 @@ public class CampaignAndSquadMenusTests : IDisposable
         bool opened = false;
         container.Resolve<ZombiesWarChestSystem>().OpenWithVideo(container.Resolve<ZombiesWarGameDynamicModel>("localplayer").playerChests.Values.Single(c => c.templateId == "BASIC_BOX").id, "0", p => opened = true, e => { });
         GameBoot.Until(() => opened, 300);
+        // The open menu's improve button stays not interactable: the card is opened again, from its improve button now.
+        Play("press CharacterInfoMenu/_closeButton");
+        Play("press SquadSlot_0/_slotButton");
+        Play("press _contextualImproveButton");
         int gold = container.Resolve<ZombiesWarUserModel>("localplayer").resources["gold"].Value;
 
         Play("press CharacterInfoMenu/_improveButton");
