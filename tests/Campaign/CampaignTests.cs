@@ -39,8 +39,9 @@ public class CampaignTests : IDisposable
         int gold = user.resources["gold"].Value, lives = user.resources["lives"].Value;
 
         // The chapter's first level is a horde: its spawn areas send their waves of zombies at the player's truck.
-        Program.Run("press LevelSelectionMenu AssociateWith CHAPTER_001".Split(' '));
-        Program.Run("press LevelSelectionMenu OnPlayButtonClicked".Split(' '));
+        Program.Run("press ZombiesWarMenuProvider TransitionTo ChapterSelectionMenu".Split(' '));
+        Program.Run("press CHAPTER_001".Split(' '));
+        Program.Run("press LevelSelectionMenu/_playButton".Split(' '));
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == GameScenes.Battle, 300));
         var battle = ProjectContext.Instance.Container.Resolve<BattleData>();
         Assert.Equal(EGameMode.SurviveHorde, battle.GameMode);
