@@ -1,5 +1,5 @@
-// Stand-in for the game's own server: sales, chests and gacha offers and their prizes; the player's dynamic data
-// carries the sales and playerChests.
+// Stand-in for the game's own server: in-app purchases and sales, chests and gacha offers and their prizes; the
+// player's dynamic data carries the sales and playerChests.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -13,7 +13,7 @@ namespace GameServer
         {
             public string id;
             public string templateId;
-            public string arena = "ARENA_1";
+            public string arena;
             public bool isOpening;
             public DateTime startOpenTime;
             public DateTime finishOpenTime;
@@ -23,7 +23,8 @@ namespace GameServer
 
         private void AddEconomyCommands()
         {
-            _commands["/InApp/PurchaseSale"] = PurchaseSale;
+            _commands["/InApp/PurchaseSale"] = (u, p, d) => PurchaseInApp(u, _settings.sales.GetValueOrDefault((string)p["id"] ?? ""), p, d);
+            _commands["/InApp/Purchase"] = (u, p, d) => PurchaseInApp(u, (string)p["id"], p, d);
             _commands["/Chest/StartOpen"] = StartOpenChest;
             _commands["/Chest/Open"] = OpenChest;
             _commands["/InGame/Purchase"] = PurchaseGachaInGame;
@@ -50,7 +51,7 @@ namespace GameServer
                 chests = new Dictionary<string, Chest>();
                 foreach (var template in _settings.startingChests)
                 {
-                    var chest = new Chest { id = Guid.NewGuid().ToString("N"), templateId = template };
+                    var chest = new Chest { id = Guid.NewGuid().ToString("N"), templateId = template, arena = user.arena_rank };
                     chests[chest.id] = chest;
                 }
                 _chests[user.id_user] = chests;
@@ -59,15 +60,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A sale is granted only with a receipt the store gave for its in-app entry; it gives
-        /// amount1 of the resource the entry's id starts with (gems_1 gives gems).
+        /// An in-app entry, bought as itself or as the sale that names it, is granted only with a receipt
+        /// the store gave for it; it gives amount1 of the resource the entry's id starts with (gems_1 gives gems).
         /// </summary>
-        private int PurchaseSale(User user, JObject p, JObject data)
+        private int PurchaseInApp(User user, string inAppId, JObject p, JObject data)
         {
-            string inAppId;
-            if (!_settings.sales.TryGetValue((string)p["id"] ?? "", out inAppId) || _static["inapps"]?[inAppId] == null)
+            var inApp = _static["inapps"]?[inAppId ?? ""];
+            if (inApp == null)
                 return ErrorCodes.BadParameters;
-            var inApp = _static["inapps"][inAppId];
             if (!((string)p["receipt"] ?? "").StartsWith((string)inApp["sku"] + ":"))
                 return ErrorCodes.PurchaseNotPaid;
             var resource = inAppId.Split('_')[0];
@@ -87,14 +87,14 @@ namespace GameServer
             int unlocking = 0;
             foreach (var other in ChestsOf(user).Values)
             {
-                if (other.isOpening && other.finishOpenTime > DateTime.UtcNow) unlocking++;
+                if (other.isOpening && other.finishOpenTime > Now.UtcDateTime) unlocking++;
             }
             int trucks;
             user.resources.TryGetValue("trucks", out trucks);
             if (chest.isOpening || unlocking >= trucks)
                 return ErrorCodes.NotEnoughResources;
             chest.isOpening = true;
-            chest.startOpenTime = DateTime.UtcNow;
+            chest.startOpenTime = Now.UtcDateTime;
             chest.finishOpenTime = chest.startOpenTime.AddSeconds((int)_static["chests"][chest.templateId]["time_to_open"]);
             return ErrorCodes.None;
         }
@@ -109,7 +109,7 @@ namespace GameServer
             if (!ChestsOf(user).TryGetValue((string)p["id"] ?? "", out chest))
                 return ErrorCodes.ChestDoesNotExist;
             var template = _static["chests"][chest.templateId];
-            double left = chest.isOpening ? (chest.finishOpenTime - DateTime.UtcNow).TotalSeconds : (int)template["time_to_open"];
+            double left = chest.isOpening ? (chest.finishOpenTime - Now.UtcDateTime).TotalSeconds : (int)template["time_to_open"];
             var mode = (string)p["mode"];
             if (mode != "finish" && mode != "instant" && mode != "finishInstant" && mode != "video")
                 return ErrorCodes.BadParameters;

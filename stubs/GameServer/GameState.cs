@@ -16,6 +16,10 @@ namespace GameServer
         private readonly Dictionary<string, User> _usersBySession = new Dictionary<string, User>();
         private readonly Dictionary<string, string> _links = new Dictionary<string, string>();
         private readonly Dictionary<string, Func<User, JObject, JObject, int>> _commands;
+        private long _clockOffset;
+
+        /// <summary>The server's clock: the machine's, moved on by /Clock/Advance.</summary>
+        private DateTimeOffset Now => DateTimeOffset.UtcNow.AddSeconds(_clockOffset);
 
         /// <param name="staticData">The game's own definitions (GameStaticModel.json): chapters, in-game offers.</param>
         public GameState(Settings settings, JObject staticData)
@@ -38,8 +42,8 @@ namespace GameServer
                 { "/Progress/Set", SetProgress },
                 { "/Character/LevelUp", LevelUpCharacter },
                 { "/Quests/Claim", ClaimQuest },
-                { "/Quests/Refresh", (u, p, d) => ErrorCodes.None },
-                { "/InApp/Purchase", (u, p, d) => ErrorCodes.PurchaseNotPaid },
+                { "/Quests/Refresh", RefreshQuests },
+                { "/Clock/Advance", (u, p, d) => { _clockOffset += (long?)p["seconds"] ?? 0; return ErrorCodes.None; } },
             };
             AddEconomyCommands();
             AddFriendCommands();
@@ -72,7 +76,7 @@ namespace GameServer
             var reply = new JObject
             {
                 ["errorCode"] = error,
-                ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                ["time"] = Now.ToUnixTimeSeconds(),
                 ["data"] = data
             };
             if (error == ErrorCodes.None && user != null)
@@ -117,7 +121,7 @@ namespace GameServer
                 var config = _static["config"]["config"];
                 user.squads = Enumerable.Range(0, (int)config["squad_presets"]).Select(i => new string[(int)config["squad_size"]]).ToArray();
                 user.squads[0] = user.characters.Keys.ToArray();
-                user.buildings[LifeMine] = new Building { id = LifeMine, templateId = LifeMine, level = 1, lastProductionTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+                user.buildings[LifeMine] = new Building { id = LifeMine, templateId = LifeMine, level = 1, lastProductionTime = (int)Now.ToUnixTimeSeconds() };
                 _usersById[user.id_user] = user;
                 _usersByDevice[device] = user;
             }
@@ -303,7 +307,8 @@ namespace GameServer
 
         /// <summary>
         /// Levels count from 0 up to the template's max_level; reaching a level takes the fragments its
-        /// evolution_quantity names and levelUpGold for each level reached.
+        /// evolution_quantity names and levelUpGold for each level reached, and gives its xp_reward to the
+        /// main player's fragments, its xp, which level it up as they reach its next evolution_quantity.
         /// </summary>
         private int LevelUpCharacter(User user, JObject p, JObject data)
         {
@@ -319,6 +324,11 @@ namespace GameServer
                 return ErrorCodes.NotEnoughResources;
             character.fragments -= fragments;
             character.level = next;
+            var player = user.main_player;
+            var playerTemplate = _static["characters"][player.templateId];
+            player.fragments += (int?)template["xp_reward"]?[next] ?? 0;
+            while (player.level < (int)playerTemplate["max_level"] && player.fragments >= (int)playerTemplate["evolution_quantity"][player.level + 1])
+                player.level++;
             return ErrorCodes.None;
         }
 
@@ -350,7 +360,7 @@ namespace GameServer
         {
             var mine = user.buildings[LifeMine];
             var template = _static["buildings"][LifeMine];
-            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(), storage = (int)template["resource_storage"][0];
+            int now = (int)Now.ToUnixTimeSeconds(), storage = (int)template["resource_storage"][0];
             int period = 3600 / (int)template["resource_production"][0];
             user.resources.TryGetValue("lives", out int lives);
             if (lives >= storage)

@@ -1,11 +1,12 @@
 // Stand-in for the game's own server: the player's statistics, counted from the battles' ends (BATTLES_PLAYED, an
 // arena's statistic on its wins) and carried in the dynamic data as statistics; the arena win streak; the quest groups
-// active from registration (GameStaticModel.json questGroups) and their quests, carried as questsGroups and quests,
-// each completed once its goals are met.
+// active from registration (GameStaticModel.json questGroups), renewed each period, and their quests, carried as
+// questsGroups and quests, each completed once its goals are met.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using zaltanix.coreserver.calls;
 
 namespace GameServer
 {
@@ -16,8 +17,7 @@ namespace GameServer
         private readonly Dictionary<string, JObject> _questGroups = new Dictionary<string, JObject>();
 
         /// <summary>
-        /// A group's instance takes the group's id and each quest the id "template-001"; a quest's goals start from the
-        /// statistics the player has then.
+        /// The groups active from registration start their first period with the player's first reply.
         /// </summary>
         private void AddQuestsDynamic(User user, JObject dynamic)
         {
@@ -26,23 +26,7 @@ namespace GameServer
                 var groups = new JObject();
                 foreach (var group in (_static["questGroups"] as JObject ?? new JObject()).Properties())
                 {
-                    if (!(bool)group.Value["active_on_register"]) continue;
-                    var ids = new JArray();
-                    foreach (var template in group.Value["quests"])
-                    {
-                        var quest = new Quest
-                        {
-                            id = (string)template + "-001",
-                            template_id = (string)template,
-                            reward_resource = _static["quests"][(string)template]["reward_resource"].ToObject<string[]>(),
-                            reward_amount = _static["quests"][(string)template]["reward_amount"].ToObject<int[]>()
-                        };
-                        quest.goal_start_amount = Goals(user, quest).Select(goal => goal.value).ToArray();
-                        Measure(user, quest);
-                        user.quests[quest.id] = quest;
-                        ids.Add(quest.id);
-                    }
-                    groups[group.Name] = new JObject { ["id"] = group.Name, ["template_id"] = group.Name, ["start_date"] = 0, ["quests"] = ids };
+                    if ((bool)group.Value["active_on_register"]) groups[group.Name] = StartPeriod(user, group.Value);
                 }
                 _questGroups[user.id_user] = groups;
             }
@@ -50,6 +34,43 @@ namespace GameServer
             dynamic["quests"] = JObject.FromObject(user.quests);
             dynamic["statistics"] = new JObject(user.statistics.Select(s =>
                 new JProperty(s.Key, new JObject { ["id"] = s.Key, ["int_value"] = s.Value, ["string_value"] = "" })));
+        }
+
+        /// <summary>
+        /// A group's period starts now and ends its period (seconds) later. Its instance takes the group's id and each
+        /// quest the id "template-001", the same each period, so the game renews its quest in place; a quest's goals start
+        /// from the statistics the player has then.
+        /// </summary>
+        private JObject StartPeriod(User user, JToken group)
+        {
+            var ids = new JArray();
+            foreach (var template in group["quests"])
+            {
+                var quest = new Quest
+                {
+                    id = (string)template + "-001",
+                    template_id = (string)template,
+                    reward_resource = _static["quests"][(string)template]["reward_resource"].ToObject<string[]>(),
+                    reward_amount = _static["quests"][(string)template]["reward_amount"].ToObject<int[]>()
+                };
+                quest.goal_start_amount = Goals(user, quest).Select(goal => goal.value).ToArray();
+                Measure(user, quest);
+                user.quests[quest.id] = quest;
+                ids.Add(quest.id);
+            }
+            long start = Now.ToUnixTimeSeconds();
+            return new JObject { ["id"] = group["id"], ["template_id"] = group["id"], ["start_date"] = start, ["end_date"] = start + (int)group["period"], ["quests"] = ids };
+        }
+
+        /// <summary>
+        /// Each of the player's groups whose period has ended starts the next.
+        /// </summary>
+        private int RefreshQuests(User user, JObject p, JObject data)
+        {
+            var groups = _questGroups[user.id_user];
+            foreach (var group in groups.Properties().Where(g => (long)g.Value["end_date"] <= Now.ToUnixTimeSeconds()).ToList())
+                groups[group.Name] = StartPeriod(user, _static["questGroups"][group.Name]);
+            return ErrorCodes.None;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -11,6 +12,7 @@ using Zaltanix.ZombiesWar.Gameplay;
 using Zaltanix.ZombiesWar.Model.Battle;
 using Zaltanix.ZombiesWar.Ui.Menus;
 using Zaltanix.ZombiesWar.User;
+using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.quests;
 using zaltanix.taskmanager;
@@ -66,5 +68,17 @@ public class QuestChestTests : IDisposable
         Program.Run("press TimeChest".Split(' '));
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return quest.IsClaimed; }, 1000));
         Assert.Equal(gold + 100, user.resources["gold"].Value);
+
+        // The chest counts down to the end of the quest's period, a day; once the server's clock is past it, the
+        // countdown's end renews the quest.
+        Program.Run("press GachaOpeningMenu/_backgroundButton".Split(' '));
+        Program.Run("press GachaOpeningMenu/_exitButton".Split(' '));
+        GameBoot.Until(() => UnityEngine.Object.FindObjectOfType<MainMenu>().isVisible);
+        Assert.Matches("_countDownLabel: (1d|23h)", Program.Run("show TimeChest".Split(' ')));
+        var session = project.Resolve<CoreServerSettings>().session;
+        new HttpClient().PostAsync(_game.Server.Url + "/Clock/Advance", new StringContent("{\"session\":\"" + session + "\",\"seconds\":86400}")).Wait();
+        Program.Run("press TimeChest Refresh".Split(' '));
+        GameBoot.Until(() => !quest.IsClaimed, 1000);
+        Assert.Contains("_goalText: 0/3", Program.Run("show TimeChest".Split(' ')));
     }
 }

@@ -108,5 +108,11 @@ public class CampaignAndSquadMenusTests : IDisposable
         Assert.Equal(gold - 100, container.Resolve<ZombiesWarUserModel>("localplayer").resources["gold"].Value);
         // The popup counts SOLDIER's health up to level 1's.
         Assert.Contains("currentValueText: 120\n", Play("show LevelUpPopup"));
+
+        // The level reached gives the main player SOLDIER's xp_reward (6), past MAIN_PLAYER's next level's 5.
+        var mainPlayer = container.Resolve<ZombiesWarGameDynamicModel>("localplayer").main_player;
+        Assert.Equal((1, 6), (mainPlayer.level, mainPlayer.fragments));
+        Play("press ZombiesWarMenuProvider TransitionTo Main");
+        Assert.Contains("_levelLabel: Lv: <color=#000000>2</color>", Play("show MainBar"));
     }
 }

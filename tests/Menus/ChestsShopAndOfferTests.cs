@@ -52,7 +52,7 @@ public class ChestsShopAndOfferTests : IDisposable
     }
 
     [Fact]
-    public void TheShopSellsGoldAndAChestForGemsRefusesTheNextChestAndLeavesAnUnpaidGemsPackUnpaid()
+    public void TheShopSellsGoldAndAChestForGemsRefusesTheNextChestAndGivesAGemsPackOnlyOncePaid()
     {
         Boot<MainMenu>();
         Press("MainBar/_shopButton");
@@ -66,19 +66,31 @@ public class ChestsShopAndOfferTests : IDisposable
         GameBoot.Until(() => gacha.isVisible);
         Reveal(gacha);
         Assert.True(shop.isVisible);
-        Assert.Equal((1000 + 1000 + 50, 50 - 10 - 30 + 2), GoldAndGems());
+        Assert.Equal((1000 + 1000 + 100, 50 - 10 - 30), GoldAndGems());
 
         Press("ChestItem0");
         var premium = Menu<BuyPremiumPopup>();
         Assert.True(premium.isVisible);
-        Assert.Equal((30 - 12).ToString(), GameBoot.Label(premium, "_amountLabel"));
+        Assert.Equal((30 - 10).ToString(), GameBoot.Label(premium, "_amountLabel"));
         Press("UI_BuyPremiumPopup/_cancelButton");
 
         Press("Tab1");
         Press("ShopItem0");
         Assert.False(Menu<LoadingPopup>().isVisible);
         Assert.True(shop.isVisible);
-        Assert.Equal((2050, 12), GoldAndGems());
+        Assert.Equal((2100, 10), GoldAndGems());
+
+        // The test's own call has the store take payments: the pack then gives its 100 gems.
+        BillingStore.AcceptPayments(true);
+        try
+        {
+            Press("ShopItem0");
+            GameBoot.Until(() => GoldAndGems() == (2100, 10 + 100));
+        }
+        finally
+        {
+            BillingStore.AcceptPayments(false);
+        }
     }
 
     [Fact]

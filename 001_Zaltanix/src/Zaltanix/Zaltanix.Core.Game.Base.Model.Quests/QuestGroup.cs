@@ -33,7 +33,7 @@ namespace Zaltanix.Core.Game.Base.Model.Quests
         /// </summary>
         public int RefreshTime
         {
-            get { return Template.end_date; }
+            get { return Data.end_date; }
         }
     }
 }
