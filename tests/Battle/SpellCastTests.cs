@@ -1,27 +1,35 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 using Zaltanix.ZombiesWar.Controllers.Battle;
+using Zaltanix.ZombiesWar.Gameplay;
 using zaltanix.taskmanager;
+using Zenject;
 
 [Collection("Engine")]
 public class SpellCastTests : IDisposable
 {
+    private readonly List<string> _log = new List<string>();
     private GameBoot _game;
 
     public void Dispose()
     {
+        Application.logMessageReceived -= OnLog;
         _game.Dispose();
     }
 
+    private void OnLog(string text, string stack, LogType type) => _log.Add(text);
+
     [Fact]
-    public void ThePlayersFireballDraggedOntoTheEnemyTruckFliesThereAndTakesItsDamageOffTheTrucksHp()
+    public void ThePlayersFireballDraggedOntoTheEnemyTruckTakesItsDamageOffTheTrucksHpAndTheWonBattlesResultEventSaysSo()
     {
         // One seed for the draws: FIREBALL is dealt into the hand.
         UnityEngine.Random.InitState(1);
         _game = new GameBoot();
+        Application.logMessageReceived += OnLog;
         Engine.Run(10);
         Program.Run("press MainMenu GoFightNetwork".Split(' '));
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return BattleController.instance != null && BattleController.instance.IsReady; }, 600));
@@ -42,5 +50,11 @@ public class SpellCastTests : IDisposable
         Assert.Equal(hp, truck.Model.Hp);
         Assert.True(Engine.RunUntil(() => truck.Model.Hp < hp, 60));
         Assert.Equal(hp - fireball.Damage[battle.Characters.FindInstance("FIREBALL").level], truck.Model.Hp);
+
+        // The damage fells the truck: the battle is won, and the analytics' result event says so.
+        var data = ProjectContext.Instance.Container.Resolve<BattleData>();
+        GameBoot.Until(() => data.BattleFinished, 120);
+        Assert.Equal(BattleData.ResultType.Win, data.Result);
+        Assert.Single(_log, "#GameAnalytics# Design PVP:RESULT_BOT:0:Win");
     }
 }

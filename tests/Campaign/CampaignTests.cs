@@ -87,6 +87,7 @@ public class CampaignTests : IDisposable
 
         // The slot counts the truck's way down with the server's clock, and reads ATTACK once it is there.
         GameBoot.Until(() => chest.Model.data.isOpening, 300);
+        Assert.Equal(5 - 1, user.FreeTrucks.Value);
         string timeLeft = GameBoot.Label(chest, "_timerLabel");
         GameBoot.Until(() => GameBoot.Label(chest, "_timerLabel") != timeLeft, 3000);
         GameBoot.Until(() => GameBoot.Label(chest, "_readyMarkerLabel") == Localized("ATTACK"), 20000);

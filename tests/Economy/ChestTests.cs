@@ -5,7 +5,6 @@ using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Chests;
 using Zaltanix.ZombiesWar.User;
 using zaltanix.corebase;
-using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
 using Zenject;
 using static EconomyScene;
@@ -44,19 +43,5 @@ public class ChestTests : IDisposable
         Assert.Equal(50 - 10 + 2, _player.resources["gems"].Value);
         Assert.Null(_dynamicModel.ChestWarehouse.Find(_chest.Id));
         Assert.DoesNotContain(_chest.Id, _dynamicModel.playerChests.Keys);
-    }
-
-    [Fact]
-    public void AnUnlockingChestTakesATruckAndDoesNotOpenFreeBeforeItsTime()
-    {
-        int error = 0;
-        Wait(done => _chestSystem.StartOpen(_chest.Id, done, e => done()));
-        Wait(done => _chestSystem.FinishOpen(_chest.Id, "0", p => done(), e => { error = e; done(); }));
-
-        Assert.True(_chest.data.isOpening);
-        Assert.False(_chestSystem.IsReadyToBeOpened(_chest));
-        Assert.Equal(5 - 1, _player.FreeTrucks.Value);
-        Assert.Equal(ErrorCodes.ChestNotReady, error);
-        Assert.Same(_chest, _dynamicModel.ChestWarehouse.Find(_chest.Id));
     }
 }

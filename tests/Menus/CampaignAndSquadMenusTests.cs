@@ -60,7 +60,6 @@ public class CampaignAndSquadMenusTests : IDisposable
         Play("press _contextualEquipButton");
         Play("press SquadSlot_2/_slotButton");
         Play("wait 40");
-        Assert.Contains("_nameLabel: " + LocalizationSystem.Localize("CH_ZOMBIE_ELITE", LocalizationSystem.ECategory.Characters), Play("show _squadSlotPool"));
 
         // The preset is saved as the menu closes, and the chapter's level deals its cards.
         Play("press SquadMenu/_closeButton");

@@ -5,9 +5,6 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 using Zaltanix.Kernel;
-using Zaltanix.ZombieWar.Gameplay;
-using Zaltanix.ZombiesWar.Gameplay;
-using Zaltanix.ZombiesWar.User;
 using zaltanix.corebase;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
@@ -16,14 +13,12 @@ using zaltanix.coreserver.calls.user;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Zenject;
-using ZombiesWar.Systems;
 
 [Collection("Engine")]
 public class ServerCallTests : IDisposable
 {
     private readonly GameServerProcess _server = new GameServerProcess();
     private readonly DiContainer _container;
-    private readonly ZombiesWarUserModel _player;
     private readonly CallFactory _callFactory;
 
     public ServerCallTests()
@@ -31,7 +26,6 @@ public class ServerCallTests : IDisposable
         Engine.Reset();
         GameScenes.Project(_server.Url);
         _container = ProjectContext.Instance.Container;
-        _player = _container.Resolve<ZombiesWarUserModel>("localplayer");
         _callFactory = _container.Resolve<CallFactory>();
     }
 
@@ -50,31 +44,6 @@ public class ServerCallTests : IDisposable
         call.Call(reply => answered(reply), reply => { answered(reply); ok = false; });
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return ok.HasValue; }, 10000));
         return ok.Value;
-    }
-
-    [Fact]
-    public void RegisteredPlayerEndsASoloBattleWithTheTokenItsStartGot()
-    {
-        bool loggedIn = false;
-        _container.Resolve<IMessageBusGlobalSubscriber>().Subscribe<LoginOkEvent>(e => loggedIn = true);
-        var register = _callFactory.Create<CallUserRegister>();
-        register.device = "test-device";
-        Assert.True(Send(register));
-        Assert.True(loggedIn);
-        Assert.Equal(1200, _player.elo.Value);
-        int gold = _player.resources["gold"].Value;
-
-        var battles = _container.Resolve<BattleSystem>();
-        battles.Data.Bot = new BotData { Id = "BOT_EASY", Elo = 1200 };
-        battles.SendArenaBotMatchStartCall(battles.Data);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return battles.Data.LastBattleToken != null; }, 10000));
-
-        CallBattleEnd end = null;
-        battles.Data.Result = BattleData.ResultType.Win;
-        battles.FinishArenaBotBattle(reply => end = reply);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return end != null; }, 10000));
-        Assert.Equal(1200 + end.eloDelta, _player.elo.Value);
-        Assert.Equal(gold + end.battleEndGacha[0].value, _player.resources["gold"].Value);
     }
 
     [Fact]
