@@ -1,6 +1,5 @@
-extern alias gameserver;
 using System;
-using System.IO;
+using System.Net.Http;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -10,8 +9,7 @@ using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.calls.user;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
+using Zaltanix.ZombiesWar.User;
 using Zenject;
 
 [Collection("Engine")]
@@ -72,16 +70,18 @@ public class ServerCallTests : IDisposable
     [Fact]
     public void AReturningPlayerLogsInWithTheLivesTheMineMadeMeanwhile()
     {
-        // Here the life mine makes a life a second.
-        string File(string name) => System.IO.File.ReadAllText(Path.Combine(AppContext.BaseDirectory, name));
-        var data = JObject.Parse(File("GameStaticModel.json"));
-        data["buildings"]["LIFE_MINE"]["resource_production"][0] = 3600;
-        var server = new gameserver::GameServer.GameState(JsonConvert.DeserializeObject<gameserver::GameServer.Settings>(File("GameServer.settings.json")), data);
-        JObject Register() => server.Handle("/User/Register", new JObject { ["device"] = "returning" });
+        var register = _callFactory.Create<CallUserRegister>();
+        register.device = "returning";
+        Assert.True(Send(register));
+        void Post(string command, string parameters) => new HttpClient().PostAsync(_server.Url + command, new StringContent(
+            "{\"session\":\"" + _container.Resolve<CoreServerSettings>().session + "\"," + parameters + "}")).Wait();
+        Post("/Battle/StartCampaign", "\"chapter\":\"CHAPTER_001\",\"level\":0");
 
-        var session = (string)Register()["data"]["session"];
-        server.Handle("/Battle/StartCampaign", new JObject { ["session"] = session, ["chapter"] = "CHAPTER_001", ["level"] = 0 });
-        Thread.Sleep(1100);
-        Assert.Equal(5, (int)Register()["user"]["resources"]["lives"]);
+        // The life mine makes a life in a quarter of an hour, which the server's clock is moved on by.
+        Post("/Clock/Advance", "\"seconds\":900");
+        register = _callFactory.Create<CallUserRegister>();
+        register.device = "returning";
+        Assert.True(Send(register));
+        Assert.Equal(5, _container.Resolve<ZombiesWarUserModel>("localplayer").resources["lives"].Value);
     }
 }
