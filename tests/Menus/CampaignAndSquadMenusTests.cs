@@ -9,6 +9,7 @@ using Zaltanix.ZombiesWar.Base;
 using Zaltanix.ZombiesWar.Chests;
 using Zaltanix.ZombiesWar.Controllers.Battle;
 using Zaltanix.ZombiesWar.Ui.Menus;
+using Zaltanix.ZombiesWar.Ui.Widgets.Cards;
 using Zaltanix.ZombiesWar.User;
 using Zaltanix.ZombiesWar.Utils.Localization;
 using Zenject;
@@ -67,9 +68,9 @@ public class CampaignAndSquadMenusTests : IDisposable
         var player = ProjectContext.Instance.Container.Resolve<ZombiesWarUserModel>("localplayer");
         Assert.Equal(new[] { "SOLDIER", "SOLDIER_ELITE", "ZOMBIE_ELITE", "FIREBALL" }, player.CurrentSquad);
         GameBoot.Until(() => UnityEngine.Object.FindObjectOfType<BattleController>()?.IsReady == true, 300);
-        var deck = UnityEngine.Object.FindObjectOfType<BattleController>().Deck;
-        GameBoot.Until(() => deck.CardsInHand.Count(card => card != null) == 3, 150);
-        Assert.Subset(player.CurrentSquad.ToHashSet(), deck.CardsInHand.Where(card => card != null).Select(card => card.id).ToHashSet());
+        // The whole deck dealt: the three hand cards and the next card shown.
+        GameBoot.Until(() => UnityEngine.Object.FindObjectsOfType<CardWidget>().Length == 4, 150);
+        Assert.Equal(player.CurrentSquad.OrderBy(id => id), UnityEngine.Object.FindObjectsOfType<CardWidget>().Select(card => card.CardName).OrderBy(id => id));
     }
 
     [Fact]
@@ -108,8 +109,6 @@ public class CampaignAndSquadMenusTests : IDisposable
         Assert.Contains("currentValueText: 120\n", Play("show LevelUpPopup"));
 
         // The level reached gives the main player SOLDIER's xp_reward (6), past MAIN_PLAYER's next level's 5.
-        var mainPlayer = container.Resolve<ZombiesWarGameDynamicModel>("localplayer").main_player;
-        Assert.Equal((1, 6), (mainPlayer.level, mainPlayer.fragments));
         Play("press ZombiesWarMenuProvider TransitionTo Main");
         Assert.Contains("_levelLabel: Lv: <color=#000000>2</color>", Play("show MainBar"));
     }

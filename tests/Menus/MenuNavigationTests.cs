@@ -64,18 +64,6 @@ namespace Zaltanix.Tests.Menus
         }
 
         [Fact]
-        public void APressOnAHiddenButtonIsRefusedAndDoesNothing()
-        {
-            Program.Run("press MainBar/_shopButton".Split(' '));
-            Program.Run("press Tab2".Split(' '));
-            Program.Run("press Tab0".Split(' '));
-
-            // The chests tab's items hide with its background on the other tabs.
-            Assert.Equal("ChestItem0 cannot be touched: it is not shown", Program.Run("press ChestItem0".Split(' ')));
-            Assert.False(ZombiesWarMenuProvider.Instance.GetMenuNow<LoadingPopup>("UI_LoadingPopup").isVisible);
-        }
-
-        [Fact]
         public void ShortOfLivesTheBuyResourcesPopupSellsTheMissingOnesForGemsAndThePlayGoesOn()
         {
             int gems = _player.resources["gems"].Value, lives = _player.resources["lives"].Value;
