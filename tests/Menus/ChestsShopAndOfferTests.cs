@@ -7,6 +7,7 @@ using Xunit;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.calls.user;
+using zaltanix.kernel;
 using zaltanix.taskmanager;
 using zaltanix.ui;
 using Zaltanix.ZombiesWar.Base;
@@ -116,6 +117,15 @@ public class ChestsShopAndOfferTests : IDisposable
         Press("OfferButton/_button");
         Assert.True(offer.isVisible);
         Assert.Equal((1000, 50), GoldAndGems());
+
+        // Back in the menu scene, as a battle's exit brings the player, the boot's shown offer does not open again.
+        UnityEngine.Object.FindObjectOfType<Kernel>().EnterScene(1, null);
+        Engine.Run(2);
+        var tasks = UnityEngine.Object.FindObjectOfType<TaskManager>();
+        GameBoot.Until(() => tasks.bootCompleted);
+        Engine.Run(10);
+        Assert.True(Menu<MainMenu>().isVisible);
+        Assert.False(Menu<OfferPopup>().isVisible);
     }
 
     private T Boot<T>(Action<DiContainer> account = null) where T : BasicMenu

@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
 using zaltanix.corebase;
 using zaltanix.taskmanager;
 using UnityEngine;
@@ -14,6 +16,7 @@ namespace zaltanix.kernel
       public KernelSettings settings;
 
       private TaskManager _taskManager;
+      private readonly HashSet<Type> _cachedTasks = new HashSet<Type>();
 
       void Awake()
       {
@@ -69,6 +72,7 @@ namespace zaltanix.kernel
 
           if (_taskManager != null)
           {
+              _taskManager.cachedTasks = _cachedTasks;
               _taskManager.StartTasks();
           }
       }

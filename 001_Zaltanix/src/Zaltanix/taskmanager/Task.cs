@@ -23,11 +23,11 @@ namespace zaltanix.taskmanager
 
       internal bool Cached => dontRunAgain && completed;
 
-      internal void Prepare(TaskManager manager)
+      internal void Prepare(TaskManager manager, bool cached)
       {
           _manager = manager;
-          started = false;
-          completed = false;
+          started = cached;
+          completed = cached;
       }
 
       internal void Run()

@@ -14,6 +14,12 @@ namespace zaltanix.taskmanager
       private bool _dirty;
       private bool _stopped;
 
+      /// <summary>
+      /// The types of the cacheable tasks that completed. The Kernel hands each scene's manager the one set it keeps,
+      /// so the tasks of a scene loaded again count as done without running.
+      /// </summary>
+      internal HashSet<System.Type> cachedTasks = new HashSet<System.Type>();
+
       public bool bootCompleted { get; private set; }
 
       public void StartTasks()
@@ -24,10 +30,8 @@ namespace zaltanix.taskmanager
 
           foreach (Task task in GetComponentsInChildren<Task>(true))
           {
-              // A completed task that asked not to run again counts as done without running.
-              if (task.Cached) continue;
-
-              task.Prepare(this);
+              // A task of a type that completed and asked not to run again counts as done without running.
+              task.Prepare(this, cachedTasks.Contains(task.GetType()));
               _tasks.Add(task);
           }
 
@@ -44,6 +48,7 @@ namespace zaltanix.taskmanager
 
       internal void OnTaskCompleted(Task task)
       {
+          if (task.Cached) cachedTasks.Add(task.GetType());
           RunReadyTasks();
       }
 
