@@ -74,8 +74,8 @@ public static class Program
                     .Where(x => x.p != null && !string.IsNullOrEmpty((string)x.p.GetValue(x.c)))
                     .Select(x => x.c.name + ": " + x.p.GetValue(x.c)));
             case "drag":
-                Drag(Find(words[1]), new Vector2(float.Parse(words[2]), float.Parse(words[3])));
-                return "";
+                var dragged = Find(words[1]);
+                return Refused(dragged) ?? Drag(dragged, new Vector2(float.Parse(words[2]), float.Parse(words[3])));
             case "press":
                 var said = Press(Find(words[1]), words.Skip(2).ToArray());
                 Engine.Run(2);
@@ -104,7 +104,7 @@ public static class Program
     }
 
     /// <summary>A finger that grabs the object where it is, moves over a few frames to the point and lifts.</summary>
-    private static void Drag(GameObject target, Vector2 to)
+    private static string Drag(GameObject target, Vector2 to)
     {
         Vector2 from = target.transform.position;
         PointerEventData At(Vector2 point)
@@ -122,17 +122,26 @@ public static class Program
         Engine.SetMouseButton(0, false);
         foreach (var handler in target.GetComponents<IEndDragHandler>()) handler.OnEndDrag(At(to));
         Engine.Run(2);
+        return "";
     }
 
-    /// <summary>Touches the object as a player would: what is not shown, or a Button or Toggle not interactable, is refused.</summary>
+    /// <summary>
+    /// Why a player can't touch the object: it is not shown (inactive, or in a group faded out), or its Button or Toggle is
+    /// not interactable; null if it can.
+    /// </summary>
+    private static string Refused(GameObject target)
+    {
+        bool shown = target.activeInHierarchy && target.transform.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0);
+        return shown && (target.GetComponent<Button>()?.IsInteractable() ?? target.GetComponent<Toggle>()?.IsInteractable() ?? true) ? null
+            : target.name + " cannot be touched: it is " + (shown ? "not interactable" : "not shown");
+    }
+
+    /// <summary>Touches the object as a player would, unless Refused names why not.</summary>
     private static string Press(GameObject target, string[] handler)
     {
         var button = target.GetComponent<Button>();
         var toggle = target.GetComponent<Toggle>();
-        if (!target.activeInHierarchy || !(button?.IsInteractable() ?? toggle?.IsInteractable() ?? true))
-        {
-            return target.name + " cannot be touched: it is " + (target.activeInHierarchy ? "not interactable" : "not shown");
-        }
+        if (Refused(target) is string refused) return refused;
         if (handler.Length == 0)
         {
             if (button != null) button.onClick.Invoke();

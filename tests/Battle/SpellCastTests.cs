@@ -27,7 +27,7 @@ public class SpellCastTests : IDisposable
     public void ThePlayersFireballDraggedOntoTheEnemyTruckTakesItsDamageOffTheTrucksHpAndTheWonBattlesResultEventSaysSo()
     {
         // One seed for the draws: FIREBALL is dealt into the hand.
-        UnityEngine.Random.InitState(1);
+        UnityEngine.Random.InitState(2);
         _game = new GameBoot();
         Application.logMessageReceived += OnLog;
         Engine.Run(10);

@@ -51,9 +51,7 @@ public class QuestChestTests : IDisposable
             var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
             Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return controller.IsPlaying; }, 1000));
             controller.EnemyFaction.MainVehicle.ApplyDamage(null, float.MaxValue, EDamageType.None);
-            var endMenu = Resources.FindObjectsOfTypeAll<EndBattleMenu>().Single();
-            Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return endMenu.isVisible; }, 600));
-            Program.Run("press EndBattleMenu/_exitButton".Split(' '));
+            GameBoot.Until(() => Program.Run("press EndBattleMenu/_exitButton".Split(' ')) == "", 600);
             Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return SceneManager.GetActiveScene().name == GameScenes.Menu
                 && UnityEngine.Object.FindObjectOfType<MainMenu>().isVisible; }, 600));
             Assert.Equal(battle, user.streak);

@@ -5,7 +5,7 @@ using Zenject;
 namespace Zaltanix.Core.Game.Utils.Pools
 {
     /// <summary>
-    /// Keeps copies of one prefab: Provide hands out a free copy (making one when none is free),
+    /// Keeps copies of one prefab: Provide hands out a free copy (making one when none is free), last among its siblings,
     /// Free hides a copy under pooledParent for the next Provide.
     /// </summary>
     public class ObjectPool : MonoBehaviour
@@ -52,6 +52,7 @@ namespace Zaltanix.Core.Game.Utils.Pools
             }
 
             _used.Add(pooled);
+            pooled.transform.SetAsLastSibling();
             pooled.SetActive(true);
             return pooled;
         }
