@@ -75,7 +75,9 @@ public static class Program
                     .Select(x => x.c.name + ": " + x.p.GetValue(x.c)));
             case "drag":
                 var dragged = Find(words[1]);
-                return Refused(dragged) ?? Drag(dragged, new Vector2(float.Parse(words[2]), float.Parse(words[3])));
+                if (Refused(dragged) is string refused) return refused;
+                Drag(dragged, new Vector2(float.Parse(words[2]), float.Parse(words[3])));
+                return "";
             case "press":
                 var said = Press(Find(words[1]), words.Skip(2).ToArray());
                 Engine.Run(2);
@@ -104,7 +106,7 @@ public static class Program
     }
 
     /// <summary>A finger that grabs the object where it is, moves over a few frames to the point and lifts.</summary>
-    private static string Drag(GameObject target, Vector2 to)
+    private static void Drag(GameObject target, Vector2 to)
     {
         Vector2 from = target.transform.position;
         PointerEventData At(Vector2 point)
@@ -122,7 +124,6 @@ public static class Program
         Engine.SetMouseButton(0, false);
         foreach (var handler in target.GetComponents<IEndDragHandler>()) handler.OnEndDrag(At(to));
         Engine.Run(2);
-        return "";
     }
 
     /// <summary>
