@@ -201,9 +201,8 @@ public class CharacterAIController : MonoBehaviour, ITickable, IDisposable, IUnd
         Controller.Stop();
         Model.SetLastAttackTime(now);
 
-        // This HP estimate is sent with the RPC. It is taken from CurrentTarget even when a
-        // different target is passed in.
-        var remainingHp = CurrentTarget.Model.Hp - Model.Damage;
+        // This HP estimate is sent with the RPC. It is taken from the target passed in.
+        var remainingHp = target.Model.Hp - Model.Damage;
         BattleController.Network.photonView.RPC("RPCCharacterAttack", PhotonTargets.All, Model.Id, target.Model.Id, remainingHp, now);
     }
 
