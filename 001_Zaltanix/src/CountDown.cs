@@ -27,9 +27,8 @@ public class CountDown : MonoBehaviour
         if (OnEndCallback != null)
         {
             this.OnEndCallback = OnEndCallback;
-            // This throws if no tick callback has been registered yet, so the end callback needs a
-            // tick callback with it.
-            this.OnTickCallback(timeLeft);
+            // Sends the current time to any registered tick callback; without one, nothing is sent.
+            if (this.OnTickCallback != null) this.OnTickCallback(timeLeft);
         }
 
         started = false;
