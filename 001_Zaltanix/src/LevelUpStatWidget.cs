@@ -156,11 +156,12 @@ public class LevelUpStatWidget : MonoBehaviour
             float newValue = x;
             if (hasValueSnapping)
             {
-                newValue = Mathf.FloorToInt(newValue);
+                newValue = value + Mathf.FloorToInt(newValue - value);
             }
             currentValueText.text = newValue.ToString("0.##");
             current = x;
-        }, targetValue, _deltaApplyDuration);
+        }, targetValue, _deltaApplyDuration)
+            .OnComplete(() => currentValueText.text = targetValue.ToString("0.##"));
         
         sequence.Append(tween);
         sequence.Insert(0,transform.DOShakeScale(_deltaApplyDuration, _deltaApplyShakeForce, 10, _deltaApplyRandomness, false));
