@@ -51,13 +51,19 @@ public class TaskShowOfferDaily : TaskCacheable
     
     private IEnumerator WaitMainMenuActive()
     {
-	    // Takes the first key of the player's sales; with no sales the id stays empty and the wait
-	    // below repeats until the warehouse finds a sale for it.
+	    // Takes the first key of the player's sales; with no sales the id stays empty and the task
+	    // completes without showing the popup.
 	    string saleId = string.Empty;
 	    foreach (var id in _gameDynamicModel.sales.Keys)
 	    {
 		    saleId = id;
 		    break;
+	    }
+
+	    if (string.IsNullOrEmpty(saleId))
+	    {
+		    CompleteWithoutCache();
+		    yield break;
 	    }
 
 	    var sale = _salesWarehouse.Find(saleId);
