@@ -12,7 +12,7 @@ namespace Zaltanix.Tests.Outside
             (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
         [Fact]
-        public void MovesToAndBackWithTheFramesAndSnapsToItsEndWhenDisabled()
+        public void MovesToAndBackWithTheFramesAndStopsWhereItIsWhenDisabled()
         {
             Engine.Reset();
             var mover = Engine.CreateSceneObject<MoveTween>();
@@ -31,11 +31,8 @@ namespace Zaltanix.Tests.Outside
             Assert.Equal(7.5f, target.position.x, 3);
 
             mover.gameObject.SetActive(false);
-            Assert.Equal(10f, target.position.x, 3);
-            Assert.Equal(90f, target.eulerAngles.y, 1);
-
             Engine.Run(10);
-            Assert.Equal(10f, target.position.x, 3);
+            Assert.Equal(7.5f, target.position.x, 3);
         }
     }
 }

@@ -29,10 +29,10 @@ namespace Zaltanix.ZombieWar.Utils
         {
             if (this.tween != null)
             {
-                // Complete(true) runs both tweens to their end before they are dropped. trot is
+                // Kill stops both tweens before they are dropped. trot is
                 // expected to be set whenever tween is.
-                this.tween.Complete(true);
-                this.trot.Complete(true);
+                this.tween.Kill();
+                this.trot.Kill();
                 this.tween = null;
                 this.trot = null;
             }
