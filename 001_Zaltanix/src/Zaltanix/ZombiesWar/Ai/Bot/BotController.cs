@@ -48,6 +48,7 @@ namespace Zaltanix.ZombiesWar.Ai.Bot
         private WaitForSeconds timeOut = new WaitForSeconds(1);
         bool endCallback;
         private BotAction lastBotAction;
+        private Coroutine _timeOutRoutine;
 
         public bool IsInitialized { get; private set; }
 
@@ -81,7 +82,8 @@ namespace Zaltanix.ZombiesWar.Ai.Bot
         public void PauseBot()
         {
             isPaused = true;
-            StopAllCoroutines();
+            if (_timeOutRoutine != null)
+                StopCoroutine(_timeOutRoutine);
         }
 
         public void ResumeBot()
@@ -153,7 +155,7 @@ namespace Zaltanix.ZombiesWar.Ai.Bot
                 thinking = true;
                 endCallback = false;
                 _bot.GetBestAction(EndThinking);
-                StartCoroutine(TimeOut());
+                _timeOutRoutine = StartCoroutine(TimeOut());
             }
         }
 
@@ -212,6 +214,8 @@ namespace Zaltanix.ZombiesWar.Ai.Bot
             foreach (var vuCard in cardList)
             {
                 yield return new WaitForSeconds(Random.Range(0.3f, 2f));//random
+                while (isPaused)
+                    yield return null;
                 var card = vuCard.cardName;
 
                 Vector3 position = vuCard.spwanPositon;
