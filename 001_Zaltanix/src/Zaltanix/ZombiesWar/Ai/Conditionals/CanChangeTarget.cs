@@ -51,7 +51,7 @@ namespace Zaltanix.ZombiesWar.Ai.Conditionals
 
             // Ei ole enää vihollinen
             if ((bool)BattleController.Value.Factions.AreFriends(Own.Value.Model.Faction, ((IFactionRelated) target).Faction))
-                return true;
+                return false;
 
             return true;
         }
