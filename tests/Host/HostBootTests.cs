@@ -60,6 +60,13 @@ public class HostBootTests : IDisposable
         var controller = UnityEngine.Object.FindObjectOfType<BattleController>();
         Assert.True(Engine.RunUntil(() => controller.IsReady, 60));
 
+        // Each side's spawn area starts at the front of its own truck and reaches toward the other.
+        foreach (var (faction, area, toward) in new[] { (controller.PlayerFaction, controller.Areas.PlayerArea, 1f), (controller.EnemyFaction, controller.Areas.EnemyArea, -1f) })
+        {
+            var truck = faction.MainVehicle;
+            Assert.Equal(truck.View.Body.position.x + toward * truck.Model.ColliderWidth / 2f, area.Plane.transform.position.x - toward * area.Plane.Width / 2f, 2);
+        }
+
         // The player drags the hand's first unit card onto their side of the field, as a finger would: it pays its water
         // and its unit joins the battle.
         // The hand is dealt, and its slots open once the last card is in.

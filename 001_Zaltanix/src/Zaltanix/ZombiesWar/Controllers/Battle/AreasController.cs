@@ -86,7 +86,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
 			// This direction is chosen opposite to the player's, so each area grows away from its
 			// own vehicle.
 			this._enemyAreaReferenceData.Direction = (object)this._battleController.SceneSettings.PlayerB.SpawnArea == (object)this.EnemyArea ? Vector3.left : Vector3.right;
-			var enemyPivotPoint = this._battleController.EnemyFaction.MainVehicle.View.Body.position - this._enemyAreaReferenceData.Direction * this._battleController.EnemyFaction.MainVehicle.Model.ColliderWidth / 2.0f;
+			var enemyPivotPoint = this._battleController.EnemyFaction.MainVehicle.View.Body.position + this._enemyAreaReferenceData.Direction * this._battleController.EnemyFaction.MainVehicle.Model.ColliderWidth / 2.0f;
 			enemyPivotPoint += _enemyAreaReferenceData.Direction * (this._enemyAreaReferenceData.Width / 2.0f);
 			this._enemyAreaReferenceData.PivotPoint = enemyPivotPoint;
 			
