@@ -188,9 +188,8 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
                 // Boss and horde modes give the enemy no fixed turrets, only a vehicle turret.
                 if (this._battleData.GameMode != EGameMode.KillBoss && this._battleData.GameMode != EGameMode.SurviveHorde)
                 {
-                    // Faction 1 is looked up by id here instead of EnemyFaction. These are the
-                    // same only when the enemy side is 1.
-                    this.SpawnTurrets(this.Factions.FindFaction(1), this._enemySettings, this._battleData.EnemyTurretsType, direction * -1f);
+                    // Fixed turrets belong to the enemy faction, whatever its side.
+                    this.SpawnTurrets(this.EnemyFaction, this._enemySettings, this._battleData.EnemyTurretsType, direction * -1f);
                 }
                 this.SpawnInitialCharacters(this.EnemyFaction, this._enemySettings);
             }
