@@ -299,7 +299,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             foreach (CardContainer container in cardContainers)
             {
                 if (container.Widget == null) continue;
-                // Matches by card id, so any hand widget with the same id is freed too.
+                // Matches by card id; only the first widget with that id is freed.
                 if (container.Widget.CardName != card.id) continue;
 
                 // Reset and unsubscribing happen after the object is returned to the pool, while
@@ -309,6 +309,7 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
                 container.Widget.OnTapped = null;
                 container.Widget.OnReleased = null;
                 container.Widget = null;
+                break;
             }
 
             //5. Reassign card value to library
@@ -401,14 +402,18 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
                 if (i < initialShuffle.Length)
                 {
                     string cardType = initialShuffle[i];
-                    // The first card whose id matches is taken; a missing id returns null and that
-                    // library position stays empty.
+                    // The first card whose id matches is taken; a missing id returns null and a
+                    // random card is taken instead.
                     target = _operationCache.Find((ZombiesWarCharacterStaticModel element) => element.id == cardType);
                 }
                 else
                 {
                     int targetInOperation = UnityEngine.Random.Range(0, _operationCache.Count);
                     target = _operationCache[targetInOperation];
+                }
+                if (target == null)
+                {
+                    target = _operationCache[UnityEngine.Random.Range(0, _operationCache.Count)];
                 }
                 if (target == null) continue;
 
