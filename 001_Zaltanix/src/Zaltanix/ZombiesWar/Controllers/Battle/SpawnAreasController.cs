@@ -118,7 +118,10 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
         public void Pause(string characterType)
         {
             SpawnArea spawnArea = Find(characterType);
-            Pause(spawnArea);
+            if (spawnArea != null)
+            {
+                Pause(spawnArea);
+            }
         }
 
         public void Pause(SpawnArea spawnArea)
@@ -129,7 +132,10 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
         public void Resume(string characterType)
         {
             SpawnArea spawnArea = Find(characterType);
-            Resume(spawnArea);
+            if (spawnArea != null)
+            {
+                Resume(spawnArea);
+            }
         }
 
         public void Resume(SpawnArea spawnArea)
