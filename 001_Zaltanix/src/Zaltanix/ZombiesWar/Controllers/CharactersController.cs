@@ -201,6 +201,12 @@ namespace Zaltanix.ZombiesWar.Controllers
                 Id = id
             };
             var healthbar = GetNewHealthBar();
+            if (healthbar == null)
+            {
+                Debug.LogError($"Health bar pool failed to provide a health bar for character {id}");
+                _charactersPool.Free(characterController.gameObject);
+                return null;
+            }
             healthbar.Hide();
 
             // Local fighters use the player's camera when one exists; otherwise the owning
@@ -234,6 +240,7 @@ namespace Zaltanix.ZombiesWar.Controllers
         {
             var character = FindCharacterController(charId);
             if (character == null) return;
+            if (_charactersToRemove.Contains(charId)) return;
 
             _charactersToRemove.Add(charId);
             
