@@ -48,6 +48,8 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
         private AudioClip _endAttackSound;
         #endregion
 
+        private Sequence _soundSequence;
+
         #region IAttackPerformer Interface
         /// <summary>
         /// Configures and arms the area. Damage starts only when the animation raises OnDamage,
@@ -91,7 +93,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
             {
                 // The start clip is played first, and the loop clip follows after its length.
                 // _startAttackSound must not be null here, because its length is read.
-                Sequence mySequence = DOTween.Sequence();
+                Sequence mySequence = _soundSequence = DOTween.Sequence();
                 mySequence.AppendCallback(() => { PlaySound(_startAttackSound, false); });
                 mySequence.AppendInterval(_startAttackSound.length);
                 mySequence.AppendCallback(() => { StopSound(); PlaySound(_loopAttackSound, true); });
@@ -103,6 +105,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
         {
             this.Owner.View.StopAttack();
 
+            _soundSequence?.Kill();
             StopSound();
             PlaySound(_endAttackSound, false);
         }
@@ -133,6 +136,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
 
         public void Dispose()
         {
+            _soundSequence?.Kill();
             StopSound();
             Owner = null;
             Target = null;
