@@ -51,7 +51,7 @@ namespace DG.Tweening
             }
         }
 
-        internal static int Kill(object target, bool complete)
+        public static int Kill(object target, bool complete = false)
         {
             int n = 0;
             foreach (var t in _tweens.ToArray()) if (t.target == target && t.active) { t.Kill(complete); n++; }

@@ -63,6 +63,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
             IsAttacking = true;
             
             Sequence sequence = DOTween.Sequence();
+            sequence.SetTarget(this);
             sequence.AppendCallback(() => PlaySound(_startAttackSound));
             // The loop sound starts 0.36 seconds after the start sound.
             sequence.AppendInterval(0.36f);
@@ -82,6 +83,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
                 fireParticle.Stop(true);
             }
             
+            DOTween.Kill(this);
             StopSound();
             PlaySound(_endAttackSound);
         }
@@ -185,6 +187,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
             Owner = null;
             Target = null;
 
+            DOTween.Kill(this);
             StopSound();
         }
     }
