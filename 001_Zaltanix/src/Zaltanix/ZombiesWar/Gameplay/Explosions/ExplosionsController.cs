@@ -120,6 +120,11 @@ namespace Zaltanix.ZombiesWar.Gameplay.Explosions
 
             foreach (var explosion in _explosions)
             {
+                if (explosion == null)
+                {
+                    continue;
+                }
+
                 FreeExplosion(explosion);
             }
 
