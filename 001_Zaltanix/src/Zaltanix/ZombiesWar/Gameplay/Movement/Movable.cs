@@ -439,7 +439,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Movement
                 else
                 {
                     var direction = (_currentTargetPoint - _body.position).normalized;
-                    RotateTowards(_body, direction, RotationSpeed);
+                    RotateTowards(_body, direction, RotationSpeed * deltaTime);
                 }
             }
         }
