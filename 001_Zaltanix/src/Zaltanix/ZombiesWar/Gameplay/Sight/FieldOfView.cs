@@ -104,6 +104,11 @@ namespace Zaltanix.ZombiesWar.Gameplay.Sight
 
             /* 影響を受けるコライダーを取得 */
             var size = Physics.OverlapSphereNonAlloc(source.position, range, collidersCache, targetsMask);
+            if (size >= collidersCache.Length)
+            {
+                FindTargets(source, range, angle, targetsMask, blockersMask, arrayToStore);
+                return;
+            }
 
             var arrayIndex = 0;
 
