@@ -81,9 +81,9 @@ namespace Zaltanix.ZombiesWar.Gameplay.Spells
         public override void Execute(Action onExecutionFinished)
         {
             _audioSystem.Play(_loopSound);
-            // The area reports completion itself; OnAreaFinish is not called on this path, so the
-            // finish sound, the loop stop and _damageFinishDelay do not take effect here.
-            _area.Play(onExecutionFinished);
+            // When the area finishes, OnAreaFinish stops the loop, plays the finish sound and
+            // waits _damageFinishDelay before reporting completion.
+            _area.Play(() => OnAreaFinish(onExecutionFinished));
 
         }
 
