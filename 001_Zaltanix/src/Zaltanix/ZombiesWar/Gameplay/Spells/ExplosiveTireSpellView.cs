@@ -119,9 +119,12 @@ namespace Zaltanix.ZombiesWar.Gameplay.Spells
                 });
             }
             
-            // Final forced explosion; it still does nothing when the last hop left CanExplode
-            // false, and then the finish callback never runs.
-            _currentSequence.AppendCallback(Explode);
+            // Final forced explosion, whatever CanExplode value the last hop left.
+            _currentSequence.AppendCallback(() =>
+            {
+                CanExplode = true;
+                Explode();
+            });
             
             _currentSequence.Play();
         }
