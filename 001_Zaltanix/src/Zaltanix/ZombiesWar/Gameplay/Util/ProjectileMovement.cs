@@ -39,7 +39,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Util
         private System.Action arriveCallback;
 
         /// <summary>
-        /// Only stores the flight and places the object at the start; DoFlight runs the arc.
+        /// Stores the flight, places the object at the start and runs the arc through DoFlight.
         /// </summary>
         public void StartFlight(Vector3 startPosition, Vector3 endPosition, System.Action arriveCallback, float duration)
         {
@@ -48,6 +48,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Util
             this.endPosition = endPosition;
             this.arriveCallback = arriveCallback;
             this.duration = duration;
+            DoFlight();
         }
 
         private void DoFlight()
