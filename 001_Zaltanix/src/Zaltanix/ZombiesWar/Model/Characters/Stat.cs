@@ -120,9 +120,8 @@ namespace Zaltanix.ZombiesWar.Model.Characters
             modifier.FlatAmount -= flat;
             modifier.PercentageAmount -= percentage;
 
-            // The entry is removed only when flat is below zero and the percentage is below 0.01;
-            // an entry left at exactly 0 flat stays.
-            if (modifier.FlatAmount < 0 && modifier.PercentageAmount < 0.01f)
+            // The entry is removed only when flat is at or below zero and the percentage is below 0.01.
+            if (modifier.FlatAmount <= 0 && modifier.PercentageAmount < 0.01f)
             {
                 Modifiers.Remove(modifier, true);
             }
