@@ -29,6 +29,7 @@ namespace Zaltanix.ZombiesWar.Tutorial.Actions
 
 		public override void OnEnter()
 		{
+			forced = false;
 			// Subscribing before the timer starts means an event raised in between is not missed.
 			tutorialController.bus.Subscribe<TutorialMessageEvent>(OnEventReceived);
 			tutorialController.WaitAndCallCallback(time.Value, ForceFinish);
