@@ -311,7 +311,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
         private void SetInmediateUnlockingButtons()
         {
             // The timer refreshes every second while in this state. RefreshTimer switches to the
-            // loot buttons once the time runs out.
+            // loot or event buttons once the time runs out.
             _messageBus.Subscribe<ServerTimeController.SecondElapsedEvent>(RefreshTimer);
 
             // A video chest offers the ad button instead of the gems button. Only one of the two
@@ -391,10 +391,14 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
             TimeSpan remainingTime = _chestsSystem.GetOpenTimeLeft(_chest);
 
             // Zero or negative remaining time means the chest can be looted, so the footer
-            // switches to the loot buttons. The subscription is removed there.
+            // switches to the loot buttons, or to the event buttons for an event chest. The
+            // subscription is removed there.
             if (remainingTime.TotalSeconds <= 0)
             {
-                SetReadyToOpenButtons();
+                if (_chest.IsEvent)
+                    SetEventButtons();
+                else
+                    SetReadyToOpenButtons();
             }
             else
             {
