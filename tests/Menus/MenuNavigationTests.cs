@@ -45,6 +45,15 @@ namespace Zaltanix.Tests.Menus
             Assert.Equal(_player.resources["gems"].Value.ToDotSeparated(), Child<TextMeshProUGUI>(bar, "_gemsLabel").text);
             Assert.Equal(Localized("MAIN"), Child<TextMeshProUGUI>(bar, "_currentMenuLabel").text);
 
+            // Lives that run out and come back to the same count show that count again, not the countdown.
+            var lives = Child<TextMeshProUGUI>(bar, "_livesLabel");
+            string count = lives.text;
+            int had = _player.resources["lives"].Value;
+            _player.resources["lives"].Value = 0;
+            Assert.NotEqual(count, lives.text);
+            _player.resources["lives"].Value = had;
+            Assert.Equal(count, lives.text);
+
             Program.Run("press MainBar/_shopButton".Split(' '));
 
             Assert.True(shop.isVisible && bar.isVisible);

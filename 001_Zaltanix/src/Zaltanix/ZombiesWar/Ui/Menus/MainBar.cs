@@ -343,6 +343,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
             }
             else
             {
+                _currentLives = value;
                 // At zero lives the label becomes a countdown, updated once per server second.
                 _messageBus.Subscribe<ServerTimeController.SecondElapsedEvent>(RefreshLivesTimer);
 
