@@ -464,6 +464,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
 		private void ShowTween(bool mask = false)
 		{
+			canvasGroup.DOKill();
 			canvasGroup.DOFade(1f, 0.15f);
 			// Mask steps hide the continue arrow, since the pointing arrow shows what to tap.
 			AnimateArrow(!mask);
@@ -493,8 +494,8 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
 			state = SCREEN_STATE.HIDE;
 
-			// The object turns inactive only after the fade; a Show call during the fade still
-			// fires this, since the tween is not killed.
+			// The object turns inactive only after the fade; a Show call during the fade kills it
+			// first, so the overlay stays.
 			canvasGroup.DOFade(0f, 0.35f).OnComplete(OnHideComplete);
 			girlBig.GetComponent<RectTransform>().DOAnchorPos(girlBigOutAnchoredPosition, 0.35f);
 			girlSmall.GetComponent<RectTransform>().DOAnchorPos(girlSmallOutAnchoredPosition, 0.35f);
@@ -521,9 +522,10 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
 			if (onclickCallback != null)
 			{
-				onclickCallback();
-				// Cleared after running so each callback fires at most once per Show.
+				System.Action callback = onclickCallback;
+				// Cleared before running so each callback fires at most once per Show.
 				onclickCallback = null;
+				callback();
 			}
 		}
 	}
