@@ -243,7 +243,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
                 all.InsertCallback(this._milestoneCompleteDelay + (1/(float)totalLevels)*(level - this._fromLevel), () =>
                 {
                     var widget = FindWidgetForLevel(levelValue);
-                    widget.Complete();
+                    if (widget != null) widget.Complete();
 
                     this._levelLabel.text = (levelValue + 1).ToString();
                     this._levelUpExplosion.Play(true);
