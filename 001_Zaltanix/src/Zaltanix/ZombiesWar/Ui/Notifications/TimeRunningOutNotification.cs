@@ -74,6 +74,7 @@ namespace Zaltanix.ZombiesWar.Ui.Notifications
             // first Tick at 0 seconds triggers none.
             this._currentSecondsRemaining = 0;
 
+            IsVisible = true;
             Hide();
 
             IsInitialized = true;
