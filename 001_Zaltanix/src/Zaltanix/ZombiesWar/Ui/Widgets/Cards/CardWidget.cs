@@ -235,7 +235,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets.Cards
                 targetPoint.z = position.z;
                 // Staggers spawns by 50 ms each: unit 2 spawns at NextSafeTime + 0.1 s.
                 var timeCasted = _battleController.Network.NextSafeTime + (i * 50) / 1000f;
-                var isLast = i == 0;
+                var isLast = i == _cardTemplate.HordeCount - 1;
                 var isRoot = i == 0;
                 var newPosition = position + new Vector3(UnityEngine.Random.Range(-offset, offset), 0, UnityEngine.Random.Range(-offset, offset));
                 // PhotonTargets.All includes the sender, so the local spawn goes through the same
