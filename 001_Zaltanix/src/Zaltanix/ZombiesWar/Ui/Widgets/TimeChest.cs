@@ -165,7 +165,7 @@ namespace Zaltanix.ZombiesWar.Ui.Widgets
 
         gacha.SetupGacha(quest.Id, models, "PLAY10_BOX", "TIME_CHEST");
         _menuProvider.TransitionTo(ZombiesWarMenuProvider.MenuType.Gacha);
-      }, call => { });
+      }, call => { _menuProvider.HideLoadingMenu(); });
     }
     
     /// <summary>
