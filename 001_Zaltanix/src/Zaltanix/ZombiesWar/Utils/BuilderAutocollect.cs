@@ -52,9 +52,9 @@ namespace Zaltanix.ZombiesWar.Utils
                     // The error code is ignored; the loop keeps collecting until the object is
                     // disabled or destroyed.
                     int errorCode = _buildingSystem.CollectResources(buildingId);
-                    // Only the first loop wait uses the elapsed remainder; after that the offset
-                    // is zeroed and waits are full cycles.
-                    yield return new WaitForSeconds((float)(productionTime - (lastProductionSeconds % productionTime)));
+                    // Only the first loop wait uses the elapsed remainder past the first cycle; after
+                    // that the offset is zeroed and waits are full cycles.
+                    yield return new WaitForSeconds((float)(productionTime - (Mathf.Max(0f, lastProductionSeconds - productionTime) % productionTime)));
                     lastProductionSeconds = 0.0f;
                 }
             }
