@@ -43,6 +43,7 @@ namespace zaltanix.ui.Notifications
 
             this._rectTransform = GetComponent<RectTransform>();
 
+            IsVisible = true;
             Hide();
 
             IsInitialized = true;
