@@ -211,7 +211,7 @@ namespace ZombiesWar.Systems.Tutorial
                     continue;
                 }
 
-                if (IsStepCompleted(tutorial, step))
+                if (!IsStepCompleted(tutorial, step))
                 {
                     return lastCheckpoint;
                 }
@@ -219,7 +219,7 @@ namespace ZombiesWar.Systems.Tutorial
                 lastCheckpoint = step;
             }
 
-            return 0;
+            return lastCheckpoint;
         }
 
         private static void CompleteLocal(Tutorial tutorial)
