@@ -44,6 +44,7 @@ namespace ZombiesWar.Ui.Notifications
 
             this._rectTransform = GetComponent<RectTransform>();
 
+            IsVisible = true;
             Hide();
 
             IsInitialized = true;
