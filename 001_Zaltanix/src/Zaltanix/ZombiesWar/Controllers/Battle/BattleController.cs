@@ -167,13 +167,13 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             int enemySide = this._battleData.EnemySide;
             MultiplayerPlayerData localData = MultiplayerMachine.instance.GetLocalData<MultiplayerPlayerData>();
             MultiplayerPlayerData rivalData = MultiplayerMachine.instance.GetRivalData<MultiplayerPlayerData>();
-            int level = (localData != null) ? localData.Level : 0;
-            int level2 = (rivalData != null) ? rivalData.Level : 0;
-            this.PlayerFaction = this.Factions.CreateFaction(this._playerSettings, mySide, this._battleData.PlayerVehicleType, level, false);
-            this.EnemyFaction = this.Factions.CreateFaction(this._enemySettings, enemySide, this._battleData.EnemyVehicleType, level2, this._battleData.IsEnemyRemotePlayer);
+            int localLevel = (localData != null) ? localData.Level : 0;
+            int rivalLevel = (rivalData != null) ? rivalData.Level : 0;
+            this.PlayerFaction = this.Factions.CreateFaction(this._playerSettings, mySide, this._battleData.PlayerVehicleType, localLevel, false);
+            this.EnemyFaction = this.Factions.CreateFaction(this._enemySettings, enemySide, this._battleData.EnemyVehicleType, rivalLevel, this._battleData.IsEnemyRemotePlayer);
             this.Factions.Make(this.PlayerFaction, this.EnemyFaction, EFactionRelationship.Enemy);
-            this.Factions.SpawnFactionVehicle(this.PlayerFaction, this._battleData.PlayerVehicleType, level, this._playerSettings.VehicleSpawnPoint.position, this._playerSettings.VehicleFinalPoint.forward);
-            this.Factions.SpawnFactionVehicle(this.EnemyFaction, this._battleData.EnemyVehicleType, level2, this._enemySettings.VehicleSpawnPoint.position, this._enemySettings.VehicleFinalPoint.forward);
+            this.Factions.SpawnFactionVehicle(this.PlayerFaction, this._battleData.PlayerVehicleType, localLevel, this._playerSettings.VehicleSpawnPoint.position, this._playerSettings.VehicleFinalPoint.forward);
+            this.Factions.SpawnFactionVehicle(this.EnemyFaction, this._battleData.EnemyVehicleType, rivalLevel, this._enemySettings.VehicleSpawnPoint.position, this._enemySettings.VehicleFinalPoint.forward);
             // Unit vector from the player vehicle toward the enemy one. Enemy turrets use its
             // negation so that both sides face each other.
             Vector3 direction = (this.EnemyFaction.MainVehicle.View.Body.position - this.PlayerFaction.MainVehicle.View.Body.position).normalized;
@@ -536,21 +536,21 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             // The return value is discarded, so this lookup has no effect here.
             this.Factions.FindEnemyFactionOf(factionId);
             ZombiesWarCharacterStaticModel originCard = this.Characters.FindDefinition(templateId);
-            bool flag = consumeResources;
-            CharacterGameplayController component = this.Characters.Spawn(characterId, templateId, level, position, direction, to, faction, null);
-            if (component == null)
+            bool hasConsumedResources = consumeResources;
+            CharacterGameplayController character = this.Characters.Spawn(characterId, templateId, level, position, direction, to, faction, null);
+            if (character == null)
             {
                 Debug.LogError("Failed to spawn character " + characterId + " of type " + templateId);
                 return;
             }
-            CharacterGameplayView view = component.View;
+            CharacterGameplayView view = character.View;
             if (faction == this.PlayerFaction)
             {
-                ZombiesWarCharacterStaticModel zombiesWarCharacterStaticModel = this.Characters.FindDefinition(templateId);
+                ZombiesWarCharacterStaticModel definition = this.Characters.FindDefinition(templateId);
                 if (consumeResources)
                 {
-                    this.Resources.SpendWater(zombiesWarCharacterStaticModel.WaterCost);
-                    this.Resources.AddWater(zombiesWarCharacterStaticModel.WaterReward);
+                    this.Resources.SpendWater(definition.WaterCost);
+                    this.Resources.AddWater(definition.WaterReward);
                 }
                 // The played card is removed from the hand by its definition, and then the next
                 // card is drawn to keep the hand size.
@@ -567,14 +567,14 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             }
             else
             {
-                flag = false;
+                hasConsumedResources = false;
                 IHealthBar healthBar = this.Characters.FindHealthBar(view);
                 if (healthBar != null)
                 {
                     healthBar.RaycastCamera = this.PlayerFaction.Camera;
                 }
             }
-            this.MessageBus.Notify(new CharacterDeployedEvent(component, flag));
+            this.MessageBus.Notify(new CharacterDeployedEvent(character, hasConsumedResources));
         }
 
         internal void RedirectCharacter(int characterId, Vector3 position, Vector3 target, double startTime)
@@ -960,17 +960,17 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             }
             else if (!this.IsPlayerDead && !this.IsEnemyDead)
             {
-                int num = this.Factions.CalculateRemainingTurrets(this.PlayerFaction);
-                int num2 = this.Factions.CalculateRemainingTurrets(this.EnemyFaction);
-                if (num == num2)
+                int playerTurrets = this.Factions.CalculateRemainingTurrets(this.PlayerFaction);
+                int enemyTurrets = this.Factions.CalculateRemainingTurrets(this.EnemyFaction);
+                if (playerTurrets == enemyTurrets)
                 {
                     this._battleData.Result = BattleData.ResultType.Draw;
                 }
-                else if (num > num2)
+                else if (playerTurrets > enemyTurrets)
                 {
                     this._battleData.Result = BattleData.ResultType.Win;
                 }
-                else if (num < num2)
+                else if (playerTurrets < enemyTurrets)
                 {
                     this._battleData.Result = BattleData.ResultType.Lose;
                 }
@@ -1019,13 +1019,13 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             }
             if (!this.IsPlayerDead && !this.IsEnemyDead)
             {
-                int num = this.Factions.CalculateRemainingTurrets(this.PlayerFaction);
-                int num2 = this.Factions.CalculateRemainingTurrets(this.EnemyFaction);
-                if (num == num2)
+                int playerTurrets = this.Factions.CalculateRemainingTurrets(this.PlayerFaction);
+                int enemyTurrets = this.Factions.CalculateRemainingTurrets(this.EnemyFaction);
+                if (playerTurrets == enemyTurrets)
                 {
                     return BattleData.ResultType.Draw;
                 }
-                if (num > num2)
+                if (playerTurrets > enemyTurrets)
                 {
                     return BattleData.ResultType.Win;
                 }
@@ -1086,8 +1086,8 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
         internal void CastSpell(int guid, string spellType, int level, Vector3 initialPosition, Vector3 targetPosition, int factionId, bool drawCard = true, bool consumeResources = true)
         {
             IFaction faction = this.Factions.FindFaction(factionId);
-            ZombiesWarCharacterStaticModel zombiesWarCharacterStaticModel = this.Spells.FindDefinition(spellType);
-            bool flag = consumeResources;
+            ZombiesWarCharacterStaticModel spellDefinition = this.Spells.FindDefinition(spellType);
+            bool hasConsumedResources = consumeResources;
             if (faction == null)
             {
                 Debug.LogError("Spell " + spellType + " could not be casted because there is no faction with id " + factionId);
@@ -1098,23 +1098,23 @@ namespace Zaltanix.ZombiesWar.Controllers.Battle
             SpellGameplayController pSpellController = this.Spells.Cast(guid, this.Network.Time, spellType, level, initialPosition, targetPosition, faction);
             if (faction == this.PlayerFaction)
             {
-                ZombiesWarCharacterStaticModel zombiesWarCharacterStaticModel2 = this.Characters.FindDefinition(spellType);
+                ZombiesWarCharacterStaticModel characterDefinition = this.Characters.FindDefinition(spellType);
                 if (consumeResources)
                 {
-                    this.Resources.SpendWater(zombiesWarCharacterStaticModel2.WaterCost);
-                    this.Resources.AddWater(zombiesWarCharacterStaticModel2.WaterReward);
+                    this.Resources.SpendWater(characterDefinition.WaterCost);
+                    this.Resources.AddWater(characterDefinition.WaterReward);
                 }
                 if (drawCard)
                 {
-                    this.Deck.RemoveCardFromHand(zombiesWarCharacterStaticModel);
+                    this.Deck.RemoveCardFromHand(spellDefinition);
                     this.Deck.DrawNextCard();
                 }
             }
             else
             {
-                flag = false;
+                hasConsumedResources = false;
             }
-            this.MessageBus.Notify(new SpellCastedEvent(pSpellController, flag));
+            this.MessageBus.Notify(new SpellCastedEvent(pSpellController, hasConsumedResources));
         }
 
         private void SetupSpawnAreas()
