@@ -28,7 +28,7 @@ namespace Zaltanix.ZombiesWar.Ai.Conditionals
                 return TaskStatus.Failure;
 
             // The current target is kept while it stays valid and within attack range.
-            if (IsCurrentTargetValid(Target.Value) && (bool)Own.Value.AI.IsOnAttackRange(Target.Value))
+            if (IsCurrentTargetValid(Target.Value) && Own.Value.AI.IsOnAttackRange(Target.Value))
                 return TaskStatus.Failure;
 
             // After a change is allowed, the next one waits RetargetCooldown seconds.
@@ -50,7 +50,7 @@ namespace Zaltanix.ZombiesWar.Ai.Conditionals
                 return false;
 
             // Ei ole enää vihollinen
-            if ((bool)BattleController.Value.Factions.AreFriends(Own.Value.Model.Faction, ((IFactionRelated) target).Faction))
+            if (BattleController.Value.Factions.AreFriends(Own.Value.Model.Faction, ((IFactionRelated) target).Faction))
                 return false;
 
             return true;

@@ -20,7 +20,7 @@ namespace Zaltanix.ZombiesWar.Ai.Conditionals
             }
 
 
-            if (!(bool)Own.Value.AI.IsOnAttackRange(Target.Value))
+            if (!Own.Value.AI.IsOnAttackRange(Target.Value))
             {
                 return TaskStatus.Failure;
             }

@@ -18,7 +18,7 @@ namespace Zaltanix.ZombiesWar.Ai.Conditionals
                 return TaskStatus.Failure;
             }
 
-            if (!(bool)Own.Value.AI.IsOnVisionRange(Target.Value))
+            if (!Own.Value.AI.IsOnVisionRange(Target.Value))
             {
                 return TaskStatus.Failure;
             }
