@@ -51,7 +51,7 @@ namespace DG.Tweening
             }
         }
 
-        public static int Kill(object target, bool complete = false)
+        internal static int Kill(object target, bool complete)
         {
             int n = 0;
             foreach (var t in _tweens.ToArray()) if (t.target == target && t.active) { t.Kill(complete); n++; }

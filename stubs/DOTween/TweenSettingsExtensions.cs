@@ -26,8 +26,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }

@@ -38,6 +38,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
         private int _currentCycle;
         private float _cycleDuration;
         private float _elapsedTime;
+        private Sequence _soundSequence;
 
         public void PerformAttack(CharacterGameplayController target, float damage)
         {
@@ -62,8 +63,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
 
             IsAttacking = true;
             
-            Sequence sequence = DOTween.Sequence();
-            sequence.SetTarget(this);
+            Sequence sequence = _soundSequence = DOTween.Sequence();
             sequence.AppendCallback(() => PlaySound(_startAttackSound));
             // The loop sound starts 0.36 seconds after the start sound.
             sequence.AppendInterval(0.36f);
@@ -83,7 +83,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
                 fireParticle.Stop(true);
             }
             
-            DOTween.Kill(this);
+            _soundSequence?.Kill();
             StopSound();
             PlaySound(_endAttackSound);
         }
@@ -187,7 +187,7 @@ namespace Zaltanix.ZombiesWar.Gameplay.Attack
             Owner = null;
             Target = null;
 
-            DOTween.Kill(this);
+            _soundSequence?.Kill();
             StopSound();
         }
     }
