@@ -326,6 +326,7 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
         private void RefreshLives(int value)
         {
+            _currentLives = value;
             if (value != 0)
             {
                 // With lives left, the per-second countdown is removed so it stops overwriting the
@@ -336,14 +337,12 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
 
                
 
-                _currentLives = value;
                 // Capacity is the first storage entry of the LIFE_MINE static building, e.g.
                 // "3/5".
                 _livesLabel.text = value.ToDotSeparated() + "/" + tank.resource_storage[0];
             }
             else
             {
-                _currentLives = value;
                 // At zero lives the label becomes a countdown, updated once per server second.
                 _messageBus.Subscribe<ServerTimeController.SecondElapsedEvent>(RefreshLivesTimer);
 
