@@ -22,7 +22,7 @@ public class BehaviorTreeTests
     }
 
     [Fact]
-    public void CheckCharacterStatusLetsTheTreeGoOnWhileItsCharacterLivesAndStopsItOnceDead()
+    public void CharacterTasksLetTheTreeGoOnWhileItsCharacterLivesStopItOnceDeadAndEndAnAttackWithoutATarget()
     {
         Engine.Reset();
         var character = Engine.CreateSceneObject<CharacterGameplayController>("Zombie");
@@ -40,6 +40,18 @@ public class BehaviorTreeTests
 
         BehaviorManager.instance.Tick(tree);
         character.Model.IsDead = true;
+        BehaviorManager.instance.Tick(tree);
+
+        Assert.Equal(1, ((CountRuns)tree.RootTasks[1]).Runs);
+
+        // A live unit with no target ends its attack with Success, and the tree goes on.
+        character.Model.IsDead = false;
+        tree = new GameObject("Attacker").AddComponent<BehaviorTree>();
+        tree.gameObject.AddComponent<CharacterAIController>().Controller = character;
+        tree.RootTasks.Add((Task)System.Activator.CreateInstance(typeof(ActionBase).Assembly.GetType(
+            "Zaltanix.Assets.Zaltanix.ZombiesWar.Ai.Actions.ActionAttackUntilDead"), true));
+        tree.RootTasks.Add(new CountRuns());
+
         BehaviorManager.instance.Tick(tree);
 
         Assert.Equal(1, ((CountRuns)tree.RootTasks[1]).Runs);

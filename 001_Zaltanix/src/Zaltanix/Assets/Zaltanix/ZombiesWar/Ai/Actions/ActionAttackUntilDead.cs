@@ -12,11 +12,11 @@ namespace Zaltanix.Assets.Zaltanix.ZombiesWar.Ai.Actions {
                 return TaskStatus.Failure;
             }
 
-            if (!AI.CurrentTarget.View.IsVisible) {
+            if (AI.IsCurrentTargetNullOrDead()) {
                 return TaskStatus.Success;
             }
 
-            if (AI.IsCurrentTargetNullOrDead()) {
+            if (!AI.CurrentTarget.View.IsVisible) {
                 return TaskStatus.Success;
             }
 
