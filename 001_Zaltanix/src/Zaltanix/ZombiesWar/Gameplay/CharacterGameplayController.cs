@@ -194,7 +194,9 @@ namespace Zaltanix.ZombiesWar.Gameplay
         public void Resume()
         {
             View.Resume();
-            StartThinking();
+            if (!Model.Faction.IsRemote) {
+                StartThinking();
+            }
         }
 
         private void CalculateActualPosition(double networkTime,  float deltaTime)
