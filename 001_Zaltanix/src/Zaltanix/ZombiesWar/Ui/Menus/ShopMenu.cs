@@ -290,9 +290,6 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
                 chestsTabBackground.SetActive(false);
                 trucksTabBackground.SetActive(true);
 
-                // found is also set by the gas entry, so when only gas matches, the truck widget
-                // is still made visible by the else branch below even though SetEntry was not
-                // called for it this refresh.
                 bool found = false;
                 
                 foreach (string ingameEntry in _gameStaticModel.InGames)
@@ -317,7 +314,6 @@ namespace Zaltanix.ZombiesWar.Ui.Menus
                         gasItemWidgets.SetPrice(staticModel.amount.ToString(), true);
                         gasItemWidgets.SetName("GAS_SHOP_TITLE");
                         gasItemWidgets.gameObject.SetActive(true);
-                        found = true;
                     }
                 }
 
